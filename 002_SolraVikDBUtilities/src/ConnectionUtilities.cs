@@ -1,0 +1,45 @@
+using System;
+using System.Data.OleDb;
+
+
+namespace SolraVik.DBUtilities
+{
+	/// <summary>
+	/// This class is meant to facilitate opearting on strings and connections
+	/// </summary>
+	public class ConnectionUtilities
+	{
+		public ConnectionUtilities()
+		{
+		}
+	
+
+
+		public static string GetUserIdFromConnectionString(string paramConnectionString)
+		{
+			int iSubstringStart=paramConnectionString.IndexOf("user id")+8;
+			int iSubstringEnd=paramConnectionString.IndexOf(";", iSubstringStart);
+			if (iSubstringEnd<0)
+			{
+				iSubstringEnd=paramConnectionString.Length;
+			}
+			int iSubstringLength=iSubstringEnd-iSubstringStart;
+			string UserID=paramConnectionString.Substring(iSubstringStart,iSubstringLength);
+			return UserID;
+		}
+
+		
+		public static string GetPasswordFromConnectionString(string paramConnectionString)
+		{
+			int iSubstringStart=paramConnectionString.IndexOf("password")+9;
+			int iSubstringEnd=paramConnectionString.IndexOf(";", iSubstringStart);
+			if (iSubstringEnd<0)
+			{
+				iSubstringEnd=paramConnectionString.Length;
+			}
+			int iSubstringLength=iSubstringEnd-iSubstringStart;
+			string Password=paramConnectionString.Substring(iSubstringStart,iSubstringLength);
+			return Password;
+		}
+	}
+}
