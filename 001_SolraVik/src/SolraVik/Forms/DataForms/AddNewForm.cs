@@ -253,6 +253,68 @@ namespace SolraVik.Forms.DataForms
         }
         
         /// <summary>
+        /// Older call form: hidden columns and their values come as two parallel lists.
+        /// </summary>
+        public AddNewForm(  String paramConnectionString,
+                            DataTable paramTableMain,
+                            Boolean paramDisconectedMode,
+                            ArrayList paramHideColumns,
+                            ArrayList paramHideColumnsValues,
+                            DataRow paramDataRow,
+                            System.Data.DataTable paramDataTableVerifyFunctions,
+                            Boolean paramConfigMode,
+                            object[,] paramCalculatedColumns,
+                            object[,] paramExpressionColumns)
+            : this(paramConnectionString, paramTableMain, paramDisconectedMode, false,
+                   HiddenColumnsExtraData(paramHideColumns, paramHideColumnsValues), paramDataRow,
+                   paramDataTableVerifyFunctions, paramConfigMode, paramCalculatedColumns, paramExpressionColumns,
+                   null, null, null)
+        {
+        }
+
+        /// <summary>
+        /// Older call form of the document screens; the DataSet is the table's own and the view is
+        /// not needed.
+        /// </summary>
+        public AddNewForm(  String paramConnectionString,
+                            DataSet paramDataSet,
+                            DataTable paramTableMain,
+                            DataTable paramTableView,
+                            Boolean paramDisconectedMode,
+                            ArrayList paramHideColumns,
+                            ArrayList paramHideColumnsValues,
+                            DataRow paramDataRow,
+                            System.Data.DataTable paramDataTableVerifyFunctions,
+                            Boolean paramConfigMode,
+                            object[,] paramCalculatedColumns)
+            : this(paramConnectionString, paramTableMain, paramDisconectedMode, paramHideColumns,
+                   paramHideColumnsValues, paramDataRow, paramDataTableVerifyFunctions, paramConfigMode,
+                   paramCalculatedColumns, null)
+        {
+        }
+
+        private static ArrayList HiddenColumnsExtraData(ArrayList paramHideColumns, ArrayList paramHideColumnsValues)
+        {
+            if (paramHideColumns == null)
+            {
+                return null;
+            }
+            ArrayList arrayListExtraData = new ArrayList();
+            for (int i = 0; i < paramHideColumns.Count; i++)
+            {
+                DataColumnExtraData dataColumnExtraData = new DataColumnExtraData();
+                dataColumnExtraData.ColumnName = paramHideColumns[i].ToString();
+                if (paramHideColumnsValues != null && i < paramHideColumnsValues.Count)
+                {
+                    dataColumnExtraData.Value = paramHideColumnsValues[i];
+                }
+                dataColumnExtraData.Visible = false;
+                arrayListExtraData.Add(dataColumnExtraData);
+            }
+            return arrayListExtraData;
+        }
+
+        /// <summary>
         /// Shared by all constructors. It builds one label plus one input control per shown column
         /// from the column's extended properties (PrimaryKey, ForeignKey, ParentTable, LookUp,
         /// Updatable, RelationName), then wires key proposals, configuration and calculated

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Windows.Forms;
-using DBUtilities;
+using SolraVik.DBUtilities;
 
 namespace SolraVik.Forms.DataForms
 {

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using SolraVik.Controls;
-using DBUtilities;
+using SolraVik.DBUtilities;
 
 namespace SolraVik.Forms.DataForms
 {
