@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using Mono.Data.Sqlite;
+
+namespace DataForms.Tests
+{
+	/// <summary>An SQLite file in a temp folder, standing in for an .mdb file, built from SQL.</summary>
+	public sealed class TestDatabase : IDisposable
+	{
+		public readonly string Folder;
+		public readonly string FileName;
+
+		public TestDatabase(string sql, string fileName = "test.mdb")
+		{
+			Folder = Path.Combine(Path.GetTempPath(), "dataforms-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Folder);
+			FileName = Path.Combine(Folder, fileName);
+			Execute(sql);
+		}
+
+		public string ConnectionString
+		{
+			get { return "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + FileName; }
+		}
+
+		public void Execute(string sql)
+		{
+			using (SqliteConnection connection = new SqliteConnection("Data Source=" + FileName))
+			{
+				connection.Open();
+				using (SqliteCommand command = new SqliteCommand(sql, connection))
+				{
+					command.ExecuteNonQuery();
+				}
+			}
+		}
+
+		public object Scalar(string sql)
+		{
+			using (SqliteConnection connection = new SqliteConnection("Data Source=" + FileName))
+			{
+				connection.Open();
+				using (SqliteCommand command = new SqliteCommand(sql, connection))
+				{
+					return command.ExecuteScalar();
+				}
+			}
+		}
+
+		public void Dispose()
+		{
+			try { Directory.Delete(Folder, true); } catch (IOException) { }
+		}
+
+		/// <summary>
+		/// Clients and their orders: a declared foreign key, a composite key, NOT NULL columns, a
+		/// unique index and a bit column with a default.
+		/// </summary>
+		public const string Shop = @"
+CREATE TABLE Klijenti (Sifra INT PRIMARY KEY, PrezimeIme VARCHAR(50) NOT NULL, Oib VARCHAR(11) NOT NULL, Aktivan BIT NOT NULL DEFAULT 1);
+CREATE UNIQUE INDEX UX_Klijenti_Oib ON Klijenti(Oib);
+CREATE TABLE Narudzbe (Klijent INT NOT NULL, Broj INT NOT NULL, Opis VARCHAR(30), Datum DATETIME, Iznos DECIMAL(10,2),
+  PRIMARY KEY (Klijent, Broj), FOREIGN KEY (Klijent) REFERENCES Klijenti(Sifra));
+INSERT INTO Klijenti VALUES (1, 'Horvat Ana', '11111111111', 1);
+INSERT INTO Klijenti VALUES (2, 'Babic Ivo', '22222222222', 0);
+INSERT INTO Narudzbe VALUES (1, 1, 'prva', '2026-01-05T10:00:00', 12.50);
+INSERT INTO Narudzbe VALUES (1, 2, 'druga', '2026-02-06T11:00:00', 7.25);
+INSERT INTO Narudzbe VALUES (2, 1, 'treca', NULL, 3);";
+	}
+}
