@@ -36,6 +36,10 @@ namespace SolraVik.Forms.MasterDetail
 		private string stringPodaciFirme;
 		private string opConnectionString;
 		private bool boolDisconectedMode;
+		private DataTable dataTableVerifyFunctions;
+		private DataTable dataTableContextMenuFunctions;
+		private bool boolConfigMode;
+		private bool boolPrintDataGridBackColor;
 		
 		/// <summary>
 		/// Required designer variable.
@@ -46,11 +50,29 @@ namespace SolraVik.Forms.MasterDetail
 		/// Allow flag only hides the matching button; the handlers still work when called.
 		/// </summary>
 		public MasterDetailDataSet(string paramPodaciFirme, string localConnectionString, DataSet paramDataSet, bool paramDisconectedMode, bool paramAllowAddNew, bool paramAllowEdit, bool paramAllowDelete)
+			: this(paramPodaciFirme, localConnectionString, paramDataSet, paramDisconectedMode, paramAllowAddNew, paramAllowEdit, paramAllowDelete, false, null, null, true, true, 8F, null, null, null, null)
+		{
+		}
+
+		/// <summary>
+		/// The programs' whole-database window. The caption heads the printout; verify functions,
+		/// context-menu functions and config mode go to the AddNewForm that Dodaj and Otvori open.
+		/// Auto-save, post-processing and calculated columns of this call form are not used here.
+		/// </summary>
+		public MasterDetailDataSet(string paramPodaciFirme, string localConnectionString, DataSet paramDataSet, bool paramDisconectedMode, bool paramAllowAddNew, bool paramAllowEdit, bool paramAllowDelete, bool paramAutoSaveToDatabase, DataTable paramDataTableVerifyFunctions, DataTable paramDataTableContextMenuFunctions, bool paramConfigMode, bool paramPrintDataGridBackColor, float paramGridFontSize, string paramPostProcessingAssemblyPath, string paramPostProcessingAssemblyType, string paramPostProcessingAssemblyFunction, object[,] paramCalculatedColumns)
 		{
 			//
 			// Required for Windows Form Designer support
 			//
 			this.InitializeComponent();
+
+			this.dataTableVerifyFunctions = paramDataTableVerifyFunctions;
+			this.dataTableContextMenuFunctions = paramDataTableContextMenuFunctions;
+			this.boolConfigMode = paramConfigMode;
+			this.boolPrintDataGridBackColor = paramPrintDataGridBackColor;
+			// Before the table styles are made, as they copy the grid's header font.
+			this.dataGrid1.Font = new Font(this.dataGrid1.Font.FontFamily, paramGridFontSize);
+			this.dataGrid1.HeaderFont = this.dataGrid1.Font;
 
 			//kursor cekanja
 			Cursor.Current = Cursors.WaitCursor;
@@ -362,7 +384,7 @@ namespace SolraVik.Forms.MasterDetail
 			{
 				//ponovna inicijalizacija forme za dodavanje novog zapisa, ali bez predavanja (jpk.DataTable) argumenta, 
 				//tako da forma za unos nece raditi ni update (cijelog zapisa) niti delete, nego samo insert
-				Form addNewForm = new  SolraVik.Forms.DataForms.AddNewForm(this.opConnectionString, this.opDataSet.Tables[this.GetDataMemberTableName()], this.boolDisconectedMode, null, null, null, null, true, null, null);
+				Form addNewForm = new  SolraVik.Forms.DataForms.AddNewForm(this.opConnectionString, this.GetDataMemberTableName(), this.opDataSet.Tables[this.GetDataMemberTableName()], this.boolDisconectedMode, false, null, null, this.dataTableVerifyFunctions, this.dataTableContextMenuFunctions, this.boolConfigMode, null, null, null, null, null);
 				// ShowDialog blocks, so the refresh below runs only after the form closes.
 				addNewForm.ShowDialog();
 
@@ -431,7 +453,7 @@ namespace SolraVik.Forms.MasterDetail
 
 					//ponovna inicijalizacija forme za edit zapisa, ali bez predavanja (jpk.String) argumenta, tako da forma za unos nece raditi ni insert niti update zapisa 
 					//(nego samo select, te ako se da updateati referentne vrijednosti zapisa, te delete zapisa) - a ovdje moznda nema potrebe uopce za pozivanjem te forme
-					Form addNewForm = new  SolraVik.Forms.DataForms.AddNewForm(this.opConnectionString, this.opDataSet.Tables[this.GetDataMemberTableName()], this.boolDisconectedMode, null, null, GetCurrentDataRow(), null, true, null, null);
+					Form addNewForm = new  SolraVik.Forms.DataForms.AddNewForm(this.opConnectionString, this.GetDataMemberTableName(), this.opDataSet.Tables[this.GetDataMemberTableName()], this.boolDisconectedMode, false, null, GetCurrentDataRow(), this.dataTableVerifyFunctions, this.dataTableContextMenuFunctions, this.boolConfigMode, null, null, null, null, null);
 					
 					//kursor kao sto je bio
 					Cursor.Current = Cursors.Default;
@@ -460,7 +482,7 @@ namespace SolraVik.Forms.MasterDetail
 					
 					//ponovna inicijalizacija forme za edit zapisa, ali bez predavanja (jpk.String) argumenta, tako da forma za unos nece raditi ni insert niti update zapisa 
 					//(nego samo select, te ako se da updateati referentne vrijednosti zapisa, te delete zapisa)
-					Form addNewForm = new  SolraVik.Forms.DataForms.AddNewForm(this.opConnectionString, this.opDataSet.Tables[this.GetDataMemberTableName()], this.boolDisconectedMode, null, null, tempDataTable.Rows[0], null, true, null, null);
+					Form addNewForm = new  SolraVik.Forms.DataForms.AddNewForm(this.opConnectionString, this.GetDataMemberTableName(), this.opDataSet.Tables[this.GetDataMemberTableName()], this.boolDisconectedMode, false, null, tempDataTable.Rows[0], this.dataTableVerifyFunctions, this.dataTableContextMenuFunctions, this.boolConfigMode, null, null, null, null, null);
 					
 					//kursor kao sto je bio
 					Cursor.Current = Cursors.Default;
@@ -525,7 +547,7 @@ namespace SolraVik.Forms.MasterDetail
 		/// </summary>
 		private void buttonIspis_Click(object sender, System.EventArgs e)
 		{
-			SolraVik.Printing.DataGridPrinter Pregled = new SolraVik.Printing.DataGridPrinter(this.dataGrid1, this.opDataSet.Tables[this.GetDataMemberTableName()], this.stringPodaciFirme, "", true);
+			SolraVik.Printing.DataGridPrinter Pregled = new SolraVik.Printing.DataGridPrinter(this.dataGrid1, this.opDataSet.Tables[this.GetDataMemberTableName()], this.stringPodaciFirme, "", this.boolPrintDataGridBackColor);
 			Pregled.PrintPreviewDataGrid();
 		}
 

@@ -252,7 +252,7 @@ namespace DataFormsDemo
 				System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
 				// The ConfigMode state is copied when the form is created. Toggling it later does
 				// not change windows that are already open.
-				Form osnovniPodaciForm = new IzborOsnovniPodaci(this, menuConfigMode.Checked);
+				Form osnovniPodaciForm = new LorvaNor.IzborOsnovniPodaci(this, menuConfigMode.Checked);
 				// The cursor is reset before the modal dialog so that the dialog does not show the
 				// wait cursor.
 				System.Windows.Forms.Cursor.Current = Cursors.Default;
@@ -374,11 +374,6 @@ namespace DataFormsDemo
 			{
 				e.Cancel=true;
 			}
-			else
-			{
-				// Yes ends the whole message loop, not just this form.
-				Application.Exit();
-			}
 		}
 
 		private void menuConfigMode_Click(object sender, System.EventArgs e)
@@ -445,7 +440,7 @@ namespace DataFormsDemo
 				DataTable dtContextMenuFunctions = AppUtility.GetDataTableContextMenuFunctions();
                 
 				//Prikaz svih tabela u masteru
-				System.Windows.Forms.Form dataSetFormDataGrid = new DataSetFormDataGrid(this.Text, 
+				System.Windows.Forms.Form dataSetFormDataGrid = new SolraVik.Forms.MasterDetail.MasterDetailDataSet(this.Text, 
 					caption,
 					dsTables,
 					true,

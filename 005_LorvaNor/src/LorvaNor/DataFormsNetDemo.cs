@@ -10,6 +10,7 @@ using System.Data.OleDb;
 using SolraVik.Forms.Documents;
 using SolraVik.Forms.DataForms;
 using SolraVik.DBUtilities;
+using AboutBox = SolraVik.Forms.AboutBox;
 
 public class DataFormsDemo : System.Windows.Forms.Form
 {
@@ -559,13 +560,13 @@ public class DataFormsDemo : System.Windows.Forms.Form
 
             string stringConnectionString = Settings.getConnectionString();
 
-            System.Windows.Forms.Form formDataSetTables = new DataSetForm(
+            System.Windows.Forms.Form formDataSetTables = new SolraVik.Forms.MasterDetail.MasterDetailDataSet(
                 this.Text,
                 stringConnectionString,
                 dataSetTables,
-                true, true, true, true, null, 
+                true, true, true, true, false, null, null,
                 menuConfigMode.Checked, true, 
-                8, null);
+                8, null, null, null, null);
 
             formDataSetTables.MdiParent = this;
             formDataSetTables.Location = new System.Drawing.Point(0, 0);
@@ -628,9 +629,11 @@ public class DataFormsDemo : System.Windows.Forms.Form
 
             #endregion Dohvat podataka za report
 
-            System.Windows.Forms.Form formTableViewer = new DataTableViewer(
+            System.Windows.Forms.Form formTableViewer = new DocumentsViewer(
                 "DataForms.Net Demo",
                 dataTablePivot,
+                null, null, null, null,
+                false, false, false, false,
                 true, 8);
 
             formTableViewer.MdiParent = this;
@@ -665,8 +668,6 @@ public class DataFormsDemo : System.Windows.Forms.Form
             e.Cancel = true;
             return;
         }
-
-        Application.Exit();
     }
 }
 
@@ -841,7 +842,7 @@ public class IzborOsnovniPodaci : System.Windows.Forms.Form
                 "DataForms.Net Demo",
                 stringConnectionString,
                 this.mcComboBoxOsnovniPodaci.Text,
-                true, true, 
+                true, true, true,
                 null, null, null, null, 
                 boolConfigMode, 
                 true, 8, true);

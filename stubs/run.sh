@@ -1,0 +1,10 @@
+#!/bin/bash
+# Starts one of the programs (DataFormsDemo or LorvaNor) from its output folder, so DataForms.dll,
+# FormConfig_*.xml and Errors.log are found beside it, with what it needs from stubs/.
+# Usage: stubs/run.sh DataFormsDemo|LorvaNor   (under xvfb-run -a where there is no display)
+set -euo pipefail
+stubs="$(cd "$(dirname "$0")" && pwd)"
+program="${1:?DataFormsDemo or LorvaNor}"
+cd "$stubs/../005_LorvaNor/src/$program/bin/Debug/net48"
+export MONO_IOMAP=all FONTCONFIG_FILE="$stubs/fonts.conf"
+exec mono "$program.exe"
