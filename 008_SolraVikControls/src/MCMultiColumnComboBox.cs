@@ -52,11 +52,21 @@ namespace SolraVik.Controls
 			set { boolShowColumnHeader=value; }
 		}
 
-		protected override void OnDropDown(EventArgs e)
+		/// <summary>
+		/// Sizes the drop-down for the bound rows. A list that needs no scroll bar is made ItemHeight
+		/// times the item count high, so ItemHeight shares the header line and the list border among
+		/// the items.
+		/// </summary>
+		protected override void OnDataSourceChanged(EventArgs e)
 		{
-			if(boolShowColumns)
+			base.OnDataSourceChanged(e);
+			if(boolShowColumns && this.DataManager!=null)
+			{
 				this.DropDownWidth=Math.Max(this.Width, listColumns.Count*intColumnWidth);
-			base.OnDropDown(e);
+				int intLine=this.Font.Height+2;
+				int intCount=Math.Max(this.DataManager.Count, 1);
+				this.ItemHeight=(boolShowColumnHeader && intCount<=this.MaxDropDownItems) ? ((intCount+1)*intLine+2+intCount-1)/intCount : intLine;
+			}
 		}
 
 		/// <summary>

@@ -16,7 +16,12 @@ namespace DataForms.Tests
 		public static List<string> Run(Action trigger, params Action<Form>[] answers)
 		{
 			List<string> seen = new List<string>();
+			// Dialogs already open belong to an outer Run.
 			HashSet<Form> handled = new HashSet<Form>();
+			foreach (Form form in Application.OpenForms)
+			{
+				handled.Add(form);
+			}
 			Exception failure = null;
 			int next = 0;
 			Timer timer = new Timer();

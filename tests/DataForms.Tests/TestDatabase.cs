@@ -69,16 +69,16 @@ INSERT INTO Narudzbe VALUES (2, 1, 'treca', NULL, 3);";
 
 		/// <summary>A salon's bookings: clients, stylists and time slots, and attachments.</summary>
 		public const string Salon = @"
-CREATE TABLE Klijenti (Sifra INT PRIMARY KEY, PrezimeIme VARCHAR(50) NOT NULL, Telefon VARCHAR(20));
+CREATE TABLE Klijenti (Sifra INT PRIMARY KEY, PrezimeIme VARCHAR(50) NOT NULL, Telefon VARCHAR(20), Aktivan BIT NOT NULL DEFAULT 1);
 CREATE TABLE Stilisti (Sifra INT PRIMARY KEY, Ime VARCHAR(30) NOT NULL);
 CREATE TABLE Termini (Sifra INT PRIMARY KEY, VrijemeOdDo VARCHAR(20) NOT NULL);
 CREATE TABLE Narudzbe (Sifra INT PRIMARY KEY, Klijent INT NOT NULL REFERENCES Klijenti(Sifra),
-  Termin INT NOT NULL REFERENCES Termini(Sifra), Stilist INT NOT NULL REFERENCES Stilisti(Sifra), Napomena VARCHAR(100));
+  Termin INT NOT NULL REFERENCES Termini(Sifra), Stilist INT NOT NULL REFERENCES Stilisti(Sifra), Napomena VARCHAR(100), Datum DATETIME);
 CREATE TABLE Privitci (Sifra INT PRIMARY KEY, Naziv VARCHAR(50) NOT NULL, Path VARCHAR(200));
-INSERT INTO Klijenti VALUES (1, 'Horvat Ana', '091111'), (2, 'Babic Ivo', '092222'), (3, 'Kovac Maja', NULL);
+INSERT INTO Klijenti VALUES (1, 'Horvat Ana', '091111', 1), (2, 'Babic Ivo', '092222', 1), (3, 'Kovac Maja', NULL, 0);
 INSERT INTO Stilisti VALUES (1, 'Lana'), (2, 'Petra');
 INSERT INTO Termini VALUES (1, '09:00-10:00'), (2, '10:00-11:00'), (3, '11:00-12:00');
-INSERT INTO Narudzbe VALUES (1, 1, 1, 1, 'sisanje'), (2, 2, 1, 2, NULL), (3, 3, 2, 1, 'bojanje');
+INSERT INTO Narudzbe VALUES (1, 1, 1, 1, 'sisanje', '2026-12-01T09:00:00'), (2, 2, 1, 2, NULL, NULL), (3, 3, 2, 1, 'bojanje', NULL);
 INSERT INTO Privitci VALUES (1, 'Cjenik', '/tmp/cjenik.txt');";
 	}
 }

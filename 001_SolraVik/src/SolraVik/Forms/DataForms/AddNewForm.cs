@@ -944,7 +944,7 @@ namespace SolraVik.Forms.DataForms
                                                         stringPostProcessingAssemblyType,
                                                         stringPostProcessingAssemblyFunction);
                 newRecordForm.ShowDialog();
-                mainComboBox.DataSource = opDataSet.Tables[parentTable.TableName].Copy();
+                mainComboBox.DataSource = CreateDropDownParentTable(opDataSet.Tables[parentTable.TableName]);
                 // A grown item count is taken to mean the new parent row is last, and it gets
                 // selected. Otherwise the previous selection is kept.
                 if (mainComboBox.Items.Count > itemCountBeforeAdd)
@@ -1008,7 +1008,7 @@ namespace SolraVik.Forms.DataForms
                     editRecordForm.ShowDialog();
                     // Rebinding to a new copy shows the edited values. The old index is kept
                     // because rows do not move on edit.
-                    mainComboBox.DataSource = opDataSet.Tables[parentTable.TableName].Copy();
+                    mainComboBox.DataSource = CreateDropDownParentTable(opDataSet.Tables[parentTable.TableName]);
                     mainComboBox.SelectedIndex = selectedIndex;
                 }
             }
@@ -1057,7 +1057,7 @@ namespace SolraVik.Forms.DataForms
                         // other pending change.
                         SaveData();
                     }
-                    mainComboBox.DataSource = opDataSet.Tables[parentTable.TableName].Copy();
+                    mainComboBox.DataSource = CreateDropDownParentTable(opDataSet.Tables[parentTable.TableName]);
 
                 }
             }
@@ -2015,6 +2015,32 @@ namespace SolraVik.Forms.DataForms
             }
         }
 
+        /// <summary>
+        /// The combo's list for a parent table: a copy with the computed "PrimaryKey" column that is
+        /// its ValueMember. Every rebind after adding, editing or deleting a parent uses it too, so
+        /// the combo keeps selecting by that value.
+        /// </summary>
+        private static DataTable CreateDropDownParentTable(DataTable parentTable)
+        {
+            // Builds a DataColumn expression such as CONVERT([A], 'System.String') + CONVERT([B],
+            // 'System.String').
+            String parentPrimaryKeyConcatForeignKeyExpression = "";
+            foreach (DataColumn itemDataColumn in parentTable.PrimaryKey)
+            {
+                parentPrimaryKeyConcatForeignKeyExpression = parentPrimaryKeyConcatForeignKeyExpression + "CONVERT([" + itemDataColumn.ColumnName + "], 'System.String') + ";
+            }
+            // Removes the trailing " + " (3 characters) left by the loop above.
+            parentPrimaryKeyConcatForeignKeyExpression = parentPrimaryKeyConcatForeignKeyExpression.Substring(0, parentPrimaryKeyConcatForeignKeyExpression.Length - 3);
+            // The combo works on a copy, so adding the computed column never changes the shared
+            // parent table.
+            DataTable dropDownParentTable = parentTable.Copy();
+            // The computed "PrimaryKey" column joins the parent key values as strings with no
+            // separator. Keys 12 and 3 give "123". The same joining is done at 1829 and in the
+            // search handler, so combo values can be matched by string.
+            dropDownParentTable.Columns.Add("PrimaryKey", typeof(string), parentPrimaryKeyConcatForeignKeyExpression);
+            return dropDownParentTable;
+        }
+
         private void SetParentTableData(DataColumn localDataColumn, DataTable myDataTable, MCMultiColumnComboBox comboBox1)
         {
             DataTable parentTable = opDataSet.Tables[localDataColumn.ExtendedProperties["ParentTable"].ToString()];
@@ -2047,22 +2073,7 @@ namespace SolraVik.Forms.DataForms
                 }
             }
 
-            // Builds a DataColumn expression such as CONVERT([A], 'System.String') + CONVERT([B],
-            // 'System.String').
-            String parentPrimaryKeyConcatForeignKeyExpression = "";
-            foreach (DataColumn itemDataColumn in parentTable.PrimaryKey)
-            {
-                parentPrimaryKeyConcatForeignKeyExpression = parentPrimaryKeyConcatForeignKeyExpression + "CONVERT([" + itemDataColumn.ColumnName + "], 'System.String') + ";
-            }
-            // Removes the trailing " + " (3 characters) left by the loop above.
-            parentPrimaryKeyConcatForeignKeyExpression = parentPrimaryKeyConcatForeignKeyExpression.Substring(0, parentPrimaryKeyConcatForeignKeyExpression.Length - 3);
-            // The combo works on a copy, so adding the computed column never changes the shared
-            // parent table.
-            DataTable dropDownParentTable = parentTable.Copy();
-            // The computed "PrimaryKey" column joins the parent key values as strings with no
-            // separator. Keys 12 and 3 give "123". The same joining is done at 1829 and in the
-            // search handler, so combo values can be matched by string.
-            dropDownParentTable.Columns.Add("PrimaryKey", typeof(string), parentPrimaryKeyConcatForeignKeyExpression);
+            DataTable dropDownParentTable = CreateDropDownParentTable(parentTable);
 
             comboBox1.DataSource = dropDownParentTable;
             comboBox1.DisplayMember = stringSecondColumnAfterPK;
@@ -2911,7 +2922,6 @@ namespace SolraVik.Forms.DataForms
             searchParent.Image = global::DataForms.ResourceImages.info_image;
             paramToolTip.SetToolTip((Control)searchParent, ResourceUtility.GetResourceString("strInfoText") + ": '" + paramParentTableName + "'");
             searchParent.TabStop = false;
-            searchParent.Click += new System.EventHandler(buttonDeleteParentRecord_Click);
             this.Controls.Add(searchParent);
         }
 

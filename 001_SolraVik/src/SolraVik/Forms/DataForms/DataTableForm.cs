@@ -292,10 +292,13 @@ namespace SolraVik.Forms.DataForms
 				}
 
 				// The events are wired to the table from the new data set, after all setup, so
-				// loading does not trigger saves.
+				// loading does not trigger saves. Without auto-save changes wait for Save.
 				dataTableMain.TableNewRow+=new DataTableNewRowEventHandler(dataTableMain_TableNewRow);
-				dataTableMain.RowChanged+=new DataRowChangeEventHandler(dataTableMain_RowChanged);
-				dataTableMain.RowDeleted+=new DataRowChangeEventHandler(dataTableMain_RowChanged);
+				if (boolAutoSaveToDatabase==true)
+				{
+					dataTableMain.RowChanged+=new DataRowChangeEventHandler(dataTableMain_RowChanged);
+					dataTableMain.RowDeleted+=new DataRowChangeEventHandler(dataTableMain_RowChanged);
+				}
 
 				opConnection.Close();
 
@@ -1199,7 +1202,7 @@ namespace SolraVik.Forms.DataForms
 
 		/// <summary>
 		/// Combines all filter strings with AND on the default view and reapplies the row-state
-		/// choice. An empty list makes Substring throw, which is only shown as a message.
+		/// choice. An empty list clears the filter.
 		/// </summary>
 		public override void ChangeFilter(ArrayList paramFilterStrings)
 		{
@@ -1213,7 +1216,10 @@ namespace SolraVik.Forms.DataForms
 				{
 					sFilter+="(" + arrayListFilters[i].ToString() + ") and ";
 				}
-				sFilter=sFilter.Substring(0,sFilter.Length-5);
+				if(sFilter!="")
+				{
+					sFilter=sFilter.Substring(0,sFilter.Length-5);
+				}
 
 				this.dataTableMain.DefaultView.RowFilter=sFilter;
 

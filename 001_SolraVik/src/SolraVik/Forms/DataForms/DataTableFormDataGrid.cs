@@ -1589,9 +1589,11 @@ namespace SolraVik.Forms.DataForms
                               filterString += "(" + paramFilterStrings[i].ToString() + ") and ";
                         }
 
-                        // An empty list leaves "" here, so Substring throws and the filter stays
-                        // as it was.
-                        filterString = filterString.Substring(0, filterString.Length - 5);
+                        // An empty list clears the filter.
+                        if (filterString != "")
+                        {
+                              filterString = filterString.Substring(0, filterString.Length - 5);
+                        }
                         dataTableMain.DefaultView.RowFilter = filterString;
 
                         switch (this.mcComboBoxRecordStates.Text)
