@@ -1,6 +1,6 @@
 // Stand-in for the published RectTracker control (outside code, in no registry here), written from
-// AddNewForm's calls: a frame with eight handles around the target control; dragging the frame
-// moves the target, dragging a handle resizes it.
+// AddNewForm's calls: a frame with eight handles around the target control, just behind it;
+// dragging the frame moves the target, dragging a handle resizes it.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -34,10 +34,9 @@ public class RectTracker : Control
 			return;
 		}
 		this.Bounds = Rectangle.Inflate(controlTarget.Bounds, intHandle, intHandle);
-		// Only the frame belongs to the tracker, so the target stays visible and clickable inside it.
-		Region region = new Region(new Rectangle(0, 0, this.Width, this.Height));
-		region.Exclude(new Rectangle(intHandle, intHandle, this.Width - 2 * intHandle, this.Height - 2 * intHandle));
-		this.Region = region;
+		// The target stays in front of the frame, so it is seen and clicked inside it; the frame
+		// and its handles show in the margin around it.
+		controlTarget.BringToFront();
 		this.Invalidate();
 	}
 
