@@ -6,5 +6,5 @@ set -euo pipefail
 stubs="$(cd "$(dirname "$0")" && pwd)"
 program="${1:?DataFormsDemo or LorvaNor}"
 cd "$stubs/../005_LorvaNor/src/$program/bin/Debug/net48"
-export MONO_IOMAP=all FONTCONFIG_FILE="$stubs/fonts.conf"
+. "$stubs/env.sh"
 exec mono "$program.exe"

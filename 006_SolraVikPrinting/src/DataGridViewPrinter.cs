@@ -11,6 +11,7 @@ using System.ComponentModel;
 
 namespace SolraVik.Printing
 {
+	[LicenseProvider(typeof(SolraVik.Licensing.DorvoZa))]
 	public class DataGridViewPrinter
 	{
         string stringFreeEdition = " - DataGridViewPrinter.Net Free Edition (c) SolraVik www.vendor.example/net";
@@ -218,7 +219,8 @@ namespace SolraVik.Printing
                 CellFormat.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.LineLimit;
                 CellFormat.Alignment = StringAlignment.Center;
 
-                RectangleF CellBounds = new RectangleF(this.LeftMargin, this.TopMargin + this.HeaderHeight + ((this.RowCount -initialRowCount + 1) * (TheDataGridView.Font.SizeInPoints + 10)), this.PageWidth - this.LeftMargin - this.RightMargin, (this.FooterHeight / 3 * 2));
+                // The totals line sits under the last row, where the red line is drawn.
+                RectangleF CellBounds = new RectangleF(this.LeftMargin, this.CellPositionY, this.PageWidth - this.LeftMargin - this.RightMargin, (this.FooterHeight / 3 * 2));
 
                
                 // crta crvenu liniju
@@ -248,7 +250,7 @@ namespace SolraVik.Printing
                                 case "Center": CellFormat.Alignment = StringAlignment.Center; break;
                             }
 
-                            RectangleF CellCounterBounds = new RectangleF(left, this.TopMargin + this.HeaderHeight + ((this.RowCount - initialRowCount + 1) * (TheDataGridView.Font.SizeInPoints + 10)), columnwidth, (TheDataGridView.Font.SizeInPoints + 10));
+                            RectangleF CellCounterBounds = new RectangleF(left, this.CellPositionY, columnwidth, (TheDataGridView.Font.SizeInPoints + 10));
 
                             if ( left + columnwidth <= this.PageWidth - this.RightMargin)
                             {
@@ -387,7 +389,7 @@ namespace SolraVik.Printing
                             // Decimal values are parsed from their text and reformatted with the
                             // grid column's format string; the cast assumes the column is a text
                             // box column.
-                            if (myColumn.DataType == typeof(System.Decimal))
+                            if (myColumn.DataType == typeof(System.Decimal) && !currentRow.IsNull(myColumn))
                             {
                                 DataGridViewTextBoxColumn column = (DataGridViewTextBoxColumn)TheDataGridView.Columns[myColumn.ColumnName];
                                 g.DrawString(Decimal.Parse(currentRow[myColumn.ColumnName].ToString()).ToString(column.DefaultCellStyle.Format), TheDataGridView.Font, ForeBrush, r2, CellFormat);
@@ -404,7 +406,7 @@ namespace SolraVik.Printing
                                     myColumn.ExtendedProperties["SUM"] = Decimal.Parse(myColumn.ExtendedProperties["SUM"].ToString()) + Decimal.Parse(currentRow[myColumn.ColumnName].ToString());        
                                 }
                             }
-                            else if (myColumn.DataType == typeof(System.DateTime))
+                            else if (myColumn.DataType == typeof(System.DateTime) && !currentRow.IsNull(myColumn))
                             {
                                 string myDate;
                                 // ne prikazuj vrijeme ukoliko je 00:00
@@ -553,8 +555,6 @@ namespace SolraVik.Printing
                 for (int i = 0; i < TheTable.PrimaryKey.Length; i++)
 				{
 					//  Sad moramo iscitati state grida u startu na split sekonda?!!!
-                    DataGridViewCell activeCell = TheDataGridView.CurrentCell;
-
 					{
 						int columnCount = 0;
 						foreach (DataGridViewColumn myColumn in TheDataGridView.Columns)
@@ -566,7 +566,7 @@ namespace SolraVik.Printing
 							columnCount++;
 						}	
 					}
-                    keys.Add(TheDataGridView[activeCell.ColumnIndex,activeCell.RowIndex].Value);
+                    keys.Add(TheDataGridView.CurrentCell.Value);
 				}
 				Cursor.Current = Cursors.Default;
 

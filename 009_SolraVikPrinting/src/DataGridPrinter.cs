@@ -11,6 +11,7 @@ namespace SolraVik.Printing{
     /// <summary>
     ///     Summary description for DataGridPrinter.
     /// </summary>
+    [System.ComponentModel.LicenseProvider(typeof(SolraVik.Licensing.DorvoZa))]
     public class DataGridPrinter{
         #region Members
 
@@ -524,7 +525,7 @@ namespace SolraVik.Printing{
 
                             if(leftMargin + columnwidth <= PageWidth - RightMargin) 
                             {
-                                if(TheDataColumn.DataType==typeof(decimal))
+                                if(TheDataColumn.DataType==typeof(decimal) && !TheCurrentDataRow.IsNull(TheDataColumn))
                                 {
                                     // Decimal columns must have a DataGridTextBoxColumn style,
                                     // because its Format string formats the value.
@@ -560,7 +561,7 @@ namespace SolraVik.Printing{
                                     }
 
                                 }
-                                else if(TheDataColumn.DataType==typeof(DateTime))
+                                else if(TheDataColumn.DataType==typeof(DateTime) && !TheCurrentDataRow.IsNull(TheDataColumn))
                                 {
                                     string strDateTime;
                                     // A value whose time part is midnight prints as a short date
@@ -710,9 +711,9 @@ namespace SolraVik.Printing{
 
                     //find table column number
                     int nCurrent=0;
-                    // This needs the grid to hold a table style mapped to TheTable.TableName. If
-                    // no style matches a key column, ColumnNumber stays 0.
-                    foreach (DataGridColumnStyle TheTempDataGridColumnStyle in TheDataGrid.TableStyles[TheTable.TableName].GridColumnStyles)
+                    // Columns are counted in the resolved table style, the grid's own or the one
+                    // built like it. If no style matches a key column, ColumnNumber stays 0.
+                    foreach (DataGridColumnStyle TheTempDataGridColumnStyle in TheDataGridTableStyle.GridColumnStyles)
                     {
                         if(TheTempDataGridColumnStyle.MappingName == TheTable.PrimaryKey[nPrimaryIndex].ColumnName)
                         {
