@@ -98,13 +98,9 @@ namespace SolraVik.Forms.MasterDetail
 			//postavljanje izvora podataka na grid
 			this.dataGrid1.DataSource = this.opDataSet;
 
-			//za svaki DataTable u DataSetu kreira se odgovarajuci stil u datagridu za prikaz
-			foreach (DataTable dataTable in this.opDataSet.Tables)
-			{
-				// Each style is keyed by table name. Without a style a table falls back to default
-				// columns and loses the formatting and checkboxes below.
-				this.CreateDataGridTableStyle(dataTable);
-			}
+			// The style of the table shown is made each time the grid shows a table (see
+			// dataGrid1_DataSourceChanged).
+			this.dataGrid1.DataSourceChanged += new System.EventHandler(this.dataGrid1_DataSourceChanged);
 			
 			// naslov forme i grida je DataSet.DataSetName
 			this.dataGrid1.CaptionText = paramDataSet.DataSetName;
@@ -422,9 +418,10 @@ namespace SolraVik.Forms.MasterDetail
 				string tempOperator = this.comboBoxOperator.Text;
 
 				// Rebinding to the view manager with an empty member and then navigating back to
-				// the saved DataMember reopens the same child table, now filtered.
+				// the saved DataMember reopens the same child table, now filtered. Mono starts the
+				// DataMember of a table under the DataSet with a dot, which NavigateTo adds itself.
 				this.dataGrid1.SetDataBinding(Pregled, "");
-				this.dataGrid1.NavigateTo(0, tempDataMember);
+				this.dataGrid1.NavigateTo(0, tempDataMember.TrimStart('.'));
 
 				//vracanje u prvobitno stanje, nakon prikaza odabranog datamembera u gridu
 				this.comboBoxPolja.Text = tempPolja;
@@ -502,7 +499,7 @@ namespace SolraVik.Forms.MasterDetail
 
 		/// <summary>
 		/// Clears the current table's rows, then runs the join query built from the DataSet
-		/// relations, ordered by primary key. The rows go into the table named TableName + "View".
+		/// relations, ordered by primary key, into that table again.
 		/// </summary>
 		private void RefreshDataGrid()
 		{
@@ -520,13 +517,21 @@ namespace SolraVik.Forms.MasterDetail
 
 				//--------------------------------------------------------------
 				//popunavanje podacima koji se azuriraju - osvjezavanje podataka, mozda nece stici join-ani podaci, pa se radi nova inicijalizacija DS-a, za kompletne redove
-				object[] arrayExcludedTableNames = new object[] {};
-				// The excluded-table list is empty, so every table related in the DataSet takes
-				// part in the join.
+				// The table's lookup columns are left out of the select list; the join brings them
+				// from the parent tables again.
+				ArrayList arrayListLookUpColumns = new ArrayList();
+				foreach (DataColumn dataColumn in this.opDataSet.Tables[this.GetDataMemberTableName()].Columns)
+				{
+					if (dataColumn.ExtendedProperties["LookUp"] != null && dataColumn.ExtendedProperties["LookUp"].ToString() == true.ToString())
+					{
+						arrayListLookUpColumns.Add(dataColumn.ColumnName);
+					}
+				}
+				object[] arrayExcludedTableNames = arrayListLookUpColumns.ToArray();
 				string tempJoinString = SolraVik.DBUtilities.DataTableUtilities.GetSQLJoinStringForTablesInDataSet(this.opDataSet, this.opDataSet.Tables[this.GetDataMemberTableName()].TableName, null, arrayExcludedTableNames);
 				string tempOrderString = SolraVik.DBUtilities.DataTableUtilities.GetOrderByPrimaryKey(this.opDataSet.Tables[this.GetDataMemberTableName()]);
 				this.opAdapter = new OleDbDataAdapter(tempJoinString + tempOrderString, oleDbConnection);
-				this.opAdapter.Fill(this.opDataSet, this.opDataSet.Tables[this.GetDataMemberTableName()].TableName + "View");
+				this.opAdapter.Fill(this.opDataSet, this.opDataSet.Tables[this.GetDataMemberTableName()].TableName);
 
 				//3. AZURIRANJE DataGrida - postavljanje izvora podataka na grid, sa novim podacima
 				this.dataGrid1.DataSource = this.opDataSet;
@@ -1113,6 +1118,25 @@ namespace SolraVik.Forms.MasterDetail
 		private void Pregled_Load(object sender, System.EventArgs e)
 		{
 			this.Location = new Point(0, 0);
+		}
+
+		/// <summary>
+		/// Only the table shown has a style in TableStyles, made when the grid shows it: Mono's
+		/// DataGrid fails when it navigates into a table whose style is already there, and it drops
+		/// the links to child rows of a style that comes with its own columns, so the style is added
+		/// empty and the grid makes the columns. Mono raises no Navigate event either, so the field
+		/// and operator lists are refilled here.
+		/// </summary>
+		private void dataGrid1_DataSourceChanged(object sender, System.EventArgs e)
+		{
+			this.dataGrid1.TableStyles.Clear();
+			if (this.GetDataMemberTableName() != "")
+			{
+				DataGridTableStyle dtgTableStyle = new DataGridTableStyle();
+				dtgTableStyle.MappingName = this.GetDataMemberTableName();
+				this.dataGrid1.TableStyles.Add(dtgTableStyle);
+			}
+			this.dataGrid1_Navigate(sender, null);
 		}
 
 		/// <summary>

@@ -147,7 +147,8 @@ namespace System.Data.OleDb
 
 		/// <summary>
 		/// Rows of one key share FK_NAME and come in column order. SQLite keeps no key names, so a key
-		/// is named after its parent and child tables, numbered when the child has more of them.
+		/// is named after its parent and child tables, with the key's number between them when the
+		/// child has more keys to that parent; the name ends with the child's, as the callers expect.
 		/// </summary>
 		internal DataTable ForeignKeys(object[] restrictions)
 		{
@@ -155,6 +156,7 @@ namespace System.Data.OleDb
 				"FK_TABLE_CATALOG", "FK_TABLE_SCHEMA", "FK_TABLE_NAME", "FK_COLUMN_NAME", "ORDINAL:int", "FK_NAME");
 			foreach (string tableName in TableNames())
 			{
+				Dictionary<long, string> names = new Dictionary<long, string>();
 				// foreign_key_list: id, seq, table, from, to, on_update, on_delete, match
 				foreach (object[] key in Query("PRAGMA foreign_key_list(" + Quote(tableName) + ")"))
 				{
@@ -166,8 +168,18 @@ namespace System.Data.OleDb
 					long id = Convert.ToInt64(key[0]);
 					// A key naming no parent column refers to the parent's primary key.
 					object parentColumn = key[4] == DBNull.Value ? PrimaryKeyColumn(parent, Convert.ToInt32(key[1])) : key[4];
+					string name;
+					if (!names.TryGetValue(id, out name))
+					{
+						name = parent + tableName;
+						if (names.ContainsValue(name))
+						{
+							name = parent + id + tableName;
+						}
+						names[id] = name;
+					}
 					table.Rows.Add(null, null, parent, parentColumn, null, null, tableName, key[3],
-						Convert.ToInt32(key[1]) + 1, parent + tableName + (id == 0 ? "" : id.ToString()));
+						Convert.ToInt32(key[1]) + 1, name);
 				}
 			}
 			return table;

@@ -90,6 +90,22 @@ namespace DataForms.Tests
 			throw new InvalidOperationException("No button '" + text + "' on " + parent.Text);
 		}
 
+		/// <summary>Types a path into a file dialog's file name box and clicks Open.</summary>
+		public static Action<Form> ChooseFile(string path)
+		{
+			return delegate(Form form)
+			{
+				foreach (Control control in form.Controls)
+				{
+					if (control is ComboBox && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
+					{
+						control.Text = path;
+					}
+				}
+				Button(form, "Open").PerformClick();
+			};
+		}
+
 		/// <summary>A message box's message (Mono paints it from a private field), else the title.</summary>
 		private static string TextOf(Form form)
 		{

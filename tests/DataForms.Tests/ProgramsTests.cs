@@ -81,6 +81,20 @@ namespace DataForms.Tests
 			}
 		}
 
+		[Theory, MemberData(nameof(Programs))]
+		public void OpenMdbNamesTheChosenFileInTheTitle(string program)
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Salon))
+			using (Form main = MainWindow(program))
+			{
+				main.Show();
+				Dialogs.Run(() => Menu(main, "&Database", "Open &MDB"), Dialogs.ChooseFile(db.FileName));
+
+				Assert.Equal("DataForms.Net Demo - database: " + db.FileName, main.Text);
+				Assert.StartsWith("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + db.FileName, Settings.getConnectionString());
+			}
+		}
+
 		[Fact]
 		public void SelectTableCancelOpensNothing()
 		{
