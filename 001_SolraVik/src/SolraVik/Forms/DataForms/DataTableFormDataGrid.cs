@@ -53,6 +53,9 @@ namespace SolraVik.Forms.DataForms
             private SolraVik.Controls.MCComboBox mcComboBoxRecordStates;
             private object[,] arrayCalculatedColumns;
             public System.Data.DataRow DialogResultSelectedDataRow;
+            private ArrayList arrayListFilters = new ArrayList();
+            private string stringSearch = "";
+            private DateTime dateTimeLastSearchKey;
         #endregion
 
             public DataTableFormDataGrid(
@@ -349,7 +352,9 @@ namespace SolraVik.Forms.DataForms
                             }
                             colStyle.MappingName = col.ColumnName;
                             colStyle.HeaderText = col.ColumnName;
-
+                            // A click on a cell puts the keys into the cell's text box, so typing
+                            // there searches too.
+                            colStyle.TextBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.dataGrid1_KeyPress);
                             dg.GridColumnStyles.Add(colStyle);
                         }
                         else
@@ -542,6 +547,16 @@ namespace SolraVik.Forms.DataForms
 
             private void buttonFind_Click(object sender, System.EventArgs e)
             {
+                  try
+                  {
+                        Form frmFilter = new DataTableFilterForm(this, arrayListFilters, dataTableMain);
+                        frmFilter.ShowDialog();
+                  }
+                  catch (System.Exception exc)
+                  {
+                        MessageBox.Show(exc.Message.ToString());
+                        Cursor.Current = Cursors.Default;
+                  }
             }
 
             private void buttonEdit_Click(object sender, System.EventArgs e)
@@ -1583,6 +1598,7 @@ namespace SolraVik.Forms.DataForms
             {
                   try
                   {
+                        this.arrayListFilters = paramFilterStrings;
                         string filterString = "";
                         for (int i = 0; i < paramFilterStrings.Count; i++)
                         {
@@ -1639,8 +1655,39 @@ namespace SolraVik.Forms.DataForms
                     this.Close();
             }
 
+            /// <summary>
+            /// Jump-to-row search, as in DataTableForm: the characters typed within two seconds of
+            /// each other make the search text. The first row whose value in the current column
+            /// starts with it, or for a number equals it, becomes current.
+            /// </summary>
             private void dataGrid1_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
             {
+                  try
+                  {
+                        if (DateTime.Now - dateTimeLastSearchKey > TimeSpan.FromSeconds(2))
+                        {
+                              stringSearch = "";
+                        }
+                        dateTimeLastSearchKey = DateTime.Now;
+                        stringSearch += e.KeyChar.ToString();
+
+                        CurrencyManager currencyManager = (CurrencyManager)this.BindingContext[dataGrid1.DataSource, dataGrid1.DataMember];
+                        DataColumn column = dataTableMain.Columns[dataGrid1.TableStyles[dataTableMain.TableName].GridColumnStyles[dataGrid1.CurrentCell.ColumnNumber].MappingName];
+                        bool boolNumeric = column.DataType != typeof(string) && column.DataType != typeof(DateTime) && column.DataType != typeof(bool);
+                        for (int i = 0; i < currencyManager.Count; i++)
+                        {
+                              string value = ((DataRowView)currencyManager.List[i])[column.ColumnName].ToString();
+                              if (boolNumeric ? value == stringSearch : value.StartsWith(stringSearch, StringComparison.CurrentCultureIgnoreCase))
+                              {
+                                    currencyManager.Position = i;
+                                    break;
+                              }
+                        }
+                  }
+                  catch (System.Exception)
+                  {
+                        System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+                  }
             }
 
 

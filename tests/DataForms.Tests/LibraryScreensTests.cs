@@ -1,0 +1,106 @@
+extern alias sysdata;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using sysdata::System.Data;
+using SolraVik.Forms.DataForms;
+using Xunit;
+
+namespace DataForms.Tests
+{
+	/// <summary>The library's screens that no program opens, opened as a caller would.</summary>
+	public class LibraryScreensTests
+	{
+		/// <summary>The DataGrid table window, disconnected, changes kept until Save.</summary>
+		private static DataTableFormDataGrid GridWindow(TestDatabase db, string table)
+		{
+			DataTableFormDataGrid form = new DataTableFormDataGrid("Narudzbe", db.ConnectionString, table, true, false, true,
+				null, null, null, null, false, true, 8, true);
+			form.Show();
+			return form;
+		}
+
+		private static DataGrid Grid(Form form)
+		{
+			return (DataGrid)form.Controls["dataGrid1"];
+		}
+
+		private static void CurrentRow(Form form, int row)
+		{
+			Grid(form).CurrentCell = new DataGridCell(row, 0);
+		}
+
+		[Fact]
+		public void DataGridWindowAddsEditsDeletesAndSaves()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Salon))
+			using (Form form = GridWindow(db, "Klijenti"))
+			{
+				DataTable clients = (DataTable)Grid(form).DataSource;
+				Assert.Equal(3, clients.Rows.Count);
+
+				Dialogs.Run(Dialogs.Button(form, "Add").PerformClick, add =>
+				{
+					DataTableFormTests.Field(add, "PrezimeIme").Text = "Novak Luka";
+					Dialogs.Click("Accept")(add);
+				});
+				CurrentRow(form, clients.Rows.IndexOf(clients.Rows.Find(2)));
+				Dialogs.Run(Dialogs.Button(form, "Edit").PerformClick, edit =>
+				{
+					DataTableFormTests.Field(edit, "Telefon").Text = "095555";
+					Dialogs.Click("Accept")(edit);
+				});
+				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Klijenti WHERE Sifra=4"));
+
+				List<string> saved = Dialogs.Run(Dialogs.Button(form, "Save").PerformClick);
+				Assert.Equal(new[] { "Save operation completed successfully." }, saved);
+				Assert.Equal("Novak Luka", db.Scalar("SELECT PrezimeIme FROM Klijenti WHERE Sifra=4"));
+				Assert.Equal("095555", db.Scalar("SELECT Telefon FROM Klijenti WHERE Sifra=2"));
+
+				int row = clients.DefaultView.Cast<DataRowView>().ToList().FindIndex(r => (int)r["Sifra"] == 4);
+				CurrentRow(form, row);
+				Grid(form).Select(row);
+				Assert.Equal(new[] { "Do you want to delete the selected rows (1 pcs) ?" },
+					Dialogs.Run(Dialogs.Button(form, "Delete").PerformClick, Dialogs.Click("Yes")));
+				Dialogs.Run(Dialogs.Button(form, "Save").PerformClick);
+				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Klijenti WHERE Sifra=4"));
+			}
+		}
+
+		[Fact]
+		public void DataGridWindowFiltersFindsByTypingAndPrints()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Salon))
+			using (Form form = GridWindow(db, "Klijenti"))
+			{
+				DataTable clients = (DataTable)Grid(form).DataSource;
+				Dialogs.Run(Dialogs.Button(form, "Filter").PerformClick, filter =>
+				{
+					filter.Controls["comboBoxColumns"].Text = "Aktivan";
+					filter.Controls["comboBoxOperator"].Text = "=";
+					filter.Controls["textBoxFind"].Text = "true";
+					Dialogs.Click("Add")(filter);
+					Dialogs.Click("Accept")(filter);
+				});
+				Assert.Equal(2, clients.DefaultView.Count);
+				Dialogs.Run(Dialogs.Button(form, "Filter").PerformClick, filter =>
+				{
+					((ComboBox)filter.Controls["mcComboBoxFilters"]).SelectedIndex = 1;
+					((ListBox)filter.Controls["listBox1"]).Items.Clear();
+					Dialogs.Click("Accept")(filter);
+				});
+				Assert.Equal(3, clients.DefaultView.Count);
+
+				DataGrid grid = Grid(form);
+				grid.CurrentCell = new DataGridCell(0, 1);
+				TextBox cell = ((DataGridTextBoxColumn)grid.TableStyles[0].GridColumnStyles[1]).TextBox;
+				MethodInfo keyPress = typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance);
+				keyPress.Invoke(cell, new object[] { new KeyPressEventArgs('k') });
+				Assert.Equal("Kovac Maja", grid[grid.CurrentRowIndex, 1]);
+
+				Assert.Equal(new[] { "" }, Dialogs.Run(Dialogs.Button(form, "Print").PerformClick).Select(t => t.Trim()));
+			}
+		}
+	}
+}
