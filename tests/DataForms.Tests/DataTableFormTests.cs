@@ -14,7 +14,7 @@ namespace DataForms.Tests
 	public class DataTableFormTests
 	{
 		/// <summary>The table window as Tables › Select table opens it: disconnected, auto-save, changes allowed.</summary>
-		public static DataTableForm TableWindow(TestDatabase db, string table, bool autoSave = true)
+		internal static DataTableForm TableWindow(TestDatabase db, string table, bool autoSave = true)
 		{
 			DataTableForm form = new DataTableForm("DataForms.Net Demo", db.ConnectionString, table, true, autoSave, true,
 				null, null, null, null, false, true, 8, true);
@@ -22,13 +22,13 @@ namespace DataForms.Tests
 			return form;
 		}
 
-		public static DataGridView Grid(Form form)
+		internal static DataGridView Grid(Form form)
 		{
 			return (DataGridView)form.Controls["dataGrid1"];
 		}
 
 		/// <summary>Makes the grid row with this Sifra current and selected, as a click does.</summary>
-		public static void SelectRow(Form form, int sifra)
+		internal static void SelectRow(Form form, int sifra)
 		{
 			DataGridView grid = Grid(form);
 			DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => (int)r.Cells["Sifra"].Value == sifra);
@@ -37,7 +37,7 @@ namespace DataForms.Tests
 			row.Selected = true;
 		}
 
-		public static Control Field(Form form, string name)
+		internal static Control Field(Form form, string name)
 		{
 			return form.Controls.Cast<Control>().First(c => c.Name == name);
 		}

@@ -1,10 +1,12 @@
 extern alias sysdata;
 using System.Collections.Generic;
+using System.Data.OleDb;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using sysdata::System.Data;
 using SolraVik.Forms.DataForms;
+using SolraVik.Forms.Documents;
 using Xunit;
 
 namespace DataForms.Tests
@@ -101,6 +103,64 @@ namespace DataForms.Tests
 
 				Assert.Equal(new[] { "" }, Dialogs.Run(Dialogs.Button(form, "Print").PerformClick).Select(t => t.Trim()));
 			}
+		}
+
+		private static DataTable Load(TestDatabase db, string table)
+		{
+			DataTable loaded = new DataTable(table);
+			OleDbDataAdapter adapter = new OleDbDataAdapter("SELECT * FROM " + table, new OleDbConnection(db.ConnectionString));
+			adapter.Fill(loaded);
+			adapter.FillSchema(loaded, SchemaType.Source);
+			return loaded;
+		}
+
+		[Fact]
+		public void DocumentsViewerSearchesPrintsAndOpensAndDeletesThroughTheCallbacks()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Shop))
+			{
+				DataTable orders = Load(db, "Narudzbe");
+				DocumentCallbacks.Calls.Clear();
+				using (Form viewer = new DocumentsViewer("Trgovina", orders, typeof(DocumentCallbacks).Assembly.Location,
+					typeof(DocumentCallbacks).FullName, "Open", "Delete", true, false, true, false, true, 8))
+				{
+					viewer.Show();
+					viewer.Controls["comboBoxPolja"].Text = "Opis";
+					viewer.Controls["comboBoxOperator"].Text = "like";
+					viewer.Controls["textBoxTrazi"].Text = "tre%";
+					Dialogs.Button(viewer, "Traži").PerformClick();
+					Assert.Equal("treca", Assert.Single(orders.DefaultView.Cast<DataRowView>())["Opis"]);
+					orders.DefaultView.RowFilter = "";
+
+					Assert.Single(Dialogs.Run(Dialogs.Button(viewer, "Ispis").PerformClick));
+
+					DataGrid grid = Grid(viewer);
+					grid.CurrentCell = new DataGridCell(1, 3);
+					Dialogs.Button(viewer, "Otvori").PerformClick();
+					Assert.Equal("Open 1,2 True,False,True", Assert.Single(DocumentCallbacks.Calls));
+
+					grid.Select(1);
+					Dialogs.Run(Dialogs.Button(viewer, "Briši").PerformClick, Dialogs.Click("Yes"));
+					Assert.Equal("Delete 1,2", DocumentCallbacks.Calls[1]);
+					Assert.Equal(DataRowState.Deleted, orders.Select(null, null, DataViewRowState.Deleted).Single().RowState);
+				}
+			}
+		}
+	}
+
+	/// <summary>The open and delete methods a caller of DocumentsViewer names, found by reflection.</summary>
+	public static class DocumentCallbacks
+	{
+		public static readonly List<string> Calls = new List<string>();
+
+		public static void Open(object[] key, Form mdiParent, bool allowAdd, bool allowEdit, bool allowDelete, bool configMode, bool printBackColor)
+		{
+			Calls.Add("Open " + string.Join(",", key) + " " + allowAdd + "," + allowEdit + "," + allowDelete);
+		}
+
+		public static void Delete(object[] key)
+		{
+			Calls.Add("Delete " + string.Join(",", key));
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace DataForms.Tests
 			get { return new[] { new object[] { "DataFormsDemo" }, new object[] { "LorvaNor" } }; }
 		}
 
-		public static Form MainWindow(string program)
+		internal static Form MainWindow(string program)
 		{
 			Form main = program == "LorvaNor" ? (Form)new lorvanor::LorvaNor.DataFormsDemo() : new demo::DataFormsDemo.DataFormsDemo();
 			main.WindowState = FormWindowState.Normal;
@@ -28,14 +28,14 @@ namespace DataForms.Tests
 		}
 
 		/// <summary>Clicks the menu item at the given path of texts, as a user does.</summary>
-		public static void Menu(Form main, string menu, string item)
+		internal static void Menu(Form main, string menu, string item)
 		{
 			MenuItem parent = main.Menu.MenuItems.Cast<MenuItem>().Single(m => m.Text == menu);
 			parent.MenuItems.Cast<MenuItem>().Single(m => m.Text == item).PerformClick();
 		}
 
 		/// <summary>Opens the database file through Settings, as Open MDB does after its file dialog.</summary>
-		public static void OpenFile(TestDatabase db)
+		internal static void OpenFile(TestDatabase db)
 		{
 			Settings.setDatabasePath(db.FileName);
 			Settings.setMDBConnectionString();
