@@ -148,6 +148,36 @@ namespace DataForms.Tests
 		}
 	}
 
+	/// <summary>AddNewForm given the expression columns that DataTableUtilities.SetExpressionColumns finds.</summary>
+	public class ExpressionColumnTests
+	{
+		[Fact]
+		public void EditingAnOperandOrTheTotalSolvesTheOther()
+		{
+			using (TestDatabase db = new TestDatabase(@"CREATE TABLE Stavke (Sifra INT PRIMARY KEY, Naziv VARCHAR(30), FakturnaCijena DECIMAL(10,2), Kolicina DECIMAL(10,2));"))
+			{
+				DataTable items = SolraVik.DBUtilities.DataSetUtilities.CreateDataSetWithTables(new[] { "Stavke" }, db.ConnectionString).Tables["Stavke"];
+				object[,] expressions = SolraVik.DBUtilities.DataTableUtilities.SetExpressionColumns(items);
+				Assert.Equal(new object[] { "FakturnaCijena", "Kolicina" }, (object[])expressions[0, 3]);
+
+				using (AddNewForm add = new AddNewForm(db.ConnectionString, "Stavke", items, true, false, null, null, null, null, false, null, expressions, null, null, null))
+				{
+					add.Show();
+					Control price = DataTableFormTests.Field(add, "FakturnaCijena");
+					Control quantity = DataTableFormTests.Field(add, "Kolicina");
+					Control total = DataTableFormTests.Field(add, "FakturnaVrijednost");
+					price.Text = "12.5";
+					quantity.Text = "4";
+					Assert.Equal(50m, decimal.Parse(total.Text));
+
+					total.Text = "100";
+					typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(total, new object[] { System.EventArgs.Empty });
+					Assert.Equal(25m, decimal.Parse(price.Text));
+				}
+			}
+		}
+	}
+
 	/// <summary>The open and delete methods a caller of DocumentsViewer names, found by reflection.</summary>
 	public static class DocumentCallbacks
 	{
