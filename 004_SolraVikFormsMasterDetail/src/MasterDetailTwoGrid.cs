@@ -43,6 +43,7 @@ namespace SolraVik.Forms.MasterDetail
         private DataTable dataTableMasterView;
         private DataTable dataTableDetail;
         private DataTable dataTableDetailView;
+        private string stringDetailViewSelect;
 
         public MasterDetailTwoGrid(string paramPodaciFirme, string paramConnectionString, string paramMasterTableName, string paramDetailTableName, ArrayList paramHideDetailTableColumns, bool paramDisconectedMode, DataRow paramDataRow, string paramPostProcessingAssemblyPath, string paramPostProcessingAssemblyType, string paramPostProcessingAssemblyFunction, bool paramDocumentDetailTableAllowAdd, bool paramDocumentDetailTableAllowEdit, bool paramDocumentDetailTableAllowDelete, bool paramConfigMode)
 		{    
@@ -168,6 +169,7 @@ namespace SolraVik.Forms.MasterDetail
                 this.connectionMasterDetail);
 
             opAdapter.Fill(dataSetMasterDetail, dataTableDetail.TableName + "View");
+            stringDetailViewSelect = opAdapter.SelectCommand.CommandText;
             dataTableDetailView = dataSetMasterDetail.Tables[dataTableDetail.TableName + "View"];
             DataTableUtilities.CreateComputedColumns(dataTableDetailView);
 
@@ -182,11 +184,14 @@ namespace SolraVik.Forms.MasterDetail
                 i++;
             }
             dataTableDetailView.PrimaryKey = dcKeys;
+            RefreshDataGrid();
+            currencyManagerMasterViewMain_PositionChanged(currencyManagerMasterViewMain, EventArgs.Empty);
 
             dataGrid2.DataSource = dataTableDetailView;
             dataGrid2.CaptionText = dataTableDetail.TableName.ToString();
 
             CreateDataGridTableStyle();
+            dataGrid2.TableStyles.Add(TheDataGridTableStyle);
 
             this.Text = dataTableMaster.TableName + " - " + dataTableDetail.TableName;
 
@@ -335,8 +340,8 @@ namespace SolraVik.Forms.MasterDetail
         }
         
         /// <summary>
-        /// Reloads the base detail table, not the view, on its own connection, which is opened and
-        /// closed here. The rows are cleared first so rows deleted in the database do not stay
+        /// Reloads the base detail table and the view the grid shows, on its own connection, which
+        /// is opened and closed here. The rows are cleared first so rows deleted in the database do not stay
         /// behind in memory.
         /// </summary>
         private void RefreshDataGrid()
@@ -351,6 +356,12 @@ namespace SolraVik.Forms.MasterDetail
 
                 dataSetMasterDetail.Tables[dataTableDetail.TableName.ToString()].Rows.Clear();
                 opAdapter.Fill(dataSetMasterDetail, dataTableDetail.TableName.ToString());
+                // Mono's DataGrid keeps its old rows when the table it shows is cleared and
+                // refilled, so the grid lets go of the view meanwhile.
+                dataGrid2.DataSource = null;
+                dataTableDetailView.Rows.Clear();
+                new OleDbDataAdapter(stringDetailViewSelect, connectionMasterDetailRefresh).Fill(dataTableDetailView);
+                dataGrid2.DataSource = dataTableDetailView;
 
                 connectionMasterDetailRefresh.Close();
 
@@ -543,7 +554,7 @@ namespace SolraVik.Forms.MasterDetail
 
         /// <summary>
         /// Builds a full detail key. The master key values come first, taken from the master key
-        /// controls. The remaining detail key columns are read from the current row of dataGrid1 by
+        /// controls. The remaining detail key columns are read from the current row of dataGrid2 by
         /// column position. Example: with one master key column and three detail key columns, grid
         /// columns 1 and 2 of the current row supply the last two values. Returns null after
         /// showing the error.
@@ -563,14 +574,14 @@ namespace SolraVik.Forms.MasterDetail
                 }
                 
                 DataGridCell dataGridCell = new DataGridCell();
-                dataGridCell.RowNumber = dataGrid1.CurrentRowIndex;
+                dataGridCell.RowNumber = dataGrid2.CurrentRowIndex;
 
                 // This relies on the grid column order matching the detail key order from the
                 // position where the master part ends.
                 for ( int z = primaryKeyList.Count; z < dataSetMasterDetail.Tables[dataTableDetail.TableName].PrimaryKey.Length; z++)
                 {
                     dataGridCell.ColumnNumber = z;
-                    primaryKeyList.Add(dataGrid1[dataGridCell]);
+                    primaryKeyList.Add(dataGrid2[dataGridCell]);
                 }
 
                 Cursor.Current = Cursors.Default;
@@ -585,9 +596,8 @@ namespace SolraVik.Forms.MasterDetail
         }
 
         /// <summary>
-        /// One control per master key column, matched by position.
-        /// arrayListMasterTablePrimaryKeyControls must hold at least as many controls as the master
-        /// key has columns, in key order, or the cast or index fails and null is returned.
+        /// The key of the master row selected in dataGrid1, in key order. With no master row the
+        /// cast fails and null is returned.
         /// </summary>
         private object[] GetMasterPrimaryKeyArray()
         {
@@ -597,12 +607,10 @@ namespace SolraVik.Forms.MasterDetail
 
                 ArrayList primaryKeyList = new ArrayList();
 
-                int ii = 0; // COUNTER ZA POMOĆ PRI DODAVANJU U ARRAYLIST ZAPISA PK KOLONA POSTO opAdapter... NE DAJE REDOM PK...
+                DataRowView dataRowViewMaster = (DataRowView)currencyManagerMasterViewMain.Current;
                 foreach (DataColumn dcMaster in dataSetMasterDetail.Tables[dataTableMaster.TableName].PrimaryKey)
                 {
-                    Control control = (Control)arrayListMasterTablePrimaryKeyControls[ii];
-                    primaryKeyList.Add(control.Text);
-                    ii++;
+                    primaryKeyList.Add(dataRowViewMaster[dcMaster.ColumnName]);
                 }
 
                 Cursor.Current = Cursors.Default;
@@ -887,15 +895,17 @@ namespace SolraVik.Forms.MasterDetail
         #region buttonDodaj_Click  i ArrayList ColumnHiding & ColumnValues
 
         /// <summary>
-        /// After the dialog closes, the grid is reloaded only in connected mode. In disconnected
-        /// mode the new row stays in memory and is not read back from the database.
+        /// The form adds the row to the detail table, and in connected mode also saves it, after
+        /// which the grid is reloaded. In disconnected mode the new row stays in memory; the view
+        /// the grid shows takes it from the detail table.
         /// </summary>
         private void buttonDodaj_Click(object sender, System.EventArgs e)
         {
             try
             {
-                Form forma = new AddNewForm(this.opConnectionString, dataTableDetail, true, GetDoNotShowColumns(), GetDoNotShowColumnsValues(), (DataRow)null, (DataTable)null, this.boolConfigMode, (object[,])null, (object[,])null);
+                Form forma = new AddNewForm(this.opConnectionString, dataTableDetail.TableName, dataTableDetail, true, !this.boolDisconectedMode, AddNewForm.HiddenColumnsExtraData(GetDoNotShowColumns(), GetDoNotShowColumnsValues()), (DataRow)null, (DataTable)null, this.boolConfigMode, (object[,])null, (object[,])null, this.stringPostProcessingAssemblyPath, this.stringPostProcessingAssemblyType, this.stringPostProcessingAssemblyFunction);
                 forma.ShowDialog();
+                dataTableDetailView.Merge(dataTableDetail, false, MissingSchemaAction.Ignore);
 
                 if (!this.boolDisconectedMode)
                 {
@@ -935,7 +945,7 @@ namespace SolraVik.Forms.MasterDetail
 
         /// <summary>
         /// Must produce values in the same order as GetDoNotShowColumns, since the two lists are
-        /// paired by index. The key values come from the last row of dataTableMaster, and hidden
+        /// paired by index. The key values come from the selected master row, and hidden
         /// columns get their column default.
         /// </summary>
         private ArrayList GetDoNotShowColumnsValues()
@@ -944,7 +954,7 @@ namespace SolraVik.Forms.MasterDetail
 
             for (int i = 0; i < dataTableMaster.PrimaryKey.Length; i++)
             {
-                arrayListDoNotShowColumnsHeaderValue.Add(dataTableMaster.Rows[dataTableMaster.Rows.Count - 1][dataTableMaster.PrimaryKey[i]]);
+                arrayListDoNotShowColumnsHeaderValue.Add(GetMasterPrimaryKeyArray()[i]);
             }
 
             foreach (DataColumn dtDocHide in dataTableDetail.Columns)
@@ -973,10 +983,11 @@ namespace SolraVik.Forms.MasterDetail
             {
                 Cursor.Current = Cursors.WaitCursor;
 
-                Form forma = new AddNewForm(this.opConnectionString, dataTableDetail, true, GetDoNotShowColumns(), GetDoNotShowColumnsValues(), dataTableDetail.Rows.Find(GetPrimaryKeyArray()), (DataTable)null, this.boolConfigMode, (object[,])null, (object[,])null);
+                Form forma = new AddNewForm(this.opConnectionString, dataTableDetail.TableName, dataTableDetail, true, !this.boolDisconectedMode, AddNewForm.HiddenColumnsExtraData(GetDoNotShowColumns(), GetDoNotShowColumnsValues()), dataTableDetail.Rows.Find(GetPrimaryKeyArray()), (DataTable)null, this.boolConfigMode, (object[,])null, (object[,])null, this.stringPostProcessingAssemblyPath, this.stringPostProcessingAssemblyType, this.stringPostProcessingAssemblyFunction);
 
                 Cursor.Current = Cursors.Default;
                 forma.ShowDialog();
+                dataTableDetailView.Merge(dataTableDetail, false, MissingSchemaAction.Ignore);
             }
             catch (Exception exception)
             {
@@ -990,7 +1001,7 @@ namespace SolraVik.Forms.MasterDetail
         #region buttonBrisi_Click, DeleteDataGridRow i DeleteDataGridRows
 
         /// <summary>
-        /// Walks the rows selected in dataGrid1. Both currency managers are moved to each selected
+        /// Walks the rows selected in dataGrid2. Both currency managers are moved to each selected
         /// position so that GetPrimaryKeyArray reads that row. If nothing is selected, only the
         /// current row is offered for deletion.
         /// </summary>
@@ -1003,7 +1014,7 @@ namespace SolraVik.Forms.MasterDetail
 
             for ( int i = 0; i <= cmMdole.Count - 1; i++)
             {
-                if (dataGrid1.IsSelected(i))
+                if (dataGrid2.IsSelected(i))
                 {
                     cmMdolje.Position = i;
                     cmMdole.Position = i;
@@ -1134,18 +1145,30 @@ namespace SolraVik.Forms.MasterDetail
                 stringMasterDataRow = this.GetMasterDataRowString();
             }
 
-            DataGridPrinter dgPrinter = new DataGridPrinter(this.dataGrid1, this.dataTableDetailView, stringPodaciFirme, stringMasterDataRow, true);
+            DataGridPrinter dgPrinter = new DataGridPrinter(this.dataGrid2, this.dataTableDetailView, stringPodaciFirme, stringMasterDataRow, true);
             dgPrinter.PrintPreviewDataGrid();
         }
 
         #endregion buttonIspis_Click
 
         /// <summary>
-        /// Shows the new position of the master view each time it changes.
+        /// Shows in dataGrid2 only the detail rows of the master row selected in dataGrid1. The
+        /// first detail columns hold the master key, as GetDoNotShowColumns assumes.
         /// </summary>
         private void currencyManagerMasterViewMain_PositionChanged(object sender, EventArgs e)
         {
-            MessageBox.Show(((CurrencyManager)sender).Position.ToString());
+            if (currencyManagerMasterViewMain.Count == 0)
+            {
+                return;
+            }
+            ArrayList arrayListMasterColumns = GetDoNotShowColumns();
+            object[] arrayMasterPrimaryKey = GetMasterPrimaryKeyArray();
+            string stringRowFilter = "";
+            for (int i = 0; i < arrayMasterPrimaryKey.Length; i++)
+            {
+                stringRowFilter = stringRowFilter + "Convert([" + arrayListMasterColumns[i] + "], 'System.String') = '" + Convert.ToString(arrayMasterPrimaryKey[i]).Replace("'", "''") + "' AND ";
+            }
+            dataTableDetailView.DefaultView.RowFilter = stringRowFilter.Substring(0, stringRowFilter.Length - 5);
         }
     }
 }

@@ -148,6 +148,72 @@ namespace DataForms.Tests
 		}
 	}
 
+	/// <summary>The master-detail screens on the shop's clients and their orders.</summary>
+	public class MasterDetailTests
+	{
+		private static int Shown(DataGrid grid)
+		{
+			return ((DataTable)grid.DataSource).DefaultView.Count;
+		}
+
+		[Fact]
+		public void TwoGridShowsTheSelectedMastersDetailAndAddsOpensDeletesAndPrintsIt()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Shop))
+			using (Form form = new SolraVik.Forms.MasterDetail.MasterDetailTwoGrid("Trgovina", db.ConnectionString, "Klijenti", "Narudzbe",
+				null, false, null, null, null, null, true, true, true, false))
+			{
+				form.Show();
+				DataGrid masters = (DataGrid)form.Controls["dataGrid1"];
+				DataGrid details = (DataGrid)form.Controls["dataGrid2"];
+				Assert.Equal(2, Shown(details));
+				masters.CurrentCell = new DataGridCell(1, 0);
+				Assert.Equal(1, Shown(details));
+
+				Dialogs.Run(Dialogs.Button(form, "Dodaj").PerformClick, add =>
+				{
+					DataTableFormTests.Field(add, "Opis").Text = "nova";
+					Dialogs.Click("Accept")(add);
+				});
+				Assert.Equal("nova", db.Scalar("SELECT Opis FROM Narudzbe WHERE Klijent=2 AND Broj=2"));
+				Assert.Equal(2, Shown(details));
+
+				details.CurrentCell = new DataGridCell(1, 1);
+				Dialogs.Run(Dialogs.Button(form, "Otvori").PerformClick, edit =>
+				{
+					DataTableFormTests.Field(edit, "Opis").Text = "izmijenjena";
+					Dialogs.Click("Accept")(edit);
+				});
+				Assert.Equal("izmijenjena", db.Scalar("SELECT Opis FROM Narudzbe WHERE Klijent=2 AND Broj=2"));
+				Assert.Equal("izmijenjena", details[1, 2]);
+
+				Assert.Single(Dialogs.Run(Dialogs.Button(form, "Ispis").PerformClick));
+
+				Dialogs.Run(Dialogs.Button(form, "Briši").PerformClick, Dialogs.Click("Yes"));
+				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Narudzbe WHERE Klijent=2 AND Broj=2"));
+				Assert.Equal(1, Shown(details));
+			}
+		}
+
+		[Fact]
+		public void TwoGridDisconnectedKeepsTheNewDetailInMemory()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Shop))
+			using (Form form = new SolraVik.Forms.MasterDetail.MasterDetailTwoGrid("Trgovina", db.ConnectionString, "Klijenti", "Narudzbe",
+				null, true, null, null, null, null, true, true, true, false))
+			{
+				form.Show();
+				Dialogs.Run(Dialogs.Button(form, "Dodaj").PerformClick, add =>
+				{
+					DataTableFormTests.Field(add, "Opis").Text = "nova";
+					Dialogs.Click("Accept")(add);
+				});
+				Assert.Equal(3, Shown((DataGrid)form.Controls["dataGrid2"]));
+				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Narudzbe WHERE Opis='nova'"));
+			}
+		}
+	}
+
 	/// <summary>AddNewForm given the expression columns that DataTableUtilities.SetExpressionColumns finds.</summary>
 	public class ExpressionColumnTests
 	{

@@ -293,7 +293,7 @@ namespace SolraVik.Forms.DataForms
         {
         }
 
-        private static ArrayList HiddenColumnsExtraData(ArrayList paramHideColumns, ArrayList paramHideColumnsValues)
+        internal static ArrayList HiddenColumnsExtraData(ArrayList paramHideColumns, ArrayList paramHideColumnsValues)
         {
             if (paramHideColumns == null)
             {
