@@ -127,7 +127,16 @@ namespace SolraVik.Forms.MasterDetail
 
 			// The master table leaves the DataSet so it can be refilled from the join query; the
 			// relations and key properties inferred for the plain table would otherwise stay on
-			// it.
+			// it. A table still in a relation or a foreign key cannot leave, so those go first.
+			foreach(DataRelation opDataRelation in new ArrayList(dataSetMasterDetail.Relations))
+			{
+				if(opDataRelation.ParentTable == dataTableMaster || opDataRelation.ChildTable == dataTableMaster)
+				{
+					ForeignKeyConstraint opForeignKeyConstraint = opDataRelation.ChildKeyConstraint;
+					dataSetMasterDetail.Relations.Remove(opDataRelation);
+					opForeignKeyConstraint.Table.Constraints.Remove(opForeignKeyConstraint);
+				}
+			}
 			dataSetMasterDetail.Tables.Remove(dataTableMaster);
 
 			//	mora se re-inicijalizirati dataTableMaster zbog prethodnih
@@ -163,6 +172,7 @@ namespace SolraVik.Forms.MasterDetail
 			SolraVik.DBUtilities.DataTableUtilities.SetForeignKeyExtendedProperty(dataSetMasterDetail);
 			SolraVik.DBUtilities.DataTableUtilities.SetAllowDBNullProperty(dataSetMasterDetail, connectionMasterDetail);
 			SolraVik.DBUtilities.DataTableUtilities.SetDefaultValueProperty(dataSetMasterDetail, connectionMasterDetail);
+			SolraVik.DBUtilities.DataTableUtilities.SetLookUpExtendedPropertyForDataSet(dataSetMasterDetail, connectionMasterDetail);
 
 			StartPosition = FormStartPosition.CenterScreen; 
 
@@ -199,7 +209,7 @@ namespace SolraVik.Forms.MasterDetail
 			this.dataGrid1.CaptionText = dataTableMaster.TableName + " - " + dataTableDetail.TableName;
 			this.CreateDataGridTableStyle();
 			this.Text = dataTableMaster.TableName + " - " + dataTableDetail.TableName;
-			this.dataGrid1.TableStyles.Add(TheDataGridTableStyle);
+			this.dataGrid1.DataSourceChanged += new System.EventHandler(this.dataGrid1_DataSourceChanged);
 			//
 			//END DataGrid
 			//
@@ -360,11 +370,16 @@ namespace SolraVik.Forms.MasterDetail
 				OleDbConnection connection1 = new OleDbConnection(opConnectionString);
 				opAdapter = new OleDbDataAdapter("SELECT * FROM " + dataTableDetail.TableName.ToString(), connection1);
 				connection1.Open();
+				// Mono's DataGrid fails on the changes of the table it shows while that is cleared
+				// and refilled, so the grid lets go of it meanwhile and then shows it again.
+				string stringDataMember = this.dataGrid1.DataMember;
+				this.dataGrid1.SetDataBinding(dataSetMasterDetail, "");
 				// Rows are cleared first so Fill does not merge into stale rows. A row that is no
 				// longer in the database would otherwise stay on screen.
 				dataSetMasterDetail.Tables[dataTableDetail.TableName.ToString()].Rows.Clear();
 				opAdapter.Fill(dataSetMasterDetail, dataTableDetail.TableName.ToString());
 				connection1.Close();
+				this.dataGrid1.SetDataBinding(dataSetMasterDetail, stringDataMember);
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 			}
 			catch(Exception ex)
@@ -552,9 +567,8 @@ namespace SolraVik.Forms.MasterDetail
 		}
 
 		/// <summary>
-		/// Reads the master key values from the controls in arrayListMasterTablePrimaryKeyControls,
-		/// by position. The list must hold at least one control per master key column, in key
-		/// order. If it is short, the indexer throws and null is returned.
+		/// Reads the master key values from the master row the grid came from, in key order. With
+		/// no master row the cast fails and null is returned.
 		/// </summary>
 		private object[] GetMasterPrimaryKeyArray()
 		{
@@ -563,14 +577,11 @@ namespace SolraVik.Forms.MasterDetail
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 				ArrayList arrayListPrimaryKeyArray = new ArrayList();
 
-				int i = 0;
+				string stringDataMember = this.dataGrid1.DataMember;
+				DataRowView dataRowViewMaster = (DataRowView) ((CurrencyManager) this.BindingContext[dataSetMasterDetail, stringDataMember.Substring(0, stringDataMember.LastIndexOf('.'))]).Current;
 				foreach(DataColumn dataColumn in dataSetMasterDetail.Tables[dataTableMaster.TableName].PrimaryKey)
 				{
-					System.Windows.Forms.Control tbControl = (System.Windows.Forms.Control) arrayListMasterTablePrimaryKeyControls[i];
-					
-					arrayListPrimaryKeyArray.Add(tbControl.Text);
-				
-					i++;
+					arrayListPrimaryKeyArray.Add(dataRowViewMaster[dataColumn.ColumnName]);
 				}
 
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -759,7 +770,7 @@ namespace SolraVik.Forms.MasterDetail
 			{
 				try
 				{
-					SolraVik.Forms.DataForms.AddNewForm openFormDataInput = new SolraVik.Forms.DataForms.AddNewForm(opConnectionString, dataTableDetail, true, GetDoNotShowColumns(), GetDoNotShowColumnsValues(), null, null, boolConfigMode, null, null);
+					SolraVik.Forms.DataForms.AddNewForm openFormDataInput = new SolraVik.Forms.DataForms.AddNewForm(opConnectionString, dataTableDetail.TableName, dataTableDetail, true, !boolDisconectedMode, SolraVik.Forms.DataForms.AddNewForm.HiddenColumnsExtraData(GetDoNotShowColumns(), GetDoNotShowColumnsValues()), null, null, boolConfigMode, null, null, stringPostProcessingAssemblyPath, stringPostProcessingAssemblyType, stringPostProcessingAssemblyFunction);
 
 					openFormDataInput.ShowDialog();
 
@@ -805,9 +816,8 @@ namespace SolraVik.Forms.MasterDetail
 
 				for(int i = 0; i < dataTableMaster.PrimaryKey.Length; i++)
 				{
-					// Values come from the last master row, not from one chosen by key. Throws
-					// when the master table has no rows.
-					arrayListDontShowValues.Add(dataTableMaster.Rows[dataTableMaster.Rows.Count - 1][dataTableMaster.PrimaryKey[i]]);
+					// Values come from the master row the grid came from.
+					arrayListDontShowValues.Add(this.GetMasterPrimaryKeyArray()[i]);
 				}
 
 				foreach(DataColumn dataColumn in dataTableDetail.Columns)
@@ -830,7 +840,7 @@ namespace SolraVik.Forms.MasterDetail
 					System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 					// Rows.Find needs the detail table to have a primary key. If
 					// GetPrimaryKeyArray returns null, the error is caught below.
-					SolraVik.Forms.DataForms.AddNewForm openFormDataInput = new SolraVik.Forms.DataForms.AddNewForm(opConnectionString, dataTableDetail, true, GetDoNotShowColumns(), GetDoNotShowColumnsValues(), dataTableDetail.Rows.Find(this.GetPrimaryKeyArray()), null, boolConfigMode, null, null);
+					SolraVik.Forms.DataForms.AddNewForm openFormDataInput = new SolraVik.Forms.DataForms.AddNewForm(opConnectionString, dataTableDetail.TableName, dataTableDetail, true, !boolDisconectedMode, SolraVik.Forms.DataForms.AddNewForm.HiddenColumnsExtraData(GetDoNotShowColumns(), GetDoNotShowColumnsValues()), dataTableDetail.Rows.Find(this.GetPrimaryKeyArray()), null, boolConfigMode, null, null, stringPostProcessingAssemblyPath, stringPostProcessingAssemblyType, stringPostProcessingAssemblyFunction);
 					System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 					openFormDataInput.ShowDialog();
 				}
@@ -843,10 +853,8 @@ namespace SolraVik.Forms.MasterDetail
 
 			private void buttonBrisi_Click(object sender, System.EventArgs e)
 			{
-				// Both lookups use the same key in the same BindingContext, so both names refer to
-				// a single CurrencyManager.
 				CurrencyManager cmMasterDetail = (CurrencyManager) this.BindingContext[this.dataTableDetail];
-				CurrencyManager cmMasterDetailViewCurrentRow = (CurrencyManager) this.BindingContext[this.dataTableDetail];
+				CurrencyManager cmMasterDetailViewCurrentRow = (CurrencyManager) this.BindingContext[this.dataGrid1.DataSource, this.dataGrid1.DataMember];
 				ArrayList arrayListPrimaryKeysOfRowsToDelete = new ArrayList();
 				for(int i=0; i<=cmMasterDetailViewCurrentRow.Count-1; i++)
 				{
@@ -941,6 +949,21 @@ namespace SolraVik.Forms.MasterDetail
 				{
 					System.Windows.Forms.MessageBox.Show(ex.Message.ToString());
 					System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+				}
+			}
+
+			/// <summary>
+			/// Mono's DataGrid fails when it navigates into a table whose style is already in
+			/// TableStyles, so the detail table's style is there only while the grid shows it, made
+			/// anew each time (Mono makes new columns for a style that was bound before).
+			/// </summary>
+			private void dataGrid1_DataSourceChanged(object sender, System.EventArgs e)
+			{
+				this.dataGrid1.TableStyles.Clear();
+				if(this.dataGrid1.DataMember != "" && ((DataView) ((CurrencyManager) this.BindingContext[this.dataGrid1.DataSource, this.dataGrid1.DataMember]).List).Table == dataTableDetail)
+				{
+					this.CreateDataGridTableStyle();
+					this.dataGrid1.TableStyles.Add(TheDataGridTableStyle);
 				}
 			}
 

@@ -65,5 +65,15 @@ namespace SolraVik.Controls
 
 		#endregion
 
+		/// <summary>
+		/// A text given to the picker is read as a date in the current culture. Mono's picker
+		/// would only read its own display format and throw on the text of a stored date.
+		/// </summary>
+		public override string Text
+		{
+			get { return base.Text; }
+			set { this.Value = DateTime.Parse(value); }
+		}
+
 	}
 }

@@ -167,9 +167,18 @@ namespace DataForms.Tests
 				DataGrid masters = (DataGrid)form.Controls["dataGrid1"];
 				DataGrid details = (DataGrid)form.Controls["dataGrid2"];
 				Assert.Equal(2, Shown(details));
+				details.CurrentCell = new DataGridCell(1, 1);
+				Dialogs.Run(Dialogs.Button(form, "Otvori").PerformClick, edit =>
+				{
+					DataTableFormTests.Field(edit, "Opis").Text = "izmijenjena";
+					Dialogs.Click("Accept")(edit);
+				});
+				Assert.Equal("izmijenjena", db.Scalar("SELECT Opis FROM Narudzbe WHERE Klijent=1 AND Broj=2"));
+				Assert.Equal(new System.DateTime(2026, 2, 6, 11, 0, 0), System.Convert.ToDateTime(db.Scalar("SELECT Datum FROM Narudzbe WHERE Klijent=1 AND Broj=2")));
+				Assert.Equal("izmijenjena", details[1, 2]);
+
 				masters.CurrentCell = new DataGridCell(1, 0);
 				Assert.Equal(1, Shown(details));
-
 				Dialogs.Run(Dialogs.Button(form, "Dodaj").PerformClick, add =>
 				{
 					DataTableFormTests.Field(add, "Opis").Text = "nova";
@@ -178,20 +187,54 @@ namespace DataForms.Tests
 				Assert.Equal("nova", db.Scalar("SELECT Opis FROM Narudzbe WHERE Klijent=2 AND Broj=2"));
 				Assert.Equal(2, Shown(details));
 
+				Assert.Single(Dialogs.Run(Dialogs.Button(form, "Ispis").PerformClick));
+
 				details.CurrentCell = new DataGridCell(1, 1);
+				Dialogs.Run(Dialogs.Button(form, "Briši").PerformClick, Dialogs.Click("Yes"));
+				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Narudzbe WHERE Klijent=2 AND Broj=2"));
+				Assert.Equal(1, Shown(details));
+			}
+		}
+
+		[Fact]
+		public void OneGridNavigatesToTheMastersDetailAndAddsOpensDeletesAndPrintsIt()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Shop))
+			using (Form form = new SolraVik.Forms.MasterDetail.MasterDetailOneGrid("Trgovina", db.ConnectionString, "Klijenti", "Narudzbe",
+				null, false, null, null, null, null, true, true, true, false))
+			{
+				form.Show();
+				DataGrid grid = (DataGrid)form.Controls["dataGrid1"];
+				grid.NavigateTo(0, "Klijenti");
+				grid.CurrentCell = new DataGridCell(1, 0);
+				grid.NavigateTo(1, "KlijentiNarudzbe");
+				Assert.Equal(1, grid.BindingContext[grid.DataSource, grid.DataMember].Count);
+				Assert.Equal("treca", grid[0, 2]);
+
+				Dialogs.Run(Dialogs.Button(form, "Dodaj").PerformClick, add =>
+				{
+					DataTableFormTests.Field(add, "Opis").Text = "nova";
+					Dialogs.Click("Accept")(add);
+				});
+				Assert.Equal("nova", db.Scalar("SELECT Opis FROM Narudzbe WHERE Klijent=2 AND Broj=2"));
+				Assert.Equal(2, grid.BindingContext[grid.DataSource, grid.DataMember].Count);
+
+				grid.CurrentCell = new DataGridCell(0, 1);
 				Dialogs.Run(Dialogs.Button(form, "Otvori").PerformClick, edit =>
 				{
 					DataTableFormTests.Field(edit, "Opis").Text = "izmijenjena";
 					Dialogs.Click("Accept")(edit);
 				});
-				Assert.Equal("izmijenjena", db.Scalar("SELECT Opis FROM Narudzbe WHERE Klijent=2 AND Broj=2"));
-				Assert.Equal("izmijenjena", details[1, 2]);
+				Assert.Equal("izmijenjena", db.Scalar("SELECT Opis FROM Narudzbe WHERE Klijent=2 AND Broj=1"));
 
 				Assert.Single(Dialogs.Run(Dialogs.Button(form, "Ispis").PerformClick));
 
-				Dialogs.Run(Dialogs.Button(form, "Briši").PerformClick, Dialogs.Click("Yes"));
-				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Narudzbe WHERE Klijent=2 AND Broj=2"));
-				Assert.Equal(1, Shown(details));
+				grid.Select(0);
+				grid.Select(1);
+				Assert.Equal(new[] { "Želite li obrisati selektirane zapise (2 kom) ?" },
+					Dialogs.Run(Dialogs.Button(form, "Briši").PerformClick, Dialogs.Click("Yes")));
+				System.IO.File.WriteAllText("/tmp/dbg.txt", (string)db.Scalar("SELECT group_concat(Klijent||'/'||Broj||'/'||Opis) FROM Narudzbe"));
+				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Narudzbe WHERE Klijent=2"));
 			}
 		}
 

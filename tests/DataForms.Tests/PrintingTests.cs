@@ -91,7 +91,7 @@ namespace DataForms.Tests
 
 				Assert.Equal(new[] { "Print" }, Dialogs.Run(() => printer.PrintDataGridView(), Dialogs.Click("OK")));
 
-				for (int i = 0; i < 100 && !File.Exists(printout); i++)
+				for (int i = 0; i < 100 && (!File.Exists(printout) || new FileInfo(printout).Length == 0); i++)
 				{
 					Thread.Sleep(100);
 				}
