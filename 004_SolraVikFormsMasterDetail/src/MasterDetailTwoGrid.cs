@@ -905,7 +905,7 @@ namespace SolraVik.Forms.MasterDetail
             {
                 Form forma = new AddNewForm(this.opConnectionString, dataTableDetail.TableName, dataTableDetail, true, !this.boolDisconectedMode, AddNewForm.HiddenColumnsExtraData(GetDoNotShowColumns(), GetDoNotShowColumnsValues()), (DataRow)null, (DataTable)null, this.boolConfigMode, (object[,])null, (object[,])null, this.stringPostProcessingAssemblyPath, this.stringPostProcessingAssemblyType, this.stringPostProcessingAssemblyFunction);
                 forma.ShowDialog();
-                dataTableDetailView.Merge(dataTableDetail, false, MissingSchemaAction.Ignore);
+                MergeDetailIntoView();
 
                 if (!this.boolDisconectedMode)
                 {
@@ -970,6 +970,17 @@ namespace SolraVik.Forms.MasterDetail
 
         #endregion buttonDodaj_Click
 
+        /// <summary>
+        /// The view the grid shows takes the lines added or changed in the detail table. Mono's
+        /// DataGrid fails on the changes of the table it shows, so it lets go of it meanwhile.
+        /// </summary>
+        private void MergeDetailIntoView()
+        {
+            dataGrid2.DataSource = null;
+            dataTableDetailView.Merge(dataTableDetail, false, MissingSchemaAction.Ignore);
+            dataGrid2.DataSource = dataTableDetailView;
+        }
+
         #region buttonOtvori_Click
 
         /// <summary>
@@ -987,7 +998,7 @@ namespace SolraVik.Forms.MasterDetail
 
                 Cursor.Current = Cursors.Default;
                 forma.ShowDialog();
-                dataTableDetailView.Merge(dataTableDetail, false, MissingSchemaAction.Ignore);
+                MergeDetailIntoView();
             }
             catch (Exception exception)
             {

@@ -733,8 +733,7 @@ namespace SolraVik.Forms.Documents
 		}
 
 		/// <summary>
-		/// Reloads the whole detail table on its own connection, without a WHERE clause. The view
-		/// that the grid shows is not reloaded here.
+		/// Reloads this document's lines and the view that the grid shows, on its own connection.
 		/// </summary>
 		private void RefreshDataGrid()
 		{
@@ -743,10 +742,17 @@ namespace SolraVik.Forms.Documents
 				Cursor.Current = Cursors.WaitCursor;
 
 				OleDbConnection tempConnection = new OleDbConnection(opConnectionString);
-				this.opAdapter = new OleDbDataAdapter("SELECT * FROM " + dataTableDetail.TableName.ToString(),tempConnection);
+				this.opAdapter = new OleDbDataAdapter("SELECT * FROM " + dataTableDetail.TableName.ToString() + " " + WhereClauseDetail(false),tempConnection);
 				tempConnection.Open();
+				// Mono's DataGrid fails on the changes of the table it shows while that is cleared and
+				// refilled, so the grid lets go of it meanwhile.
+				dataGrid1.DataSource = null;
 				dataSetDokument.Tables[dataTableDetail.TableName.ToString()].Rows.Clear();
 				this.opAdapter.Fill(dataSetDokument,dataTableDetail.TableName.ToString());
+				this.dataTableDetailView.Rows.Clear();
+				new OleDbDataAdapter(DataTableUtilities.GetSQLJoinStringForTablesInDataSet(dataSetDokument,dataTableDetail.TableName,dataTableMaster.TableName,this.arrayListHideDetailTableColumns.ToArray()) +
+					" " + WhereClauseDetail(false) + DataTableUtilities.GetOrderByPrimaryKey(dataTableDetail),tempConnection).Fill(this.dataTableDetailView);
+				dataGrid1.DataSource = this.dataTableDetailView;
 				tempConnection.Close();
 
 				Cursor.Current = Cursors.Default;
@@ -1324,11 +1330,12 @@ namespace SolraVik.Forms.Documents
 		{
 			try
 			{
-				Form formAddNew1 = new SolraVik.Forms.DataForms.AddNewForm(this.opConnectionString,this.dataSetDokument,this.dataTableDetail,this.dataTableDetailView,true,this.GetDoNotShowColumns(),this.GetDoNotShowColumnsValues(),null,null,this.boolConfigMode, null);
+				Form formAddNew1 = new SolraVik.Forms.DataForms.AddNewForm(this.opConnectionString,this.dataTableDetail.TableName,this.dataTableDetail,true,!boolDisconectedMode,SolraVik.Forms.DataForms.AddNewForm.HiddenColumnsExtraData(this.GetDoNotShowColumns(),this.GetDoNotShowColumnsValues()),null,null,this.boolConfigMode,null,null,null,null,null);
                 formAddNew1.ShowDialog();
+				this.MergeDetailIntoView();
 
-				// In disconnected mode the new line stays in the data set, so there is nothing to
-				// reload.
+				// In disconnected mode the new line stays in the data set, and the view takes it
+				// from there. In connected mode the form saved it, and both are reloaded.
 				if(!boolDisconectedMode)
 				{
 					this.RefreshDataGrid();
@@ -1364,15 +1371,15 @@ namespace SolraVik.Forms.Documents
 		}
 
 		/// <summary>
-		/// Values pair with GetDoNotShowColumns by position. The master key comes from the last
-		/// master row and the hidden columns take their defaults.
+		/// Values pair with GetDoNotShowColumns by position. The master key comes from the key
+		/// fields of this document and the hidden columns take their defaults.
 		/// </summary>
 		private ArrayList GetDoNotShowColumnsValues()
 		{
 			ArrayList tempArrayListDoNotShowColumnsValues = new ArrayList();
 			for(int counter = 0;counter < dataTableMaster.PrimaryKey.Length;counter++)
 			{
-				tempArrayListDoNotShowColumnsValues.Add(dataTableMaster.Rows[dataTableMaster.Rows.Count-1][dataTableMaster.PrimaryKey[counter]]);
+				tempArrayListDoNotShowColumnsValues.Add(GetMasterPrimaryKeyArray()[counter]);
 			}
 			foreach(DataColumn CurrentDataColumn in dataTableDetail.Columns)
 			{
@@ -1384,15 +1391,27 @@ namespace SolraVik.Forms.Documents
 			return tempArrayListDoNotShowColumnsValues;
 		}
 
+		/// <summary>
+		/// The view the grid shows takes the lines added or changed in the detail table. Mono's
+		/// DataGrid fails on the changes of the table it shows, so it lets go of it meanwhile.
+		/// </summary>
+		private void MergeDetailIntoView()
+		{
+			dataGrid1.DataSource = null;
+			dataTableDetailView.Merge(dataTableDetail, false, MissingSchemaAction.Ignore);
+			dataGrid1.DataSource = dataTableDetailView;
+		}
+
 		private void buttonOtvori_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
 				Cursor.Current = Cursors.WaitCursor;
 
-				Form tempAddNewForm = new SolraVik.Forms.DataForms.AddNewForm(opConnectionString,dataSetDokument,dataTableDetail,dataTableDetailView,true,GetDoNotShowColumns(),GetDoNotShowColumnsValues(),dataTableDetail.Rows.Find(this.GetPrimaryKeyArray()),null, this.boolConfigMode, null);
+				Form tempAddNewForm = new SolraVik.Forms.DataForms.AddNewForm(opConnectionString,dataTableDetail.TableName,dataTableDetail,true,!boolDisconectedMode,SolraVik.Forms.DataForms.AddNewForm.HiddenColumnsExtraData(GetDoNotShowColumns(),GetDoNotShowColumnsValues()),dataTableDetail.Rows.Find(this.GetPrimaryKeyArray()),null,this.boolConfigMode,null,null,null,null,null);
 				Cursor.Current = Cursors.Default;
 				tempAddNewForm.ShowDialog();
+				this.MergeDetailIntoView();
 			}
 			catch(System.Exception ex)
 			{

@@ -105,7 +105,7 @@ namespace DataForms.Tests
 			}
 		}
 
-		private static DataTable Load(TestDatabase db, string table)
+		internal static DataTable Load(TestDatabase db, string table)
 		{
 			DataTable loaded = new DataTable(table);
 			OleDbDataAdapter adapter = new OleDbDataAdapter("SELECT * FROM " + table, new OleDbConnection(db.ConnectionString));
@@ -233,7 +233,6 @@ namespace DataForms.Tests
 				grid.Select(1);
 				Assert.Equal(new[] { "Želite li obrisati selektirane zapise (2 kom) ?" },
 					Dialogs.Run(Dialogs.Button(form, "Briši").PerformClick, Dialogs.Click("Yes")));
-				System.IO.File.WriteAllText("/tmp/dbg.txt", (string)db.Scalar("SELECT group_concat(Klijent||'/'||Broj||'/'||Opis) FROM Narudzbe"));
 				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Narudzbe WHERE Klijent=2"));
 			}
 		}
@@ -253,6 +252,91 @@ namespace DataForms.Tests
 				});
 				Assert.Equal(3, Shown((DataGrid)form.Controls["dataGrid2"]));
 				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Narudzbe WHERE Opis='nova'"));
+			}
+		}
+	}
+
+	/// <summary>The document form: its header from the master's schema and its lines below.</summary>
+	public class DocumentTests
+	{
+		private static Document Open(TestDatabase db, bool disconnected, DataRow document)
+		{
+			Document form = new Document("Trgovina", db.ConnectionString, "Dokumenti", null, disconnected, document,
+				typeof(DocumentCallbacks).Assembly.Location, typeof(DocumentCallbacks).FullName, "Post", true, true, true, false, false, 8);
+			form.Show();
+			return form;
+		}
+
+		private static void AddLine(Form form, string quantity)
+		{
+			Dialogs.Run(Dialogs.Button(form, "Dodaj").PerformClick, add =>
+			{
+				DataTableFormTests.Field(add, "Kolicina").Text = quantity;
+				Dialogs.Click("Accept")(add);
+			});
+		}
+
+		[Fact]
+		public void NewDocumentKeepsItsLinesAndAParentInMemoryAndHandsThemToThePosting()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Documents))
+			using (Document form = Open(db, true, null))
+			{
+				DataGrid grid = (DataGrid)form.Controls["dataGrid1"];
+				DataTable view = (DataTable)grid.DataSource;
+				Assert.Equal("3", form.Controls["Broj"].Text);
+				AddLine(form, "3");
+				AddLine(form, "4");
+				Assert.Equal(2, view.DefaultView.Count);
+
+				grid.CurrentCell = new DataGridCell(1, 1);
+				Dialogs.Run(Dialogs.Button(form, "Otvori").PerformClick, edit =>
+				{
+					DataTableFormTests.Field(edit, "Kolicina").Text = "5";
+					Dialogs.Click("Accept")(edit);
+				});
+				Assert.Equal(5m, view.Rows.Find(new object[] { 3, 2 })["Kolicina"]);
+
+				grid.CurrentCell = new DataGridCell(0, 1);
+				Dialogs.Run(Dialogs.Button(form, "Briši").PerformClick, Dialogs.Click("Yes"));
+				Assert.Equal(1, view.DefaultView.Count);
+
+				ComboBox partner = (ComboBox)form.Controls["Partner"];
+				Dialogs.Run(Dialogs.Button(form, "...").PerformClick, add =>
+				{
+					DataTableFormTests.Field(add, "Naziv").Text = "Novi partner";
+					Dialogs.Click("Accept")(add);
+				});
+				Assert.Contains("Novi partner", ((DataTable)partner.DataSource).Rows.Cast<DataRow>().Select(r => r["Naziv"]));
+
+				DocumentCallbacks.Calls.Clear();
+				Dialogs.Button(form, "Proknjiži").PerformClick();
+				Assert.Equal("Post False 3 3/2/5", Assert.Single(DocumentCallbacks.Calls));
+				Assert.False(form.Visible);
+				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Stavke WHERE Broj=3"));
+			}
+		}
+
+		[Fact]
+		public void StoredDocumentConnectedSavesAndDeletesItsOwnLines()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Documents))
+			{
+				DataTable documents = LibraryScreensTests.Load(db, "Dokumenti");
+				using (Document form = Open(db, false, documents.Rows.Find(1)))
+				{
+					DataGrid grid = (DataGrid)form.Controls["dataGrid1"];
+					Assert.Equal(2, ((DataTable)grid.DataSource).DefaultView.Count);
+					AddLine(form, "7");
+					Assert.Equal(7m, System.Convert.ToDecimal(db.Scalar("SELECT Kolicina FROM Stavke WHERE Broj=1 AND RedniBroj=3")));
+					Assert.Equal(3, ((DataTable)grid.DataSource).DefaultView.Count);
+
+					grid.CurrentCell = new DataGridCell(0, 1);
+					Dialogs.Run(Dialogs.Button(form, "Briši").PerformClick, Dialogs.Click("Yes"));
+					Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Stavke WHERE Broj=1 AND RedniBroj=1"));
+					Assert.Equal(2, ((DataTable)grid.DataSource).DefaultView.Count);
+					Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM Stavke WHERE Broj=2"));
+				}
 			}
 		}
 	}
@@ -300,6 +384,12 @@ namespace DataForms.Tests
 		public static void Delete(object[] key)
 		{
 			Calls.Add("Delete " + string.Join(",", key));
+		}
+
+		public static void Post(bool editMode, DataTable master, object[] values, DataTable lines)
+		{
+			Calls.Add("Post " + editMode + " " + values[0] + " " + string.Join(";", lines.Select(null, null, DataViewRowState.CurrentRows)
+				.Select(line => line["Broj"] + "/" + line["RedniBroj"] + "/" + line["Kolicina"])));
 		}
 	}
 }

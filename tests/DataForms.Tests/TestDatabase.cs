@@ -67,6 +67,18 @@ INSERT INTO Narudzbe VALUES (1, 1, 'prva', '2026-01-05T10:00:00', 12.50);
 INSERT INTO Narudzbe VALUES (1, 2, 'druga', '2026-02-06T11:00:00', 7.25);
 INSERT INTO Narudzbe VALUES (2, 1, 'treca', NULL, 3);";
 
+		/// <summary>Documents with their lines, a partner and an article per line.</summary>
+		public const string Documents = @"
+CREATE TABLE Partneri (Sifra INT PRIMARY KEY, Naziv VARCHAR(50) NOT NULL);
+CREATE TABLE Artikli (Sifra INT PRIMARY KEY, Naziv VARCHAR(50) NOT NULL);
+CREATE TABLE Dokumenti (Broj INT PRIMARY KEY, Datum DATETIME, Partner INT NOT NULL REFERENCES Partneri(Sifra), Napomena VARCHAR(50));
+CREATE TABLE Stavke (Broj INT NOT NULL REFERENCES Dokumenti(Broj), RedniBroj INT NOT NULL, Artikl INT NOT NULL REFERENCES Artikli(Sifra),
+  Kolicina DECIMAL(10,2), PRIMARY KEY (Broj, RedniBroj));
+INSERT INTO Partneri VALUES (1, 'Kupac'), (2, 'Dobavljac');
+INSERT INTO Artikli VALUES (1, 'Sampon'), (2, 'Gel');
+INSERT INTO Dokumenti VALUES (1, '2026-12-01T00:00:00', 1, 'prvi'), (2, '2026-12-02T00:00:00', 2, 'drugi');
+INSERT INTO Stavke VALUES (1, 1, 1, 2), (1, 2, 2, 1), (2, 1, 1, 4);";
+
 		/// <summary>A salon's bookings: clients, stylists and time slots, and attachments.</summary>
 		public const string Salon = @"
 CREATE TABLE Klijenti (Sifra INT PRIMARY KEY, PrezimeIme VARCHAR(50) NOT NULL, Telefon VARCHAR(20), Aktivan BIT NOT NULL DEFAULT 1);
