@@ -57,7 +57,6 @@ namespace SolraVik.Forms.MasterDetail
 		protected System.Windows.Forms.Button buttonBrisi;
 		protected System.Windows.Forms.Button buttonIspis;
 
-		ArrayList arrayListMasterTablePrimaryKeyControls = new ArrayList();
 		ArrayList arrayListHideDetailTableColumns = new ArrayList();
 
 		string stringPostProcessingAssemblyFunction;

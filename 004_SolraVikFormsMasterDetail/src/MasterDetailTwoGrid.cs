@@ -18,7 +18,6 @@ namespace SolraVik.Forms.MasterDetail
         private string stringPostProcessingAssemblyFunction;
         private string stringPodaciFirme;
 
-        private ArrayList arrayListMasterTablePrimaryKeyControls = new ArrayList();
         private ArrayList arrayListHideDetailTableColumns = new ArrayList();
         
 
@@ -553,8 +552,8 @@ namespace SolraVik.Forms.MasterDetail
         #region GetPrimaryKey i GetMasterPrimaryKey i GetMasterDataRowString
 
         /// <summary>
-        /// Builds a full detail key. The master key values come first, taken from the master key
-        /// controls. The remaining detail key columns are read from the current row of dataGrid2 by
+        /// Builds a full detail key. The master key values come first, taken from the selected
+        /// master row. The remaining detail key columns are read from the current row of dataGrid2 by
         /// column position. Example: with one master key column and three detail key columns, grid
         /// columns 1 and 2 of the current row supply the last two values. Returns null after
         /// showing the error.
@@ -821,7 +820,7 @@ namespace SolraVik.Forms.MasterDetail
             {
                 Cursor.Current = Cursors.WaitCursor;
 
-                // The master key values come from the master key controls. If that call returns
+                // The master key values come from the selected master row. If that call returns
                 // null, the indexing below throws and "" is returned.
                 object[] arrayPrimaryKeys = GetMasterPrimaryKeyArray();
 
@@ -905,11 +904,14 @@ namespace SolraVik.Forms.MasterDetail
             {
                 Form forma = new AddNewForm(this.opConnectionString, dataTableDetail.TableName, dataTableDetail, true, !this.boolDisconectedMode, AddNewForm.HiddenColumnsExtraData(GetDoNotShowColumns(), GetDoNotShowColumnsValues()), (DataRow)null, (DataTable)null, this.boolConfigMode, (object[,])null, (object[,])null, this.stringPostProcessingAssemblyPath, this.stringPostProcessingAssemblyType, this.stringPostProcessingAssemblyFunction);
                 forma.ShowDialog();
-                MergeDetailIntoView();
 
                 if (!this.boolDisconectedMode)
                 {
                     RefreshDataGrid();
+                }
+                else
+                {
+                    MergeDetailIntoView();
                 }
             }
             catch (Exception exception)

@@ -558,13 +558,8 @@ namespace SolraVik.Forms.Documents
 				dataTableDetail = dataSetDokument.Tables[dataTableDetail.TableName];
 			}
 
-			object[] arrayOfDoNotShowColumns = this.arrayListHideDetailTableColumns.ToArray();
-
-			// The grid's view is a join of the detail with its lookup tables, filtered by the
-			// master key and without the hidden columns. It is a separate table named detail name
-			// plus "View".
-			this.opAdapter = new OleDbDataAdapter(DataTableUtilities.GetSQLJoinStringForTablesInDataSet(dataSetDokument,dataTableDetail.TableName,dataTableMaster.TableName, arrayOfDoNotShowColumns) +
-				" " + WhereClauseDetail(false) + DataTableUtilities.GetOrderByPrimaryKey(dataTableDetail),connectionDokument);
+			// The grid's view is a separate table named detail name plus "View".
+			this.opAdapter = new OleDbDataAdapter(GetDetailViewSelect(),connectionDokument);
 			this.opAdapter.Fill(dataSetDokument,dataTableDetail.TableName + "View");
 			this.dataTableDetailView = dataSetDokument.Tables[dataTableDetail.TableName + "View"];
 
@@ -733,6 +728,16 @@ namespace SolraVik.Forms.Documents
 		}
 
 		/// <summary>
+		/// The query of the grid's view: a join of the detail with its lookup tables, filtered by the
+		/// master key on the form and without the hidden columns.
+		/// </summary>
+		private string GetDetailViewSelect()
+		{
+			return DataTableUtilities.GetSQLJoinStringForTablesInDataSet(dataSetDokument,dataTableDetail.TableName,dataTableMaster.TableName,this.arrayListHideDetailTableColumns.ToArray()) +
+				" " + WhereClauseDetail(false) + DataTableUtilities.GetOrderByPrimaryKey(dataTableDetail);
+		}
+
+		/// <summary>
 		/// Reloads this document's lines and the view that the grid shows, on its own connection.
 		/// </summary>
 		private void RefreshDataGrid()
@@ -750,8 +755,7 @@ namespace SolraVik.Forms.Documents
 				dataSetDokument.Tables[dataTableDetail.TableName.ToString()].Rows.Clear();
 				this.opAdapter.Fill(dataSetDokument,dataTableDetail.TableName.ToString());
 				this.dataTableDetailView.Rows.Clear();
-				new OleDbDataAdapter(DataTableUtilities.GetSQLJoinStringForTablesInDataSet(dataSetDokument,dataTableDetail.TableName,dataTableMaster.TableName,this.arrayListHideDetailTableColumns.ToArray()) +
-					" " + WhereClauseDetail(false) + DataTableUtilities.GetOrderByPrimaryKey(dataTableDetail),tempConnection).Fill(this.dataTableDetailView);
+				new OleDbDataAdapter(GetDetailViewSelect(),tempConnection).Fill(this.dataTableDetailView);
 				dataGrid1.DataSource = this.dataTableDetailView;
 				tempConnection.Close();
 
@@ -1332,13 +1336,16 @@ namespace SolraVik.Forms.Documents
 			{
 				Form formAddNew1 = new SolraVik.Forms.DataForms.AddNewForm(this.opConnectionString,this.dataTableDetail.TableName,this.dataTableDetail,true,!boolDisconectedMode,SolraVik.Forms.DataForms.AddNewForm.HiddenColumnsExtraData(this.GetDoNotShowColumns(),this.GetDoNotShowColumnsValues()),null,null,this.boolConfigMode,null,null,null,null,null);
                 formAddNew1.ShowDialog();
-				this.MergeDetailIntoView();
 
-				// In disconnected mode the new line stays in the data set, and the view takes it
-				// from there. In connected mode the form saved it, and both are reloaded.
+				// In connected mode the form saved the new line, and both are reloaded. In
+				// disconnected mode it stays in the data set, and the view takes it from there.
 				if(!boolDisconectedMode)
 				{
 					this.RefreshDataGrid();
+				}
+				else
+				{
+					this.MergeDetailIntoView();
 				}
 			}
 			catch(System.Exception ex)
