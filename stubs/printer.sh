@@ -7,7 +7,7 @@
 set -euo pipefail
 dir="${PRINTER_DIR:-/tmp/dataforms-printer}"
 socket="$dir/cups.sock"
-if [ ! -S "$socket" ] || ! lpstat -h "$socket" -r >/dev/null 2>&1; then
+if [[ "$(lpstat -h "$socket" -r 2>/dev/null)" != "scheduler is running" ]]; then
   mkdir -p "$dir/spool/tmp" "$dir/cache" "$dir/state" "$dir/log" "$dir/out"
   # Jobs run as the scheduler's user lp, which writes the printout.
   chmod 1777 "$dir/out"
