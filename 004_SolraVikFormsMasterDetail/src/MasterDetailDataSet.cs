@@ -70,7 +70,7 @@ namespace SolraVik.Forms.MasterDetail
 			this.dataTableContextMenuFunctions = paramDataTableContextMenuFunctions;
 			this.boolConfigMode = paramConfigMode;
 			this.boolPrintDataGridBackColor = paramPrintDataGridBackColor;
-			// Before the table styles are made, as they copy the grid's header font.
+			// The style of the table shown is made empty and takes the grid's fonts.
 			this.dataGrid1.Font = new Font(this.dataGrid1.Font.FontFamily, paramGridFontSize);
 			this.dataGrid1.HeaderFont = this.dataGrid1.Font;
 

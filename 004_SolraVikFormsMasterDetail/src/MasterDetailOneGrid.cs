@@ -813,10 +813,11 @@ namespace SolraVik.Forms.MasterDetail
 			{
 				ArrayList arrayListDontShowValues = new ArrayList();
 
+				// Values come from the master row the grid came from.
+				object[] arrayMasterPrimaryKey = this.GetMasterPrimaryKeyArray();
 				for(int i = 0; i < dataTableMaster.PrimaryKey.Length; i++)
 				{
-					// Values come from the master row the grid came from.
-					arrayListDontShowValues.Add(this.GetMasterPrimaryKeyArray()[i]);
+					arrayListDontShowValues.Add(arrayMasterPrimaryKey[i]);
 				}
 
 				foreach(DataColumn dataColumn in dataTableDetail.Columns)

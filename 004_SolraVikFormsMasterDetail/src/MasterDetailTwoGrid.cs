@@ -954,9 +954,10 @@ namespace SolraVik.Forms.MasterDetail
         {
             ArrayList arrayListDoNotShowColumnsHeaderValue = new ArrayList();
 
+            object[] arrayMasterPrimaryKey = GetMasterPrimaryKeyArray();
             for (int i = 0; i < dataTableMaster.PrimaryKey.Length; i++)
             {
-                arrayListDoNotShowColumnsHeaderValue.Add(GetMasterPrimaryKeyArray()[i]);
+                arrayListDoNotShowColumnsHeaderValue.Add(arrayMasterPrimaryKey[i]);
             }
 
             foreach (DataColumn dtDocHide in dataTableDetail.Columns)

@@ -1384,9 +1384,10 @@ namespace SolraVik.Forms.Documents
 		private ArrayList GetDoNotShowColumnsValues()
 		{
 			ArrayList tempArrayListDoNotShowColumnsValues = new ArrayList();
+			object[] arrayMasterPrimaryKey = GetMasterPrimaryKeyArray();
 			for(int counter = 0;counter < dataTableMaster.PrimaryKey.Length;counter++)
 			{
-				tempArrayListDoNotShowColumnsValues.Add(GetMasterPrimaryKeyArray()[counter]);
+				tempArrayListDoNotShowColumnsValues.Add(arrayMasterPrimaryKey[counter]);
 			}
 			foreach(DataColumn CurrentDataColumn in dataTableDetail.Columns)
 			{
