@@ -444,9 +444,9 @@ namespace SolraVik.Forms.Documents
 									dbcommand1.Parameters.AddWithValue("Sifra", dataRowMaster[CurrentDataColumn.ColumnName]);
 
 									tempComboBox1.SelectedText = (string)dbcommand1.ExecuteScalar();
-									// In edit mode the stored key must parse as an int. Otherwise
-									// int.Parse throws and the form is not built.
-									tempComboBox1.SelectedValue = int.Parse(dataRowMaster[CurrentDataColumn.ColumnName].ToString());
+									// Mono: the combo's values are the text column PrimaryKey and an
+									// int finds no item there, so the stored key is given as its text.
+									tempComboBox1.SelectedValue = dataRowMaster[CurrentDataColumn.ColumnName].ToString();
 								}
 							}
 						}
@@ -1400,13 +1400,28 @@ namespace SolraVik.Forms.Documents
 		}
 
 		/// <summary>
-		/// The view the grid shows takes the lines added or changed in the detail table. Mono's
-		/// DataGrid fails on the changes of the table it shows, so it lets go of it meanwhile.
+		/// The view the grid shows takes the lines added or changed in the detail table, and each
+		/// line's parent text in the view's lookup columns, which the detail table does not have.
+		/// Mono's DataGrid fails on the changes of the table it shows, so it lets go of it meanwhile.
 		/// </summary>
 		private void MergeDetailIntoView()
 		{
 			dataGrid1.DataSource = null;
 			dataTableDetailView.Merge(dataTableDetail, false, MissingSchemaAction.Ignore);
+			foreach(DataRelation tempDataRelation in dataTableDetail.ParentRelations)
+			{
+				// The lookup column is named as the view's join names it: the parent's first
+				// column after its key, then "_" and the relation.
+				int tempLookUpOrdinal = tempDataRelation.ParentTable.PrimaryKey.Length;
+				string tempLookUpColumnName = tempDataRelation.ParentTable.Columns[tempLookUpOrdinal].ColumnName + "_" + tempDataRelation.RelationName;
+				if(dataTableDetailView.Columns.Contains(tempLookUpColumnName))
+				{
+					foreach(DataRow tempDataRow in dataTableDetail.Select())
+					{
+						dataTableDetailView.Rows.Find(DataTableUtilities.GetPrimaryKeyArrayFromDataRow(tempDataRow))[tempLookUpColumnName] = tempDataRow.GetParentRow(tempDataRelation)[tempLookUpOrdinal];
+					}
+				}
+			}
 			dataGrid1.DataSource = dataTableDetailView;
 		}
 

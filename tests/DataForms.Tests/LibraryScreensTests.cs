@@ -293,9 +293,11 @@ namespace DataForms.Tests
 				Dialogs.Run(Dialogs.Button(form, "Otvori").PerformClick, edit =>
 				{
 					DataTableFormTests.Field(edit, "Kolicina").Text = "5";
+					((ComboBox)DataTableFormTests.Field(edit, "Artikl")).SelectedValue = "1";
 					Dialogs.Click("Accept")(edit);
 				});
 				Assert.Equal(5m, view.Rows.Find(new object[] { 3, 2 })["Kolicina"]);
+				Assert.Equal(new object[] { "Gel", "Sampon" }, view.Select().Select(r => r["Naziv_ArtikliStavke"]));
 
 				grid.CurrentCell = new DataGridCell(0, 1);
 				Dialogs.Run(Dialogs.Button(form, "Briši").PerformClick, Dialogs.Click("Yes"));
@@ -337,6 +339,16 @@ namespace DataForms.Tests
 					Assert.Equal(2, ((DataTable)grid.DataSource).DefaultView.Count);
 					Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM Stavke WHERE Broj=2"));
 				}
+			}
+		}
+
+		[Fact]
+		public void StoredDocumentOpensOnItsPartnerWhenThePartnerTableHoldsOneRow()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Documents + "DELETE FROM Stavke WHERE Broj=2; DELETE FROM Dokumenti WHERE Broj=2; DELETE FROM Partneri WHERE Sifra=2;"))
+			using (Document form = Open(db, true, LibraryScreensTests.Load(db, "Dokumenti").Rows.Find(1)))
+			{
+				Assert.Equal("1", ((ComboBox)form.Controls["Partner"]).SelectedValue);
 			}
 		}
 	}
