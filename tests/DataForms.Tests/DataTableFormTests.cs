@@ -276,6 +276,56 @@ namespace DataForms.Tests
 				Assert.Equal(new[] { "Save operation completed successfully." }, saved);
 				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Narudzbe WHERE Sifra=1"));
 				Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM Narudzbe WHERE Sifra=3"));
+
+				Dialogs.Run(() => Dialogs.Button(form, "Filter").PerformClick(), filter =>
+				{
+					filter.Controls["comboBoxColumns"].Text = "Stilist";
+					filter.Controls["comboBoxOperator"].Text = "=";
+					filter.Controls["textBoxFind"].Text = "2";
+					Dialogs.Click("Add")(filter);
+					Dialogs.Click("Accept")(filter);
+				});
+				Assert.Equal(new[] { 2 }, Grid(form).Rows.Cast<DataGridViewRow>().Select(r => (int)r.Cells["Sifra"].Value));
+			}
+		}
+
+		[Fact]
+		public void ConnectedModeOnATableWhoseNameHasASpaceEditsAndDeletes()
+		{
+			using (TestDatabase db = new TestDatabase(@"CREATE TABLE [Stavke Racuna] (Sifra INT PRIMARY KEY, Naziv VARCHAR(30) NOT NULL);
+INSERT INTO [Stavke Racuna] VALUES (1, 'prva'), (2, 'druga');"))
+			using (DataTableForm form = new DataTableForm("DataForms.Net Demo", db.ConnectionString, "Stavke Racuna", false, false, true,
+				null, null, null, null, false, true, 8, true))
+			{
+				form.Show();
+				SelectRow(form, 2);
+				Dialogs.Run(() => Dialogs.Button(form, "Edit").PerformClick(), edit =>
+				{
+					Field(edit, "Naziv").Text = "izmijenjena";
+					Dialogs.Click("Accept")(edit);
+				});
+				Assert.Equal("izmijenjena", db.Scalar("SELECT Naziv FROM [Stavke Racuna] WHERE Sifra=2"));
+
+				SelectRow(form, 1);
+				Dialogs.Run(() => Dialogs.Button(form, "Delete").PerformClick(), Dialogs.Click("Yes"));
+				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM [Stavke Racuna] WHERE Sifra=1"));
+				Assert.Equal(new[] { 2 }, Grid(form).Rows.Cast<DataGridViewRow>().Select(r => (int)r.Cells["Sifra"].Value));
+			}
+		}
+
+		[Fact]
+		public void WithoutAPrimaryKeyEditShowsTheErrorAndOpensNoForm()
+		{
+			using (TestDatabase db = new TestDatabase(@"CREATE TABLE Biljeske (Naziv VARCHAR(30));
+INSERT INTO Biljeske VALUES ('prva'), ('druga');"))
+			using (DataTableForm form = TableWindow(db, "Biljeske"))
+			{
+				DataGridView grid = Grid(form);
+				grid.CurrentCell = grid.Rows[1].Cells[0];
+				List<string> shown = Dialogs.Run(() => Dialogs.Button(form, "Edit").PerformClick());
+
+				Assert.DoesNotContain(shown, text => text.StartsWith("Edit"));
+				Assert.Single(shown);
 			}
 		}
 	}

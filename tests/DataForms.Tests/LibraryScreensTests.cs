@@ -77,6 +77,7 @@ namespace DataForms.Tests
 			using (Form form = GridWindow(db, "Klijenti"))
 			{
 				DataTable clients = (DataTable)Grid(form).DataSource;
+				form.Controls["mcComboBoxRecordStates"].Text = "Current";
 				Dialogs.Run(Dialogs.Button(form, "Filter").PerformClick, filter =>
 				{
 					filter.Controls["comboBoxColumns"].Text = "Aktivan";
@@ -85,7 +86,7 @@ namespace DataForms.Tests
 					Dialogs.Click("Add")(filter);
 					Dialogs.Click("Accept")(filter);
 				});
-				Assert.Equal(2, clients.DefaultView.Count);
+				Assert.Equal(2, Grid(form).BindingContext[Grid(form).DataSource, ""].Count);
 				Dialogs.Run(Dialogs.Button(form, "Filter").PerformClick, filter =>
 				{
 					((ComboBox)filter.Controls["mcComboBoxFilters"]).SelectedIndex = 1;
@@ -102,6 +103,81 @@ namespace DataForms.Tests
 				Assert.Equal("Kovac Maja", grid[grid.CurrentRowIndex, 1]);
 
 				Assert.Equal(new[] { "" }, Dialogs.Run(Dialogs.Button(form, "Print").PerformClick).Select(t => t.Trim()));
+			}
+		}
+
+		[Fact]
+		public void DataGridWindowSaveHandsOnTheSavedRowsAndAFailedSaveLeavesGridAndDatabaseAlike()
+		{
+			using (TestDatabase db = new TestDatabase(@"CREATE TABLE Artikli (Sifra INT PRIMARY KEY, Naziv VARCHAR(30) CHECK (Naziv <> 'x'));
+INSERT INTO Artikli VALUES (1, 'Sampon');"))
+			using (Form form = new DataTableFormDataGrid("Artikli", db.ConnectionString, "Artikli", true, false, true,
+				typeof(SaveCallbacks).Assembly.Location, typeof(SaveCallbacks).FullName, "Saved", null, false, true, 8, true))
+			{
+				form.Show();
+				DataTable items = (DataTable)Grid(form).DataSource;
+				string folder = System.Environment.CurrentDirectory;
+				try
+				{
+					// As after a file dialog: the log is still found in the program's folder.
+					System.IO.File.Copy(typeof(DataTableFormDataGrid).Assembly.Location, System.IO.Path.Combine(db.Folder, "DataForms.dll"));
+					System.Environment.CurrentDirectory = db.Folder;
+					items.Rows.Add(2, "Gel");
+					items.Rows.Add(3, "x");
+					SaveCallbacks.Added.Clear();
+					Assert.Equal(new[] { "Do you want to view error log.", "Save operation completed successfully." },
+						Dialogs.Run(Dialogs.Button(form, "Save").PerformClick, Dialogs.Click("No")));
+				}
+				finally
+				{
+					System.Environment.CurrentDirectory = folder;
+				}
+				Assert.Equal(new[] { 2 }, SaveCallbacks.Added);
+				Assert.Equal(2L, db.Scalar("SELECT COUNT(*) FROM Artikli"));
+
+				items.Rows.Find(1)["Naziv"] = "Krema";
+				SaveCallbacks.Fail = true;
+				try
+				{
+					Assert.Equal(new[] { "Exception has been thrown by the target of an invocation." },
+						Dialogs.Run(Dialogs.Button(form, "Save").PerformClick));
+				}
+				finally
+				{
+					SaveCallbacks.Fail = false;
+				}
+				Assert.Equal("Sampon", db.Scalar("SELECT Naziv FROM Artikli WHERE Sifra=1"));
+				Assert.Equal("Sampon", items.Rows.Find(1)["Naziv"]);
+
+				items.Rows.Find(1)["Naziv"] = "Krema";
+				System.IO.Directory.Delete(db.Folder, true);
+				Assert.Single(Dialogs.Run(Dialogs.Button(form, "Save").PerformClick));
+				Assert.Equal(DataRowState.Modified, items.Rows.Find(1).RowState);
+			}
+		}
+
+		[Fact]
+		public void ConnectedDataGridWindowOnATableNameWithASpaceEditsAndDeletes()
+		{
+			using (TestDatabase db = new TestDatabase(@"CREATE TABLE [Stavke Racuna] (Sifra INT PRIMARY KEY, Naziv VARCHAR(30) NOT NULL);
+INSERT INTO [Stavke Racuna] VALUES (1, 'prva'), (2, 'druga');"))
+			using (Form form = new DataTableFormDataGrid("Racun", db.ConnectionString, "Stavke Racuna", false, false, true,
+				null, null, null, null, false, true, 8, true))
+			{
+				form.Show();
+				DataTable items = (DataTable)Grid(form).DataSource;
+				CurrentRow(form, items.Rows.IndexOf(items.Rows.Find(2)));
+				Dialogs.Run(Dialogs.Button(form, "Edit").PerformClick, edit =>
+				{
+					DataTableFormTests.Field(edit, "Naziv").Text = "izmijenjena";
+					Dialogs.Click("Accept")(edit);
+				});
+				Assert.Equal("izmijenjena", db.Scalar("SELECT Naziv FROM [Stavke Racuna] WHERE Sifra=2"));
+
+				CurrentRow(form, items.Rows.IndexOf(items.Rows.Find(1)));
+				Dialogs.Run(Dialogs.Button(form, "Delete").PerformClick, Dialogs.Click("Yes"));
+				Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM [Stavke Racuna] WHERE Sifra=1"));
+				Assert.Null(items.Rows.Find(1));
 			}
 		}
 
@@ -378,8 +454,59 @@ namespace DataForms.Tests
 					total.Text = "100";
 					typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(total, new object[] { System.EventArgs.Empty });
 					Assert.Equal(25m, decimal.Parse(price.Text));
+
+					System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+					System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("hr-HR");
+					try
+					{
+						price.Text = "2,5";
+						Assert.Equal(10m, decimal.Parse(total.Text));
+					}
+					finally
+					{
+						System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+					}
 				}
 			}
+		}
+	}
+
+	/// <summary>AddNewForm as a master-detail caller opens it, with the master key in hidden columns.</summary>
+	public class HiddenColumnTests
+	{
+		[Fact]
+		public void ConnectedAddWritesTheHiddenColumnsValue()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Shop))
+			{
+				DataTable orders = SolraVik.DBUtilities.DataSetUtilities.CreateDataSetWithTables(new[] { "Narudzbe" }, db.ConnectionString).Tables["Narudzbe"];
+				System.Collections.ArrayList hidden = new System.Collections.ArrayList { new DataColumnExtraData { ColumnName = "Klijent", Value = 2, Visible = false } };
+				using (AddNewForm add = new AddNewForm(db.ConnectionString, "Narudzbe", orders, false, false, hidden, null, null, null, false, null, null, null, null, null))
+				{
+					add.Show();
+					DataTableFormTests.Field(add, "Broj").Text = "5";
+					DataTableFormTests.Field(add, "Opis").Text = "nova";
+					DataTableFormTests.Field(add, "Iznos").Text = "1.5";
+					Assert.Equal(new string[0], Dialogs.Run(() => Dialogs.Click("Accept")(add)));
+				}
+				Assert.Equal("nova", db.Scalar("SELECT Opis FROM Narudzbe WHERE Klijent=2 AND Broj=5"));
+			}
+		}
+	}
+
+	/// <summary>The post-processing method a table window names: it notes the keys of the added rows.</summary>
+	public static class SaveCallbacks
+	{
+		public static readonly List<int> Added = new List<int>();
+		public static bool Fail;
+
+		public static void Saved(DataRow[] added, DataRow[] deleted, DataRow[] modified, OleDbTransaction transaction)
+		{
+			if (Fail)
+			{
+				throw new System.InvalidOperationException("posting failed");
+			}
+			Added.AddRange(added.Select(row => (int)row["Sifra"]));
 		}
 	}
 

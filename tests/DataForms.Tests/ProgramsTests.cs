@@ -81,6 +81,29 @@ namespace DataForms.Tests
 			}
 		}
 
+		[Fact]
+		public void SelectTableThatCannotLoadShowsTheErrorOnceAndOpensNothing()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Salon))
+			using (Form main = MainWindow("LorvaNor"))
+			{
+				main.Show();
+				OpenFile(db);
+				List<string> messages = null;
+				Dialogs.Run(() => Menu(main, "&Tables", "&Select table"), dialog =>
+				{
+					ComboBox combo = (ComboBox)dialog.Controls["mcComboBoxOsnovniPodaci"];
+					combo.SelectedIndex = combo.Items.Cast<object>().Select(combo.GetItemText).ToList().IndexOf("Klijenti");
+					System.IO.Directory.Delete(db.Folder, true);
+					messages = Dialogs.Run(() => Dialogs.Click("Select")(dialog));
+					dialog.Close();
+				});
+
+				Assert.Single(messages);
+				Assert.Empty(main.MdiChildren);
+			}
+		}
+
 		[Theory, MemberData(nameof(Programs))]
 		public void OpenMdbNamesTheChosenFileInTheTitle(string program)
 		{

@@ -1278,7 +1278,7 @@ namespace SolraVik.Forms.DataForms
                                     MessageBox.Show(ex.Message.ToString());
                                     MessageBox.Show(ResourceUtility.GetResourceString("strErrorFillingField") + "'" + itemDataColumn.ColumnName.ToString() + "'");
                                     SetFocusOnColumnControl(itemDataColumn.ColumnName.ToString());
-                                    return true;
+                                    return false;
                                 }
                             case "Decimal":
                                 try
@@ -1637,7 +1637,7 @@ namespace SolraVik.Forms.DataForms
                 // OleDb parameters are positional "?" markers. All SET parameters are added in the
                 // loop first, and WhereClause adds the key parameters after them, so this call
                 // order must be kept.
-                String sqlUpdate = "UPDATE " + dataTableMain.TableName + " SET ";
+                String sqlUpdate = "UPDATE [" + dataTableMain.TableName + "] SET ";
                 int i = 0;
                 // i counts every column, key columns included, so columnValues stays aligned with
                 // column positions even though keys are left out of SET.
@@ -1736,9 +1736,10 @@ namespace SolraVik.Forms.DataForms
                 Cursor.Current = Cursors.WaitCursor;
                 OleDbConnection dbConnection = new OleDbConnection(this.opConnectionString);
                 OleDbCommand dbLocalCample = new OleDbCommand("", dbConnection);
-                String sqlInsert = "INSERT INTO " + dataTableMain.TableName + " VALUES (";
-                // Values are emitted in Controls order with no column list. This relies on the
-                // controls having been added in the table's column order.
+                String sqlInsert = "";
+                // Each value is emitted with its control's column in the column list, in Controls
+                // order; the hidden columns, which have no control, follow.
+                String sqlColumns = "";
                 foreach (Control itemControl in this.Controls)
                 {
                     // Controls whose Tag is not one of these four (labels, buttons) add nothing to
@@ -1746,6 +1747,7 @@ namespace SolraVik.Forms.DataForms
                     switch (itemControl.Tag.ToString())
                     {
                         case "TextBox":
+                            sqlColumns = sqlColumns + "[" + itemControl.Name + "],";
                             sqlInsert = sqlInsert + "?,";
                             AddCommandParameter(dbLocalCample, typeof(String), itemControl.Text.ToString());
                             break;
@@ -1753,6 +1755,7 @@ namespace SolraVik.Forms.DataForms
                             {
                                 ComboBox comboBox = new ComboBox();
                                 comboBox = (ComboBox)itemControl;
+                                sqlColumns = sqlColumns + "[" + itemControl.Name + "],";
                                 sqlInsert = sqlInsert + "?,";
                                 AddCommandParameter(dbLocalCample, typeof(String), comboBox.SelectedValue.ToString());
                                 break;
@@ -1761,6 +1764,7 @@ namespace SolraVik.Forms.DataForms
                             {
                                 CheckBox checkBox = new CheckBox();
                                 checkBox = (CheckBox)itemControl;
+                                sqlColumns = sqlColumns + "[" + itemControl.Name + "],";
                                 // Booleans are written as literal 1 or 0 rather than as
                                 // parameters.
                                 if (checkBox.Checked)
@@ -1777,6 +1781,7 @@ namespace SolraVik.Forms.DataForms
                             {
                                 DateTimePicker dateTimePicker = new DateTimePicker();
                                 dateTimePicker = (DateTimePicker)itemControl;
+                                sqlColumns = sqlColumns + "[" + itemControl.Name + "],";
                                 if (dateTimePicker.ShowCheckBox.ToString() == true.ToString())
                                 {
                                     if (dateTimePicker.Checked.ToString() == true.ToString())
@@ -1800,9 +1805,20 @@ namespace SolraVik.Forms.DataForms
                             }
                     }
                 }
-                // Drops the trailing comma before closing the value list.
-                sqlInsert = sqlInsert.Substring(0, sqlInsert.Length - 1);
-                sqlInsert = sqlInsert + ")";
+                if (arrayDataColumnsExtraData != null)
+                {
+                    foreach (DataColumnExtraData dataColumnExtraData in arrayDataColumnsExtraData)
+                    {
+                        if (!dataColumnExtraData.Visible)
+                        {
+                            sqlColumns = sqlColumns + "[" + dataColumnExtraData.ColumnName + "],";
+                            sqlInsert = sqlInsert + "?,";
+                            AddCommandParameter(dbLocalCample, dataTableMain.Columns[dataColumnExtraData.ColumnName].DataType, dataColumnExtraData.Value);
+                        }
+                    }
+                }
+                // Drops the trailing commas before closing the lists.
+                sqlInsert = "INSERT INTO [" + dataTableMain.TableName + "] (" + sqlColumns.Substring(0, sqlColumns.Length - 1) + ") VALUES (" + sqlInsert.Substring(0, sqlInsert.Length - 1) + ")";
                 dbLocalCample.CommandText = sqlInsert;
                 dbConnection.Open();
                 dbLocalCample.ExecuteNonQuery();
@@ -2412,11 +2428,11 @@ namespace SolraVik.Forms.DataForms
                             {
                                 // Names are replaced as plain text. A parameter name that is part
                                 // of another name in the expression is replaced inside it too.
-                                stringExpression = stringExpression.Replace(tempControlName, "(" + tempDecimal.ToString() + ")");
+                                stringExpression = stringExpression.Replace(tempControlName, "(" + tempDecimal.ToString(CultureInfo.InvariantCulture) + ")");
                             }
                             else
                             {
-                                stringExpression =stringExpression.Replace(tempControlName, tempDecimal.ToString());
+                                stringExpression =stringExpression.Replace(tempControlName, tempDecimal.ToString(CultureInfo.InvariantCulture));
                             }
                         }
 
@@ -2465,11 +2481,11 @@ namespace SolraVik.Forms.DataForms
 
                                 if (tempDecimal < 0)
                                 {
-                                    stringNoNegative = stringNoNegative.Replace(tempControlName, "(" + tempDecimal.ToString() + ")");
+                                    stringNoNegative = stringNoNegative.Replace(tempControlName, "(" + tempDecimal.ToString(CultureInfo.InvariantCulture) + ")");
                                 }
                                 else
                                 {
-                                    stringNoNegative = stringNoNegative.Replace(tempControlName, tempDecimal.ToString());
+                                    stringNoNegative = stringNoNegative.Replace(tempControlName, tempDecimal.ToString(CultureInfo.InvariantCulture));
                                 }
                             }
 
@@ -2482,11 +2498,11 @@ namespace SolraVik.Forms.DataForms
                             // side.
                             if (decimalSeniorSumLocal < 0)
                             {
-                                stringConvertedExpression1 = "(" + decimalSeniorSumLocal.ToString() + ")=" + stringNoNegative;
+                                stringConvertedExpression1 = "(" + decimalSeniorSumLocal.ToString(CultureInfo.InvariantCulture) + ")=" + stringNoNegative;
                             }
                             else
                             {
-                                stringConvertedExpression1 = decimalSeniorSumLocal.ToString() + "=" + stringNoNegative;
+                                stringConvertedExpression1 = decimalSeniorSumLocal.ToString(CultureInfo.InvariantCulture) + "=" + stringNoNegative;
                             }
 
                             decimal tempDec = EquationSolver.SolveEquation(stringConvertedExpression1);
@@ -2934,10 +2950,13 @@ namespace SolraVik.Forms.DataForms
         {
             OleDbConnection dbConnection = new OleDbConnection(this.opConnectionString);
             OleDbDataAdapter dbDataAdapter = new OleDbDataAdapter();
-            dbConnection.Open();
-            OleDbTransaction dbTransaction = dbConnection.BeginTransaction(IsolationLevel.ReadCommitted);
+            // Rows are accepted only after the commit, so a rollback leaves none accepted.
+            dbDataAdapter.AcceptChangesDuringUpdate = false;
+            OleDbTransaction dbTransaction = null;
             try
             {
+                dbConnection.Open();
+                dbTransaction = dbConnection.BeginTransaction(IsolationLevel.ReadCommitted);
                 Cursor.Current = Cursors.WaitCursor;
                 String errorFileName = Application.StartupPath + @"\Errors.log";
                 // The log is cleared first, so if it exists after the loop, the rows in it failed
@@ -2949,13 +2968,6 @@ namespace SolraVik.Forms.DataForms
                 {
                     DataTable itemDataTable = opDataSet.Tables[i];
                     
-                    //seperate tables data
-                    DataRow[] tableRowsAdd = itemDataTable.Select(null, null, DataViewRowState.Added);
-                    // Deleted and modified rows are taken from copies before Update and
-                    // AcceptChanges change their state. This way post-processing still receives
-                    // them.
-                    DataRow[] tableRowsDelete = itemDataTable.Copy().Select(null, null, DataViewRowState.Deleted);
-                    DataRow[] tableRowsUpdate = itemDataTable.Copy().Select(null, null, DataViewRowState.ModifiedCurrent);
                     //make select for database schema
                     DataTable tablesOLEtable = dbConnection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
                     // Only DataSet tables that exist as base tables in the database are sent.
@@ -3000,11 +3012,6 @@ namespace SolraVik.Forms.DataForms
                             // changes, then rethrows so the outer catch rolls back the
                             // transaction.
                             dbDataAdapter.Update(itemDataTable);
-                            
-                            //accept data state change in memory
-
-                            itemDataTable.AcceptChanges();
-
                         }
                         //set all values to original | when delete is occured in table parent with child records we can have
                         //in memory constraint that restrict deleting on memory, so now we will reject this changes
@@ -3015,6 +3022,13 @@ namespace SolraVik.Forms.DataForms
                             throw(new ApplicationException(ex.Message.ToString()));
                         }
                     }
+                    //seperate tables data
+                    // The rows are taken after Update, so rows that failed and were rejected by
+                    // OnRowUpdated are not among them. Deleted and modified rows are taken from
+                    // copies, which keep them readable after AcceptChanges.
+                    DataRow[] tableRowsAdd = itemDataTable.Select(null, null, DataViewRowState.Added);
+                    DataRow[] tableRowsDelete = itemDataTable.Copy().Select(null, null, DataViewRowState.Deleted);
+                    DataRow[] tableRowsUpdate = itemDataTable.Copy().Select(null, null, DataViewRowState.ModifiedCurrent);
                     // Post-processing runs per table inside the same transaction and receives it,
                     // so its own database work commits or rolls back together with the update.
                     if(stringPostProcessingAssemblyPath != null)
@@ -3027,12 +3041,11 @@ namespace SolraVik.Forms.DataForms
                         methodInfo.Invoke(null, parameters);
                     }
                 }
-                //it could happen that we have no data in any table
-                dataTableMain.AcceptChanges();
-
                 // Commit only after every table and its post-processing succeeded.
                 dbTransaction.Commit();
                 dbConnection.Close();
+                //accept data state change in memory once it is committed
+                opDataSet.AcceptChanges();
 
                 // The log exists only if OnRowUpdated skipped rows during this save.
                 if (File.Exists(errorFileName))
@@ -3055,10 +3068,15 @@ namespace SolraVik.Forms.DataForms
             }
             catch (Exception ex)
             {
-                //data in memory are inconsistent with database becase transaction fail
-                opDataSet.RejectChanges();
-                dataTableMain.RejectChanges();
-                dbTransaction.Rollback();
+                //data in memory are inconsistent with database becase transaction fail;
+                //when the database could not be reached nothing was sent and the changes stay
+                if (dbTransaction != null)
+                {
+                    opDataSet.RejectChanges();
+                    dataTableMain.RejectChanges();
+                    dbTransaction.Rollback();
+                }
+                dbConnection.Close();
                 MessageBox.Show(ex.Message.ToString());
                 Cursor.Current = Cursors.Default;
                 return false;

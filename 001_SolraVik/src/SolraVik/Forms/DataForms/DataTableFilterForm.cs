@@ -365,7 +365,7 @@ namespace SolraVik.Forms.DataForms
 					int32Index2=stringI.IndexOf(stringFindParameter, int32CurrentIndex);
 					int32CurrentIndex=int32Index1;
 
-					if(int32Index2!=-1&(int32CurrentIndex==-1)&int32CurrentIndex<int32Index2)
+					if(int32Index2!=-1&(int32CurrentIndex==-1|int32Index2<int32CurrentIndex))
 					{
 						int32CurrentIndex=int32Index2;
 					}	

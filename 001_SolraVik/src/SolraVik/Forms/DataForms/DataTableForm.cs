@@ -308,12 +308,11 @@ namespace SolraVik.Forms.DataForms
 
 
 			}
-			catch(System.Exception e)
+			catch(System.Exception)
 			{
-				// Any setup failure is only shown. The form stays open half-built, and later
-				// handlers can fail on null fields.
-				System.Windows.Forms.MessageBox.Show(e.Message.ToString());
+				// A form that could not load is not shown; the caller reports the error.
 				System.Windows.Forms.Cursor.Current=Cursors.Default;
+				throw;
 			}
 		}
 
@@ -595,7 +594,7 @@ namespace SolraVik.Forms.DataForms
 					OleDbConnection opConnection=new OleDbConnection(this.opConnectionString);
 					// In connected mode the row is read fresh from the database by its key, so the
 					// edit form sees the stored values, not the grid's copy.
-					OleDbCommand oSelectCommand=CreatePrimaryKeyCommand("SELECT * FROM " + this.dataTableMain.TableName, GetPrimaryKeyArray(), opConnection);
+					OleDbCommand oSelectCommand=CreatePrimaryKeyCommand("SELECT * FROM [" + this.dataTableMain.TableName + "]", GetPrimaryKeyArray(), opConnection);
 					OleDbDataAdapter opAdapter=new OleDbDataAdapter(oSelectCommand);
 					opConnection.Open();
 
@@ -651,8 +650,8 @@ namespace SolraVik.Forms.DataForms
 		}
 
 		/// <summary>
-		/// Finds the in-memory row whose key matches the grid's current row. Returns null after
-		/// showing the error when no row matches.
+		/// Finds the in-memory row whose key matches the grid's current row. When no row matches,
+		/// it throws and the caller shows the error.
 		/// </summary>
 		private DataRow GetCurrentDataRow()
 		{
@@ -668,11 +667,10 @@ namespace SolraVik.Forms.DataForms
 
 				return drReturnValue;
 			}
-			catch(System.Exception exp)
+			catch(System.Exception)
 			{
-				System.Windows.Forms.MessageBox.Show(exp.Message.ToString());
 				System.Windows.Forms.Cursor.Current=Cursors.Default;
-				return null;
+				throw;
 			}
 		}
 
@@ -753,7 +751,8 @@ namespace SolraVik.Forms.DataForms
 
 					sWhereClause=sWhereClause + "[" + this.dataTableMain.PrimaryKey[i].ColumnName.ToString() + "]=" + sPrrimeryKeyValue + " AND ";
 				}
-				// Removes the trailing " AND " of five characters.
+				// Removes the trailing " AND " of five characters. Without a primary key this
+				// throws: no row can be told apart, and the caller shows the error.
 				sWhereClause=sWhereClause.Substring(0,sWhereClause.Length-5); // Remove last
 				
 				// Restore the default mouse cursor.
@@ -761,11 +760,10 @@ namespace SolraVik.Forms.DataForms
 
 				return sWhereClause;
 			}
-			catch(System.Exception exp)
+			catch(System.Exception)
 			{
-				System.Windows.Forms.MessageBox.Show(exp.Message.ToString());
 				System.Windows.Forms.Cursor.Current=Cursors.Default;
-				return "";
+				throw;
 			}
 		}
 
@@ -968,10 +966,16 @@ namespace SolraVik.Forms.DataForms
 					System.Windows.Forms.Cursor.Current=Cursors.WaitCursor;
 
 					OleDbConnection opConnection=new OleDbConnection(this.opConnectionString);
-					OleDbCommand oDeleteCommand=CreatePrimaryKeyCommand("DELETE FROM " + this.dataTableMain.TableName, paramPrimaryKey, opConnection);
+					OleDbCommand oDeleteCommand=CreatePrimaryKeyCommand("DELETE FROM [" + this.dataTableMain.TableName + "]", paramPrimaryKey, opConnection);
 					opConnection.Open();
 					oDeleteCommand.ExecuteNonQuery();
 					opConnection.Close();
+					// The grid's copy of the row goes too; nothing is left to save.
+					DataRow drRow=dataTableMain.Rows.Find(paramPrimaryKey);
+					if(drRow!=null)
+					{
+						dataTableMain.Rows.Remove(drRow);
+					}
 
 					// Restore the default mouse cursor.
 					System.Windows.Forms.Cursor.Current=Cursors.Default;
@@ -1025,10 +1029,15 @@ namespace SolraVik.Forms.DataForms
 					System.Windows.Forms.Cursor.Current=Cursors.WaitCursor;
 
 					OleDbConnection opConnection=new OleDbConnection(this.opConnectionString);
-					OleDbCommand oDeleteCommand=CreatePrimaryKeyCommand("DELETE FROM " + this.dataTableMain.TableName, this.GetPrimaryKeyArray(), opConnection);
+					OleDbCommand oDeleteCommand=CreatePrimaryKeyCommand("DELETE FROM [" + this.dataTableMain.TableName + "]", this.GetPrimaryKeyArray(), opConnection);
 					opConnection.Open();
 					oDeleteCommand.ExecuteNonQuery();
 					opConnection.Close();
+					DataRow drRow=dataTableMain.Rows.Find(this.GetPrimaryKeyArray());
+					if(drRow!=null)
+					{
+						dataTableMain.Rows.Remove(drRow);
+					}
 
 					// Restore the default mouse cursor.
 					System.Windows.Forms.Cursor.Current=Cursors.Default;
@@ -1240,6 +1249,9 @@ namespace SolraVik.Forms.DataForms
 					default:
 						break;
 				}
+				// The grid may show a view of the row-state selector; it shows the default view
+				// again, which now holds both choices.
+				this.dataGrid1.DataSource=dataTableMain;
 			}
 			catch(System.Exception exp)
 			{
@@ -1469,13 +1481,15 @@ namespace SolraVik.Forms.DataForms
 		{
 			OleDbConnection opConnection=new OleDbConnection(this.opConnectionString);
 			OleDbDataAdapter opAdapter=new OleDbDataAdapter();
-
-			opConnection.Open();
-			OleDbTransaction opTransactionAll=opConnection.BeginTransaction(IsolationLevel.ReadCommitted);
+			// Rows are accepted only after the commit, so a rollback leaves none accepted.
+			opAdapter.AcceptChangesDuringUpdate=false;
+			OleDbTransaction opTransactionAll=null;
 			string stringIntervalInterferenceErrorLog;
 
 			try
 			{
+				opConnection.Open();
+				opTransactionAll=opConnection.BeginTransaction(IsolationLevel.ReadCommitted);
 				// Set the wait mouse cursor.
 				System.Windows.Forms.Cursor.Current=Cursors.WaitCursor;
 
@@ -1487,18 +1501,10 @@ namespace SolraVik.Forms.DataForms
 			
 				int i;
 
-				// Tables are walked from the last to the first. The change sets are captured
-				// before Update runs, because Update and AcceptChanges clear the row states the
-				// post-processing routine receives.
+				// Tables are walked from the last to the first.
 				for (i = opDataSet.Tables.Count - 1; i >= 0; i--)
 				{
 					DataTable dt = opDataSet.Tables[i];
-
-					DataRow[] rowsAdd = dt.Select(null, null, DataViewRowState.Added);
-					// Deleted and modified rows are taken from a copy, so they keep their state
-					// and values after the live table accepts its changes.
-					DataRow[] rowsDelete =  dt.Copy().Select(null, null, DataViewRowState.Deleted);
-					DataRow[] rowsUpdate =  dt.Copy().Select(null, null, DataViewRowState.ModifiedCurrent);
 
 					// Only tables that exist as base tables in the database are written; view
 					// tables added to the data set are skipped by the check below, but
@@ -1542,7 +1548,6 @@ namespace SolraVik.Forms.DataForms
 						try
 						{
 							opAdapter.Update(dt);
-							dt.AcceptChanges();
 						}
 						catch(System.Exception exp)
 						{
@@ -1555,6 +1560,14 @@ namespace SolraVik.Forms.DataForms
 							throw new System.ApplicationException(exp.Message.ToString());
 						}
 					}
+
+					// The change sets are captured after Update, so rows that failed and were
+					// rejected by OnRowUpdated are not among them. Deleted and modified rows are
+					// taken from a copy, so they keep their state and values after the live table
+					// accepts its changes.
+					DataRow[] rowsAdd = dt.Select(null, null, DataViewRowState.Added);
+					DataRow[] rowsDelete =  dt.Copy().Select(null, null, DataViewRowState.Deleted);
+					DataRow[] rowsUpdate =  dt.Copy().Select(null, null, DataViewRowState.ModifiedCurrent);
 
 					// The post-processing method is found by reflection and called as static. It
 					// receives the added, deleted and updated rows and the open transaction, so
@@ -1569,10 +1582,11 @@ namespace SolraVik.Forms.DataForms
 					}
 				}
 			
-				this.dataTableMain.AcceptChanges();
 				opTransactionAll.Commit();
 			
 				opConnection.Close();
+				// The changes are accepted once they are committed.
+				this.opDataSet.AcceptChanges();
 
 				// The log only exists if OnRowUpdated skipped at least one row. It is kept when
 				// the user opens it in Notepad and deleted otherwise.
@@ -1599,12 +1613,17 @@ namespace SolraVik.Forms.DataForms
 			}
 			catch(System.Exception exp)
 			{
-				// Reset changes to the data set and table
-				this.opDataSet.RejectChanges();
-				this.dataTableMain.RejectChanges();
+				// Reset changes to the data set and table, unless the database could not be
+				// reached and nothing was sent.
+				if(opTransactionAll!=null)
+				{
+					this.opDataSet.RejectChanges();
+					this.dataTableMain.RejectChanges();
 
-				// Rollback Transaction
-				opTransactionAll.Rollback();						
+					// Rollback Transaction
+					opTransactionAll.Rollback();
+				}
+				opConnection.Close();
 				System.Windows.Forms.MessageBox.Show(exp.Message.ToString());
 				System.Windows.Forms.Cursor.Current=Cursors.Default;
 				return false;

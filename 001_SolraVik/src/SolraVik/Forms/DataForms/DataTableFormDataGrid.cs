@@ -248,10 +248,11 @@ namespace SolraVik.Forms.DataForms
                         opConnection.Close();
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
                   }
-                  catch (System.Exception exc)
+                  catch (System.Exception)
                   {
-           		      MessageBox.Show(exc.Message.ToString());
            		      System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+                      // A form that could not load is not shown; the caller reports the error.
+                      throw;
                   }
             }
 
@@ -580,7 +581,7 @@ namespace SolraVik.Forms.DataForms
 					  Cursor.Current = Cursors.WaitCursor;
 					  System.Data.OleDb.OleDbConnection opConnection = new System.Data.OleDb.OleDbConnection(opConnectionString);
 					  System.Data.OleDb.OleDbDataAdapter opAdapter =
-						  new System.Data.OleDb.OleDbDataAdapter(CreatePrimaryKeyCommand("SELECT * FROM " + dataTableMain.TableName,
+						  new System.Data.OleDb.OleDbDataAdapter(CreatePrimaryKeyCommand("SELECT * FROM [" + dataTableMain.TableName + "]",
 						  GetPrimaryKeyArray(), opConnection));
 					  opConnection.Open();
 					  System.Data.DataTable dataTable = new System.Data.DataTable(dataTableMain.TableName);
@@ -620,7 +621,7 @@ namespace SolraVik.Forms.DataForms
 
             /// <summary>
             /// Finds the local row that matches the key in the grid's current row. If nothing
-            /// matches, indexing [0] throws and null is returned.
+            /// matches, indexing [0] throws and the caller shows the error.
             /// </summary>
             private System.Data.DataRow GetCurrentDataRow()
             {
@@ -633,11 +634,10 @@ namespace SolraVik.Forms.DataForms
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
                         return dataRow;
                   }
-                  catch (System.Exception exc)
+                  catch (System.Exception)
                   {
-           		      MessageBox.Show(exc.Message.ToString());
            		      System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-                      return null;
+                      throw;
                   }
             }
 
@@ -784,17 +784,17 @@ namespace SolraVik.Forms.DataForms
                         }
 
                         // Removes the trailing " AND " (5 characters). If the table has no primary
-                        // key, the string is empty, Substring throws, and "" is returned.
+                        // key, the string is empty and Substring throws: no row can be told apart,
+                        // and the caller shows the error.
                         strWhereClause = strWhereClause.Substring(0, strWhereClause.Length - 5);
 
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
                         return strWhereClause;
                   }
-                  catch (System.Exception exc)
+                  catch (System.Exception)
                   {
-           		      MessageBox.Show(exc.Message.ToString());
            		      System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-                      return "";
+                      throw;
                   }
             }
 
@@ -1127,7 +1127,7 @@ namespace SolraVik.Forms.DataForms
                                                                new System.Data.OleDb.OleDbConnection(opConnectionString);
 
                               //Direktno brišemo slog u tabeli
-                              string strDELETE = "DELETE FROM " + dataTableMain.TableName;
+                              string strDELETE = "DELETE FROM [" + dataTableMain.TableName + "]";
 
                               // The key values go in as parameters, in primary key column order.
                               System.Data.OleDb.OleDbCommand opCommand = CreatePrimaryKeyCommand(strDELETE, paramPrimaryKey, opConnection);
@@ -1136,6 +1136,10 @@ namespace SolraVik.Forms.DataForms
                               opConnection.Open();
                               opCommand.ExecuteNonQuery();
                               opConnection.Close();
+                              // The grid's copy of the row goes too; nothing is left to save.
+                              System.Data.DataRow dataRow = dataTableMain.Rows.Find(paramPrimaryKey);
+                              if (dataRow != null)
+                                    dataTableMain.Rows.Remove(dataRow);
 
                               System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
                         }
@@ -1190,8 +1194,8 @@ namespace SolraVik.Forms.DataForms
                                                    new System.Data.OleDb.OleDbConnection(opConnectionString);
 
                               //Direktno brišemo slog u tabeli
-                              string strDELETE = "DELETE FROM " 
-                                                 + dataTableMain.TableName;
+                              string strDELETE = "DELETE FROM [" 
+                                                 + dataTableMain.TableName + "]";
 
                               System.Data.OleDb.OleDbCommand opCommand = 
                                                            this.CreatePrimaryKeyCommand(strDELETE, this.GetPrimaryKeyArray(), opConnection);
@@ -1200,6 +1204,9 @@ namespace SolraVik.Forms.DataForms
                               opConnection.Open();
                               opCommand.ExecuteNonQuery();
                               opConnection.Close();
+                              System.Data.DataRow dataRow = dataTableMain.Rows.Find(this.GetPrimaryKeyArray());
+                              if (dataRow != null)
+                                    dataTableMain.Rows.Remove(dataRow);
 
                               System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
                         }
@@ -1223,12 +1230,15 @@ namespace SolraVik.Forms.DataForms
 
                   OleDbConnection opConnection = new OleDbConnection(opConnectionString);
                   OleDbDataAdapter opDataAdapter = new OleDbDataAdapter();
-                  opConnection.Open();
-                  // ReadCommitted isolation. Other sessions do not see these writes until Commit.
-                  OleDbTransaction  opTransaction = opConnection.BeginTransaction(IsolationLevel.ReadCommitted);
+                  // Rows are accepted only after the commit, so a rollback leaves none accepted.
+                  opDataAdapter.AcceptChangesDuringUpdate = false;
+                  OleDbTransaction  opTransaction = null;
 
                   try
                   {
+                        opConnection.Open();
+                        // ReadCommitted isolation. Other sessions do not see these writes until Commit.
+                        opTransaction = opConnection.BeginTransaction(IsolationLevel.ReadCommitted);
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
                         // Tables are saved from the last one in the DataSet to the first, all
@@ -1237,18 +1247,6 @@ namespace SolraVik.Forms.DataForms
                         for (int i = opDataSet.Tables.Count - 1; i >= 0; i--)
                         {
                               System.Data.DataTable tableToSave = opDataSet.Tables[i];
-
-                              // Added rows come from the live table, so by the time the
-                              // post-processing routine reads them their state is already
-                              // Unchanged.
-                              System.Data.DataRow[] added    = tableToSave.Select(null, null, DataViewRowState.Added);
-                              // The deleted and modified rows are taken from copies of the table.
-                              // The Update call and AcceptChanges below change row states on the
-                              // live table, and deleted rows become detached. The copies keep
-                              // these rows and their values readable for the post-processing call
-                              // after the save.
-                              System.Data.DataRow[] deleted  = tableToSave.Copy().Select(null, null, DataViewRowState.Deleted);
-                              System.Data.DataRow[] modified = tableToSave.Copy().Select(null, null, DataViewRowState.ModifiedCurrent);
 
                               //Provjerami postoji li tablica u izvornoj bazi
                               DataTable atblTabele =  opConnection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables,new object[4]{null,null,null,"TABLE"});
@@ -1313,9 +1311,6 @@ namespace SolraVik.Forms.DataForms
                                           // table, then rethrows. The outer catch then rolls back
                                           // the whole transaction.
                                           opDataAdapter.Update(tableToSave);
-
-                                          //AcceptChanges ovdje na razini tablice
-                                          tableToSave.AcceptChanges();
                                     }
                                     catch (System.Exception exc)
                                     {
@@ -1326,6 +1321,15 @@ namespace SolraVik.Forms.DataForms
                                           throw new System.ApplicationException( exc.Message.ToString());
                                     }
                               }
+
+                              // The rows are taken after the update: a row that failed was rejected
+                              // by OnRowUpdated and is no longer added, deleted or modified. Added
+                              // rows come from the live table; the deleted and modified rows come
+                              // from copies of the table, which keep them and their values
+                              // readable after AcceptChanges, when deleted rows become detached.
+                              System.Data.DataRow[] added    = tableToSave.Select(null, null, DataViewRowState.Added);
+                              System.Data.DataRow[] deleted  = tableToSave.Copy().Select(null, null, DataViewRowState.Deleted);
+                              System.Data.DataRow[] modified = tableToSave.Copy().Select(null, null, DataViewRowState.ModifiedCurrent);
 
                               // The routine is looked up by path, type name and method name, and
                               // is called as a static method. It is called once per table with
@@ -1341,17 +1345,12 @@ namespace SolraVik.Forms.DataForms
                               }
                         }
 
-                        // AcceptChanges runs before Commit. If Commit fails, the catch below calls
-                        // RejectChanges, but that cannot bring back changes that were already
-                        // accepted.
-                        dataTableMain.AcceptChanges();
-
                         opTransaction.Commit();
                         opConnection.Close();
+                        // The changes are accepted once they are committed.
+                        opDataSet.AcceptChanges();
 
-                        // This path is built from the startup folder. OnRowUpdated appends to
-                        // "Errors.log" relative to the current directory, so the two refer to the
-                        // same file only when the current directory is the startup folder.
+                        // OnRowUpdated appends to the same file in the startup folder.
                         string logName = System.Windows.Forms.Application.StartupPath + "\\Errors.log";
                         // The log exists only if OnRowUpdated skipped at least one row in this or
                         // an earlier save. In that case the save still commits the rows that
@@ -1380,10 +1379,15 @@ namespace SolraVik.Forms.DataForms
                   catch (System.Exception exc)
                   {
                         // Undoes every pending change in the DataSet, including edits the user has
-                        // not tried to save yet. This is not limited to the failed table.
-                        opDataSet.RejectChanges();
-                        this.dataTableMain.RejectChanges();
-                        opTransaction.Rollback();
+                        // not tried to save yet. This is not limited to the failed table. When the
+                        // database could not be reached, nothing was sent and the changes stay.
+                        if (opTransaction != null)
+                        {
+                              opDataSet.RejectChanges();
+                              this.dataTableMain.RejectChanges();
+                              opTransaction.Rollback();
+                        }
+                        opConnection.Close();
            		      MessageBox.Show(exc.Message.ToString());
            		      System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
                   }
@@ -1392,7 +1396,8 @@ namespace SolraVik.Forms.DataForms
 
             /// <summary>
             /// Each choice binds a new view with the matching row-state filter. A filter set
-            /// through ChangeFilter on the default view is not carried into it.
+            /// through ChangeFilter on the default view is not carried into it; the next
+            /// ChangeFilter shows the default view with both again.
             /// </summary>
             private void mcComboBox1_SelectedIndexChanged(object sender, System.EventArgs e)
             {
@@ -1541,7 +1546,7 @@ namespace SolraVik.Forms.DataForms
             {
                   if (args.Status == UpdateStatus.ErrorsOccurred)
                   {
-                        TextWriter tw = File.AppendText("Errors.log");
+                        TextWriter tw = File.AppendText(System.Windows.Forms.Application.StartupPath + "\\Errors.log");
 
                         tw.WriteLine( 
                                     System.DateTime.Now.ToLongDateString() + " " +
@@ -1635,6 +1640,9 @@ namespace SolraVik.Forms.DataForms
                                     break;
                               }
                         }
+                        // The grid may show a view of the row-state combo; it shows the default
+                        // view again, which now holds both choices.
+                        dataGrid1.DataSource = dataTableMain;
                   }
                   catch (System.Exception exc)
                   {
@@ -1650,9 +1658,17 @@ namespace SolraVik.Forms.DataForms
             /// </summary>
             private void dataGrid1_MouseDoubleClick(object sender, System.Windows.Forms.MouseEventArgs e)
             {
+                  try
+                  {
                     this.DialogResultSelectedDataRow = this.GetCurrentDataRow();
                     this.DialogResult = DialogResult.OK;
                     this.Close();
+                  }
+                  catch (System.Exception exc)
+                  {
+           		      MessageBox.Show(exc.Message.ToString());
+           		      System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+                  }
             }
 
             /// <summary>

@@ -54,7 +54,7 @@ namespace SolraVik.Forms.DataForms
                 else
                 {
                     // A one-digit number is taken from its character code. Longer numbers are
-                    // rebuilt leftwards and parsed as decimal.
+                    // rebuilt leftwards and parsed as decimal, with a decimal point in any culture.
                     answer = token - 48;
                     digits = token + digits;
                     while (pointer >= 0 && ((token = expression[pointer]) >= '0' && token <= '9' || token == '.'))
@@ -68,7 +68,7 @@ namespace SolraVik.Forms.DataForms
                             digits = token + digits;
                         }
                         pointer--;
-                        answer = decimal.Parse(digits);
+                        answer = decimal.Parse(digits, System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -134,7 +134,7 @@ namespace SolraVik.Forms.DataForms
                             digits = token + digits;
                         }
                         pointer--;
-                        answer = decimal.Parse(digits);
+                        answer = decimal.Parse(digits, System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
 
