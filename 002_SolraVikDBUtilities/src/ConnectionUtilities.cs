@@ -17,7 +17,13 @@ namespace SolraVik.DBUtilities
 
 		public static string GetUserIdFromConnectionString(string paramConnectionString)
 		{
-			int iSubstringStart=paramConnectionString.IndexOf("user id")+8;
+			// The key is matched in any letter case; a string without it has no user id.
+			int iSubstringStart=paramConnectionString.IndexOf("user id", StringComparison.OrdinalIgnoreCase);
+			if (iSubstringStart<0)
+			{
+				return "";
+			}
+			iSubstringStart=iSubstringStart+8;
 			int iSubstringEnd=paramConnectionString.IndexOf(";", iSubstringStart);
 			if (iSubstringEnd<0)
 			{
@@ -31,7 +37,13 @@ namespace SolraVik.DBUtilities
 		
 		public static string GetPasswordFromConnectionString(string paramConnectionString)
 		{
-			int iSubstringStart=paramConnectionString.IndexOf("password")+9;
+			// The key is matched in any letter case; a string without it has no password.
+			int iSubstringStart=paramConnectionString.IndexOf("password", StringComparison.OrdinalIgnoreCase);
+			if (iSubstringStart<0)
+			{
+				return "";
+			}
+			iSubstringStart=iSubstringStart+9;
 			int iSubstringEnd=paramConnectionString.IndexOf(";", iSubstringStart);
 			if (iSubstringEnd<0)
 			{

@@ -138,7 +138,8 @@ namespace SolraVik.DBUtilities
 						
 						
 						
-						if (ChildTableName.ToUpper()==((string) TableNameArrayList[j]).ToUpper() )
+						// A foreign key of the table to itself was read just above.
+						else if (ChildTableName.ToUpper()==((string) TableNameArrayList[j]).ToUpper() )
 						{
 							
 							

@@ -185,11 +185,19 @@ namespace SolraVik.DBUtilities
                                 }
                                 else
                                 {
-                                    // Every parenthesis is removed. For example, "((0))" becomes
-                                    // "0", and "(getdate())" becomes "getdate". The result is
-                                    // stored as a string, which the DataColumn converts to its own
-                                    // type.
-                                    dataColumn.DefaultValue = row["COLUMN_DEFAULT"].ToString().Replace("(", "").Replace(")", "");
+                                    // Every parenthesis is removed and a text literal loses its
+                                    // quotes. For example, "((0))" becomes "0" and "('abc')"
+                                    // becomes "abc". The result is stored as a string, which the
+                                    // DataColumn converts to its own type; a default the database
+                                    // computes, such as "(getdate())", is no value of that type
+                                    // and leaves the column without one.
+                                    try
+                                    {
+                                        dataColumn.DefaultValue = row["COLUMN_DEFAULT"].ToString().Replace("(", "").Replace(")", "").Trim('\'');
+                                    }
+                                    catch (Exception)
+                                    {
+                                    }
                                 }
                             }
 
@@ -699,9 +707,7 @@ namespace SolraVik.DBUtilities
                 paramDataTable.Columns.Add("NabavnaVrijednostStvarno", typeof(decimal), "(NabavnaCijena*KolicinaStvarno)");
             }
 
-            // This test looks for KolicinaRazlika, but the block adds KolicinaManjak and
-            // KolicinaVisak.
-            if (paramDataTable.Columns.Contains("KolicinaKnjizno") & paramDataTable.Columns.Contains("KolicinaStvarno") && (paramDataTable.Columns.Contains("KolicinaRazlika") == false))
+            if (paramDataTable.Columns.Contains("KolicinaKnjizno") & paramDataTable.Columns.Contains("KolicinaStvarno") && (paramDataTable.Columns.Contains("KolicinaManjak") == false))
             {
                 // Shortage is book quantity minus actual quantity when actual is lower, and 0
                 // otherwise. For example, book 10 and actual 7 give a shortage of 3 and a surplus
@@ -709,7 +715,7 @@ namespace SolraVik.DBUtilities
                 paramDataTable.Columns.Add("KolicinaManjak", typeof(decimal), "IIF((KolicinaStvarno<KolicinaKnjizno), (KolicinaKnjizno-KolicinaStvarno), 0)");
                 paramDataTable.Columns.Add("KolicinaVisak", typeof(decimal), "IIF((KolicinaStvarno>KolicinaKnjizno), (KolicinaStvarno-KolicinaKnjizno), 0)");
             }
-            if (paramDataTable.Columns.Contains("NabavnaCijena") & paramDataTable.Columns.Contains("KolicinaKnjizno") & paramDataTable.Columns.Contains("KolicinaStvarno") && (paramDataTable.Columns.Contains("NabavnaVrijednostRazlika") == false))
+            if (paramDataTable.Columns.Contains("NabavnaCijena") & paramDataTable.Columns.Contains("KolicinaKnjizno") & paramDataTable.Columns.Contains("KolicinaStvarno") && (paramDataTable.Columns.Contains("NabavnaVrijednostManjak") == false))
             {
                 // These are the same shortage and surplus rules, valued at purchase price. For
                 // example, a shortage of 3 at 90 gives 270.
@@ -829,11 +835,11 @@ namespace SolraVik.DBUtilities
                     // expressions compute their values.
                     oleDbDataAdapter.FillSchema(tempDataTable, System.Data.SchemaType.Source);
 
-                    // The lookup flags are set on the source table in paramDataSet, not on the new
-                    // view table.
-                    SetLookUpExtendedPropertyForTableView(dataTable, paramConnection);
-
                     tempDataTable = CreateComputedColumns(tempDataTable);
+
+                    // The lookup flags are set on the new view table: its columns that the base
+                    // table lacks, the joined and computed ones, are lookups.
+                    SetLookUpExtendedPropertyForTableView(tempDataTable, paramConnection);
 
                     if (paramFillData)
                     {
@@ -1538,7 +1544,7 @@ namespace SolraVik.DBUtilities
                     // The DbType is taken from the .NET type name. For example, "System.Int32"
                     // becomes "Int32". Enum.Parse throws for types with no DbType member of the
                     // same name, such as System.Byte[].
-                    DbType theDbType = (DbType)Enum.Parse(typeof(DbType), column.DataType.ToString().Substring(column.DataType.ToString().IndexOf(".") + 1));
+                    DbType theDbType = DbTypeOfColumn(column);
                     paramUpdate.DbType = theDbType;
                     // SourceColumn lets a DataAdapter fill each parameter from the matching column
                     // of the row being updated.
@@ -1550,13 +1556,31 @@ namespace SolraVik.DBUtilities
             {
                 OleDbParameter paramWhere = new OleDbParameter();
                 paramWhere.ParameterName = "@Where_" + column.ColumnName;
-                DbType theDbType = (DbType)Enum.Parse(typeof(DbType), column.DataType.ToString().Substring(column.DataType.ToString().IndexOf(".") + 1));
+                DbType theDbType = DbTypeOfColumn(column);
                 paramWhere.DbType = theDbType;
                 paramWhere.SourceColumn = column.ColumnName;
                 theCommand.Parameters.Add(paramWhere);
             }
             return theCommand;
         }//CreateUpdateCommandWherePrimaryKey
+
+
+        //---------------------------------------------------------------------------------------
+        // DbTypeOfColumn: the DbType named like the column's type; a binary column has none of
+        // its name and is Binary, a character column is a one-character string.
+        //---------------------------------------------------------------------------------------
+        private static DbType DbTypeOfColumn(DataColumn column)
+        {
+            if (column.DataType == typeof(byte[]))
+            {
+                return DbType.Binary;
+            }
+            if (column.DataType == typeof(char))
+            {
+                return DbType.StringFixedLength;
+            }
+            return (DbType)Enum.Parse(typeof(DbType), column.DataType.ToString().Substring(column.DataType.ToString().IndexOf(".") + 1));
+        }
 
 
         //---------------------------------------------------------------------------------------
@@ -1581,7 +1605,7 @@ namespace SolraVik.DBUtilities
             {
                 OleDbParameter paramWhere = new OleDbParameter();
                 paramWhere.ParameterName = "@Where_" + column.ColumnName;
-                DbType theDbType = (DbType)Enum.Parse(typeof(DbType), column.DataType.ToString().Substring(column.DataType.ToString().IndexOf(".") + 1));
+                DbType theDbType = DbTypeOfColumn(column);
                 paramWhere.DbType = theDbType;
                 paramWhere.SourceColumn = column.ColumnName;
                 theCommand.Parameters.Add(paramWhere);
@@ -1620,7 +1644,7 @@ namespace SolraVik.DBUtilities
             {
                 OleDbParameter paramInsert = new OleDbParameter();
                 paramInsert.ParameterName = "@" + column.ColumnName;
-                DbType theDbType = (DbType)Enum.Parse(typeof(DbType), column.DataType.ToString().Substring(column.DataType.ToString().IndexOf(".") + 1));
+                DbType theDbType = DbTypeOfColumn(column);
                 paramInsert.DbType = theDbType;
                 paramInsert.SourceColumn = column.ColumnName;
                 theCommand.Parameters.Add(paramInsert);
@@ -1962,7 +1986,7 @@ namespace SolraVik.DBUtilities
                 primaryKeyValues = new System.Collections.ArrayList();
                 for (int i = 0; i < paramDataRow.Table.PrimaryKey.Length; i++)
                 {
-                    primaryKeyValues.Add(paramDataRow[i]);
+                    primaryKeyValues.Add(paramDataRow[paramDataRow.Table.PrimaryKey[i]]);
                 }
                 object[] returnValue = primaryKeyValues.ToArray();
                 return returnValue;

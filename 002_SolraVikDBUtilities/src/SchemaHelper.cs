@@ -80,6 +80,8 @@ namespace SolraVik.DBUtilities
 				PrimaryTableStr=dr[SchemaHelper.PK_TABLE_NAME].ToString();
 				ChildTableStr=dr[SchemaHelper.FK_TABLE_NAME].ToString();
 				string relationName_Current=dr[SchemaHelper.FK_NAME].ToString();
+				// Without a table name every foreign key counts, as seen from its child table.
+				string thisTableName=tableName==null ? ChildTableStr : tableName;
 
 				string PrimaryTableStrNext;
 				string ChildTableStrNext;
@@ -100,20 +102,20 @@ namespace SolraVik.DBUtilities
 				}
 				
 			
-				if  (PrimaryTableStr.ToUpper()==tableName.ToUpper() )
+				if  (PrimaryTableStr.ToUpper()==thisTableName.ToUpper() )
 				{
 					CreateTableIf(ds, PrimaryTableStr, connection, createParentTables,fillParentTables);
 					CreateTableIf(ds, ChildTableStr, connection, createChildTables,fillChildTables);
 				}
 
-				if (ChildTableStr.ToUpper()==tableName.ToUpper() )
+				if (ChildTableStr.ToUpper()==thisTableName.ToUpper() )
 				{
 					CreateTableIf(ds, PrimaryTableStr, connection, createParentTables,fillParentTables);
 					CreateTableIf(ds, ChildTableStr, connection, createChildTables,fillChildTables);
 				}
 
 
-				if  (PrimaryTableStr.ToUpper()==tableName.ToUpper() )
+				if  (PrimaryTableStr.ToUpper()==thisTableName.ToUpper() )
 				{
 					//check DataColumn containing table, to avoid exceptions
 					if (ds.Tables[PrimaryTableStr] != null)
@@ -143,7 +145,8 @@ namespace SolraVik.DBUtilities
 										
 				}
 				
-				if (ChildTableStr.ToUpper()==tableName.ToUpper() )
+				// A foreign key of the table to itself was read just above.
+				else if (ChildTableStr.ToUpper()==thisTableName.ToUpper() )
 				{
 					//check DataColumn containing table, to avoid exceptions
 					if (ds.Tables[PrimaryTableStr] != null)
@@ -177,9 +180,9 @@ namespace SolraVik.DBUtilities
 					if (ds.Tables.Contains(ChildTableStr) && ds.Tables.Contains(PrimaryTableStr) ) 
 					{
 						if (
-							ChildTableStr.ToUpper()==tableName.ToUpper()
+							ChildTableStr.ToUpper()==thisTableName.ToUpper()
 							||
-							PrimaryTableStr.ToUpper()==tableName.ToUpper()
+							PrimaryTableStr.ToUpper()==thisTableName.ToUpper()
 							)
 						{
 						
@@ -228,8 +231,19 @@ namespace SolraVik.DBUtilities
 		public static void InferDataRelationsRecursion(OleDbConnection connection, DataSet ds, string tableName,
 			bool createMasterTableIfMissing, bool fillMasterTable,
 			bool createParentTableIfMissing, bool fillParentTable,
-			bool createChildTableIfMissing, bool fillChildTable)
+			bool createChildTableIfMissing, bool fillChildTable, ArrayList visitedTables = null)
 		{
+			// The tables already walked are not walked again, so a walk that comes back to a
+			// table, from parent to child and back or along a key of a table to itself, ends.
+			if (visitedTables == null)
+			{
+				visitedTables = new ArrayList();
+			}
+			if (visitedTables.Contains(tableName))
+			{
+				return;
+			}
+			visitedTables.Add(tableName);
 
 			if (createMasterTableIfMissing == true) 
 			{
@@ -243,7 +257,7 @@ namespace SolraVik.DBUtilities
 					InferDataRelationsRecursion(connection,ds,dr.ParentTable.TableName,
 						createMasterTableIfMissing,fillMasterTable,
 						createParentTableIfMissing,fillParentTable,
-						createChildTableIfMissing,fillChildTable);
+						createChildTableIfMissing,fillChildTable,visitedTables);
 				}
 			}
 
@@ -259,7 +273,7 @@ namespace SolraVik.DBUtilities
 					InferDataRelationsRecursion(connection,ds,dr.ChildTable.TableName,
 						createMasterTableIfMissing,fillMasterTable,
 						createParentTableIfMissing,fillParentTable,
-						createChildTableIfMissing,fillChildTable);
+						createChildTableIfMissing,fillChildTable,visitedTables);
 				}
 			}
 		}

@@ -52,6 +52,7 @@ namespace DataForms.Tests
 				Assert.Equal(orders.Columns["Klijent"].Ordinal + 1, lookUp.Ordinal);
 				Assert.Equal(true, lookUp.ExtendedProperties["LookUp"]);
 				Assert.Equal("Babic Ivo", orders.Rows.Find(new object[] { 2, 1 })["PrezimeIme_KlijentiNarudzbe"]);
+				Assert.Equal(false, views.Tables["Klijenti"].Columns["PrezimeIme"].ExtendedProperties["LookUp"]);
 			}
 		}
 
@@ -76,6 +77,8 @@ namespace DataForms.Tests
 					}
 				}
 
+				new OleDbCommand("CREATE TABLE Biljeske (Sifra INT PRIMARY KEY, Naziv VARCHAR(20) DEFAULT 'nova', Datum DATETIME DEFAULT CURRENT_TIMESTAMP)", connection).ExecuteNonQuery();
+				new OleDbDataAdapter("SELECT * FROM [Biljeske]", connection).FillSchema(ds, SchemaType.Source, "Biljeske");
 				DataTableUtilities.SetAllowDBNullProperty(ds, connection);
 				DataTableUtilities.SetUniqueProperty(ds, connection);
 				DataTableUtilities.SetDefaultValueProperty(ds, connection);
@@ -87,6 +90,8 @@ namespace DataForms.Tests
 				Assert.True(clients.Columns["Oib"].Unique);
 				Assert.False(clients.Columns["PrezimeIme"].Unique);
 				Assert.Equal(true, clients.Columns["Aktivan"].DefaultValue);
+				Assert.Equal("nova", ds.Tables["Biljeske"].Columns["Naziv"].DefaultValue);
+				Assert.Equal(System.DBNull.Value, ds.Tables["Biljeske"].Columns["Datum"].DefaultValue);
 			}
 		}
 
@@ -131,6 +136,62 @@ namespace DataForms.Tests
 		}
 
 		[Fact]
+		public void RelationsAreInferredForEveryTableAndAlongAKeyOfATableToItself()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Shop + @"
+CREATE TABLE Zaposlenici (Sifra INT PRIMARY KEY, Ime VARCHAR(30), Nadredjeni INT REFERENCES Zaposlenici(Sifra));
+INSERT INTO Zaposlenici VALUES (1, 'Ana', NULL), (2, 'Ivo', 1);"))
+			{
+				DataSet staff = DataSetUtilities.CreateDataSetWithTables(new[] { "Zaposlenici" }, db.ConnectionString);
+				DataRelation boss = Assert.Single(staff.Relations.Cast<DataRelation>());
+				Assert.Equal(new[] { "Nadredjeni" }, boss.ChildColumns.Select(c => c.ColumnName));
+
+				OleDbConnection connection = new OleDbConnection(db.ConnectionString);
+				connection.Open();
+				DataSet ds = new DataSet();
+				new OleDbDataAdapter("SELECT * FROM [Klijenti]", connection).FillSchema(ds, SchemaType.Source, "Klijenti");
+				new OleDbDataAdapter("SELECT * FROM [Narudzbe]", connection).FillSchema(ds, SchemaType.Source, "Narudzbe");
+				SchemaHelper.InferDataRelations(connection, ds, null, false, false, true, false, true, false);
+				Assert.Equal("Klijenti", Assert.Single(ds.Tables["Narudzbe"].ParentRelations.Cast<DataRelation>()).ParentTable.TableName);
+
+				int relations = ds.Relations.Count;
+				SchemaHelper.InferDataRelationsRecursion(connection, ds, "Narudzbe", true, false, true, false, true, false);
+				connection.Close();
+				Assert.Equal(relations, ds.Relations.Count);
+			}
+		}
+
+		[Fact]
+		public void ComputedColumnsAndLastInWinsCommandsTakeEveryTable()
+		{
+			using (TestDatabase db = new TestDatabase(@"CREATE TABLE Inventura (Sifra INT PRIMARY KEY, NabavnaCijena DECIMAL(10,2), KolicinaKnjizno DECIMAL(10,2), KolicinaStvarno DECIMAL(10,2));
+CREATE TABLE Privitci (Sifra INT PRIMARY KEY, Sadrzaj BLOB);"))
+			{
+				OleDbConnection connection = new OleDbConnection(db.ConnectionString);
+				DataTable stock = new DataTable("Inventura");
+				new OleDbDataAdapter("SELECT * FROM [Inventura]", connection).FillSchema(stock, SchemaType.Source);
+				DataTableUtilities.CreateComputedColumns(stock);
+				int columns = stock.Columns.Count;
+				DataTableUtilities.CreateComputedColumns(stock);
+				Assert.Equal(columns, stock.Columns.Count);
+
+				connection.Open();
+				DataTable files = new DataTable("Privitci");
+				OleDbDataAdapter adapter = new OleDbDataAdapter("SELECT * FROM [Privitci]", connection);
+				adapter.FillSchema(files, SchemaType.Source);
+				files.Rows.Add(1, new byte[] { 1, 2, 3 });
+				OleDbTransaction transaction = connection.BeginTransaction(IsolationLevel.ReadCommitted);
+				adapter.InsertCommand = DataTableUtilities.CreateInsertCommandWherePrimaryKey("Privitci", transaction);
+				adapter.InsertCommand.Connection = connection;
+				adapter.InsertCommand.Transaction = transaction;
+				adapter.Update(files);
+				transaction.Commit();
+				connection.Close();
+				Assert.Equal(new byte[] { 1, 2, 3 }, db.Scalar("SELECT Sadrzaj FROM Privitci WHERE Sifra=1"));
+			}
+		}
+
+		[Fact]
 		public void SqlServerConnectionReadsTheDatabaseInTheServerFolder()
 		{
 			using (TestDatabase db = new TestDatabase(TestDatabase.Shop, "Trgovina.db"))
@@ -141,6 +202,10 @@ namespace DataForms.Tests
 
 				Assert.Equal(2, ds.Tables["Klijenti"].Rows.Count);
 				Assert.Equal("sa", ConnectionUtilities.GetUserIdFromConnectionString(connectionString));
+				Assert.Equal("sa", ConnectionUtilities.GetUserIdFromConnectionString("Provider=SQLOLEDB;User ID=sa;Password=tajna"));
+				Assert.Equal("tajna", ConnectionUtilities.GetPasswordFromConnectionString("Provider=SQLOLEDB;User ID=sa;Password=tajna"));
+				Assert.Equal("", ConnectionUtilities.GetUserIdFromConnectionString("Provider=SQLOLEDB;Data Source=server"));
+				Assert.Equal("", ConnectionUtilities.GetPasswordFromConnectionString("Provider=SQLOLEDB;Data Source=server"));
 				Assert.Equal("SQLOLEDB", new OleDbConnection(connectionString).Provider);
 			}
 		}
