@@ -407,7 +407,7 @@ namespace SolraVik.Forms.MasterDetail
 				// dropped and not combined with the new one.
 				DataViewManager Pregled = new DataViewManager(this.opDataSet);
 				DataViewSetting dataViewSetting = Pregled.DataViewSettings[this.GetDataMemberTableName()];
-				dataViewSetting.RowFilter = "[" + this.comboBoxPolja.Text + "] " + this.comboBoxOperator.Text + " '" + this.textBoxTrazi.Text + "'";
+				dataViewSetting.RowFilter = "[" + this.comboBoxPolja.Text + "] " + this.comboBoxOperator.Text + " '" + this.textBoxTrazi.Text.Replace("'", "''") + "'";
 				Pregled.DataViewSettings[this.GetDataMemberTableName()].RowStateFilter = DataViewRowState.CurrentRows | DataViewRowState.ModifiedCurrent;
 				
 				//workaround za sakrivanje detailsview tabele
@@ -557,8 +557,8 @@ namespace SolraVik.Forms.MasterDetail
 		}
 
 		/// <summary>
-		/// Finds the selected grid row in the DataTable by its key values. Returns null, after
-		/// showing the error, when nothing matches or the key cannot be read.
+		/// Finds the selected grid row in the DataTable by its key values. Throws, and the caller
+		/// shows the error, when nothing matches or the key cannot be read.
 		/// </summary>
 		private DataRow GetCurrentDataRow()
 		{
@@ -575,11 +575,10 @@ namespace SolraVik.Forms.MasterDetail
 
 				return returnDataRow;
 			}
-			catch (Exception err)  //hvatanje i ispisivanje pogreski i upozorenja
+			catch (Exception)  //pogresku ispisuje pozivatelj
 			{
-				MessageBox.Show(err.Message.ToString());
 				Cursor.Current = Cursors.Default;
-				return null;
+				throw;
 			}
 		}
 		
@@ -663,7 +662,8 @@ namespace SolraVik.Forms.MasterDetail
 					returnString = returnString + "[" + this.opDataSet.Tables[this.GetDataMemberTableName()].PrimaryKey[pk].ColumnName.ToString() + "]" + "=" + tempString + " AND ";
 				}
 				// Cuts the trailing " AND " (5 characters). With no key columns the string is
-				// empty, Substring throws, and the catch returns "".
+				// empty and Substring throws: no row can be told apart, and the caller shows the
+				// error.
 				returnString = returnString.Substring(0, returnString.Length - 5);
 
 				//kursor kao sto je bio
@@ -671,11 +671,10 @@ namespace SolraVik.Forms.MasterDetail
 
 				return returnString;
 			}
-			catch (Exception err)  //hvatanje i ispisivanje pogreski i upozorenja
+			catch (Exception)  //pogresku ispisuje pozivatelj
 			{
-				MessageBox.Show(err.Message.ToString());
 				Cursor.Current = Cursors.Default;
-				return "";
+				throw;
 			}
 		}
 		private string ParameterWhereClause(OleDbCommand paramCommand, object[] paramArrayPrimaryKey)

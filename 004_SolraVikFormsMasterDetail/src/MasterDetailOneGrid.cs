@@ -141,9 +141,10 @@ namespace SolraVik.Forms.MasterDetail
 			//	mora se re-inicijalizirati dataTableMaster zbog prethodnih
 			//	izmjena PrimaryKey-a
 			dataTableMaster.Dispose();
+			dataTableMaster = new DataTable(dataTableMaster.TableName);
 
-			// Refills the same DataTable object from the join query ordered by the master primary
-			// key. FillSchema then adds the key and column schema from the join's source tables.
+			// Fills the new DataTable from the join query ordered by the master primary key.
+			// FillSchema then adds the key and column schema from the join's source tables.
 			opAdapter.Fill(dataTableMaster);
 			opAdapter.FillSchema(dataTableMaster, System.Data.SchemaType.Source);
 			dataSetMasterDetail.Tables.Add(dataTableMaster);
@@ -755,11 +756,11 @@ namespace SolraVik.Forms.MasterDetail
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 				return stringWhereClause;
 			}
-			catch(Exception ex)
+			catch(Exception)
 			{
-				System.Windows.Forms.MessageBox.Show(ex.Message.ToString());
+				// Without the master key no row is selected: the caller shows the error.
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-				return "";
+				throw;
 			}
 		}
 		#endregion

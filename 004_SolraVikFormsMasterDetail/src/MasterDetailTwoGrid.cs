@@ -880,11 +880,11 @@ namespace SolraVik.Forms.MasterDetail
                 Cursor.Current = Cursors.Default;
                 return stringWhereClause;
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                MessageBox.Show(exception.Message.ToString());
+                // Without the master key no row is selected: the caller shows the error.
                 Cursor.Current = Cursors.Default;
-                return "";
+                throw;
             }
 
         }

@@ -314,6 +314,20 @@ INSERT INTO [Stavke Racuna] VALUES (1, 'prva'), (2, 'druga');"))
 		}
 
 		[Fact]
+		public void OneGridMasterTextNamesNoOtherMasterWhenItsKeyCannotBeRead()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Shop))
+			using (Form form = new SolraVik.Forms.MasterDetail.MasterDetailOneGrid("Trgovina", db.ConnectionString, "Klijenti", "Narudzbe",
+				null, false, LibraryScreensTests.Load(db, "Klijenti").Rows.Find(2), null, null, null, true, true, true, false))
+			{
+				form.Show();
+				string text = null;
+				Dialogs.Run(() => text = (string)form.GetType().GetMethod("GetMasterDataRowString", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null));
+				Assert.Equal("", text);
+			}
+		}
+
+		[Fact]
 		public void TwoGridDisconnectedKeepsTheNewDetailInMemory()
 		{
 			using (TestDatabase db = new TestDatabase(TestDatabase.Shop))

@@ -152,6 +152,25 @@ namespace DataForms.Tests
 		}
 
 		[Fact]
+		public void OpenOnATableWithoutAKeyShowsTheErrorAndOpensNoForm()
+		{
+			using (TestDatabase db = new TestDatabase(@"CREATE TABLE Biljeske (Naziv VARCHAR(30));
+INSERT INTO Biljeske VALUES ('prva'), ('druga');"))
+			using (Form window = new MasterDetailDataSet("DataForms.Net Demo", db.ConnectionString,
+				DataSetUtilities.CreateDataSetWithTables(new[] { "Biljeske" }, db.ConnectionString), true, true, true, true, true,
+				null, null, false, true, 8, null, null, null, null))
+			{
+				window.Show();
+				Grid(window).NavigateTo(0, "Biljeske");
+				((CurrencyManager)window.BindingContext[Grid(window).DataSource, Grid(window).DataMember]).Position = 1;
+				System.Collections.Generic.List<string> shown = Dialogs.Run(Dialogs.Button(window, "Otvori").PerformClick);
+
+				Assert.DoesNotContain(shown, text => text.StartsWith("Edit"));
+				Assert.Single(shown);
+			}
+		}
+
+		[Fact]
 		public void DeleteRemovesTheSelectedRows()
 		{
 			using (TestDatabase db = new TestDatabase(TestDatabase.Salon))
