@@ -96,8 +96,8 @@ namespace SolraVik.Printing
 		{
 			try
 			{
-				// Crta Parent row 
-                g.DrawString(GetParentDataRowString(), TheDataGridView.ColumnHeadersDefaultCellStyle.Font, new SolidBrush(TheDataGridView.ColumnHeadersDefaultCellStyle.ForeColor), this.LeftMargin, this.TopMargin - 20, new StringFormat());
+				// Crta Parent row, above the two header lines
+                g.DrawString(GetParentDataRowString(), TheDataGridView.ColumnHeadersDefaultCellStyle.Font, new SolidBrush(TheDataGridView.ColumnHeadersDefaultCellStyle.ForeColor), this.LeftMargin, this.TopMargin - 60, new StringFormat());
 
 				// Crta prvi header redak teksta 
                 g.DrawString(stringHeader1Text, TheDataGridView.ColumnHeadersDefaultCellStyle.Font, new SolidBrush(TheDataGridView.ColumnHeadersDefaultCellStyle.ForeColor), this.LeftMargin, this.TopMargin - 40, new StringFormat());

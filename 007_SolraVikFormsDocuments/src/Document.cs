@@ -358,15 +358,17 @@ namespace SolraVik.Forms.Documents
 							tempComboBox1.DisplayMember = tempDataTable1.Columns[tempDataTable1.PrimaryKey.Length].ColumnName.ToString();
 
 							// The lookup value is a computed string column that joins the key
-							// columns. For a key of Sifra and Godina the expression is
-							// "Sifra+Godina". The same column name, PrimaryKey, is used by
-							// SetParentTableData and the add-parent handler.
+							// columns' texts. For a key of Sifra and Godina the expression is
+							// "Convert(Sifra, 'System.String')+Convert(Godina, 'System.String')",
+							// so numbers are joined as text, as the stored key is. The same column
+							// name, PrimaryKey, is used by SetParentTableData and the add-parent
+							// handler.
 							if(!tempDataTable1.Columns.Contains("PrimaryKey"))
 							{
 								string stringPrimaryKeyVariable = "";
 								foreach(DataColumn LocalDataColumn in tempDataTable1.PrimaryKey)
 								{
-									stringPrimaryKeyVariable += LocalDataColumn.ColumnName + "+";
+									stringPrimaryKeyVariable += "Convert(" + LocalDataColumn.ColumnName + ", 'System.String')+";
 								}
 								stringPrimaryKeyVariable = stringPrimaryKeyVariable.Remove(stringPrimaryKeyVariable.Length - 1,1);
 								tempDataTable1.Columns.Add("PrimaryKey",typeof(string),stringPrimaryKeyVariable);
@@ -778,6 +780,11 @@ namespace SolraVik.Forms.Documents
 				if(components != null)
 				{
 					components.Dispose();
+				}
+				// The form's own connection, open since the form was made, is let go with it.
+				if(connectionDokument != null)
+				{
+					connectionDokument.Close();
 				}
 			}
 			base.Dispose( disposing );
@@ -1326,7 +1333,9 @@ namespace SolraVik.Forms.Documents
 			{
 				MessageBox.Show(ex.Message.ToString());
 				Cursor.Current = Cursors.Default;
-				return "";
+				// A key that cannot be read, such as an empty number, names no document, so no
+				// line is selected; an empty clause would select the lines of all documents.
+				return "WHERE 1=0";
 			}
 		}
 		
@@ -1595,8 +1604,9 @@ namespace SolraVik.Forms.Documents
 
 
 		/// <summary>
-		/// Leaving any key field other than the last recomputes the last key field's next integer
-		/// from the current header values. This is done only when that last field is a text box.
+		/// On a new document, leaving any key field other than the last recomputes the last key
+		/// field's next integer from the current header values. This is done only when that last
+		/// field is a text box; a stored document keeps its number.
 		/// </summary>
 		private void controlPrimaryKey_Leave(object sender, System.EventArgs e)
 		{
@@ -1604,7 +1614,7 @@ namespace SolraVik.Forms.Documents
 			{
 				Control tempControl1 = (Control)sender;
 				Control tempControl2 = (Control)arrayListMasterTablePrimaryKeyControls[arrayListMasterTablePrimaryKeyControls.Count-1];
-				if((tempControl1 != tempControl2) && (tempControl2.Tag.ToString() == "TextBox"))
+				if(!boolEditMode && (tempControl1 != tempControl2) && (tempControl2.Tag.ToString() == "TextBox"))
 				{
 					tempControl2.Text = DataTableUtilities.GetLastColumnInPrimaryKeyNewIntValue(dataTableMaster,getMasterColumnValues().ToArray(),connectionDokument).ToString();
 				}

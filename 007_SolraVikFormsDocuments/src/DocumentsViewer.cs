@@ -396,25 +396,31 @@ namespace SolraVik.Forms.Documents
 
 				return arrayListPrimaryKeyValues.ToArray();
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				System.Windows.Forms.MessageBox.Show(ex.Message.ToString());
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 
-				// On failure the caller gets null and passes it on unchanged.
-				return null;
+				// On failure the caller shows the error and calls no add-in.
+				throw;
 			}
 		}
 
 		private void buttonOtvori_Click(object sender, System.EventArgs e)
 		{
-			
-			Assembly assemblyLoaded = Assembly.LoadFrom(this.stringPostProcessingAssemblyPath);
-			MethodInfo methodInfoFind = assemblyLoaded.GetType(this.stringPostProcessingAssemblyType).GetMethod(this.stringPostProcessingAssemblyOpenFunction);
-			// The order and count of these arguments must match the add-in's open method. Invoke
-			// with a null target means that method is static.
-			object[] parameters = new object[] { this.GetPrimaryKeyArray(), this.MdiParent, this.boolDocumentDetailTableAllowAdd, this.boolDocumentDetailTableAllowEdit, this.boolDocumentDetailTableAllowDelete, this.boolConfigMode, this.boolPrintDataGridBackColor };
-			methodInfoFind.Invoke(null, parameters);
+			try
+			{
+				Assembly assemblyLoaded = Assembly.LoadFrom(this.stringPostProcessingAssemblyPath);
+				MethodInfo methodInfoFind = assemblyLoaded.GetType(this.stringPostProcessingAssemblyType).GetMethod(this.stringPostProcessingAssemblyOpenFunction);
+				// The order and count of these arguments must match the add-in's open method.
+				// Invoke with a null target means that method is static.
+				object[] parameters = new object[] { this.GetPrimaryKeyArray(), this.MdiParent, this.boolDocumentDetailTableAllowAdd, this.boolDocumentDetailTableAllowEdit, this.boolDocumentDetailTableAllowDelete, this.boolConfigMode, this.boolPrintDataGridBackColor };
+				methodInfoFind.Invoke(null, parameters);
+			}
+			catch (Exception ex)
+			{
+				System.Windows.Forms.MessageBox.Show(ex.Message.ToString());
+				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+			}
 		}
 
 		private void DeleteDocuments(object[] paramArrayPrimaryKeysOfRowsToDelete)

@@ -92,6 +92,11 @@ namespace SolraVik.Controls
                         }
                     }
                 }
+                // With Shift the top-row keys type their symbols, which are no numbers either.
+                if (e.Shift)
+                {
+                    boolNonNumericInput = true;
+                }
             }
             #endregion
         }

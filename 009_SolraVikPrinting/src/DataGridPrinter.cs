@@ -178,13 +178,12 @@ namespace SolraVik.Printing{
             try
             {
                 #region Header line colors
-                // All header lines sit above the top margin: the first header line is 40 units up
-                // and the other two are 20 units up. The parent-row text and the second header
-                // line share the same position.
+                // All header lines sit above the top margin: the parent-row text is 60 units up,
+                // the first header line 40 and the second 20.
                 g.DrawString(this.GetParentDataRowString(), TheDataGrid.CaptionFont,
                     new SolidBrush(TheDataGrid.CaptionForeColor),
                     this.LeftMargin,
-                    TopMargin - 20,
+                    TopMargin - 60,
                     new StringFormat());
                 g.DrawString(this.stringHeader1Text, TheDataGrid.CaptionFont,
                     new SolidBrush(TheDataGrid.CaptionForeColor),

@@ -439,6 +439,45 @@ INSERT INTO [Stavke Racuna] VALUES (1, 'prva'), (2, 'druga');"))
 			using (Document form = Open(db, true, LibraryScreensTests.Load(db, "Dokumenti").Rows.Find(1)))
 			{
 				Assert.Equal("1", ((ComboBox)form.Controls["Partner"]).SelectedValue);
+
+				OleDbConnection connection = Dialogs.Field<OleDbConnection>(form, "connectionDokument");
+				form.Dispose();
+				Assert.Equal(ConnectionState.Closed, connection.State);
+			}
+		}
+
+		[Fact]
+		public void StoredDocumentKeepsItsNumberWhenAnotherKeyFieldIsLeft()
+		{
+			using (TestDatabase db = new TestDatabase(@"CREATE TABLE Racuni (Godina INT NOT NULL, Broj INT NOT NULL, Napomena VARCHAR(30), PRIMARY KEY (Godina, Broj));
+CREATE TABLE RacuniStavke (Godina INT NOT NULL, Broj INT NOT NULL, RedniBroj INT NOT NULL, Kolicina DECIMAL(10,2),
+  PRIMARY KEY (Godina, Broj, RedniBroj), FOREIGN KEY (Godina, Broj) REFERENCES Racuni(Godina, Broj));
+INSERT INTO Racuni VALUES (2026, 1, 'prvi'), (2026, 2, 'drugi');"))
+			{
+				DataRow bill = LibraryScreensTests.Load(db, "Racuni").Rows.Find(new object[] { 2026, 1 });
+				using (Document form = new Document("Trgovina", db.ConnectionString, "Racuni", null, true, bill,
+					typeof(DocumentCallbacks).Assembly.Location, typeof(DocumentCallbacks).FullName, "Post", true, true, true, false, false, 8))
+				{
+					form.Show();
+					Dialogs.Run(() => typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form.Controls["Godina"], new object[] { System.EventArgs.Empty }));
+					Assert.Equal("1", form.Controls["Broj"].Text);
+				}
+			}
+		}
+
+		[Fact]
+		public void NewDocumentWithoutItsNumberShowsNoOtherDocumentsLines()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Documents))
+			using (Document form = Open(db, false, null))
+			{
+				form.Controls["Broj"].Text = "";
+				Dialogs.Run(Dialogs.Button(form, "Dodaj").PerformClick, add =>
+				{
+					Dialogs.Run(() => Dialogs.Click("Accept")(add));
+					add.Close();
+				});
+				Assert.Empty(((DataTable)((DataGrid)form.Controls["dataGrid1"]).DataSource).DefaultView);
 			}
 		}
 	}
