@@ -1029,11 +1029,12 @@ namespace SolraVik.Forms.DataForms
 					System.Windows.Forms.Cursor.Current=Cursors.WaitCursor;
 
 					OleDbConnection opConnection=new OleDbConnection(this.opConnectionString);
-					OleDbCommand oDeleteCommand=CreatePrimaryKeyCommand("DELETE FROM [" + this.dataTableMain.TableName + "]", this.GetPrimaryKeyArray(), opConnection);
+					object[] arrayPrimaryKey=this.GetPrimaryKeyArray();
+					OleDbCommand oDeleteCommand=CreatePrimaryKeyCommand("DELETE FROM [" + this.dataTableMain.TableName + "]", arrayPrimaryKey, opConnection);
 					opConnection.Open();
 					oDeleteCommand.ExecuteNonQuery();
 					opConnection.Close();
-					DataRow drRow=dataTableMain.Rows.Find(this.GetPrimaryKeyArray());
+					DataRow drRow=dataTableMain.Rows.Find(arrayPrimaryKey);
 					if(drRow!=null)
 					{
 						dataTableMain.Rows.Remove(drRow);

@@ -1197,14 +1197,15 @@ namespace SolraVik.Forms.DataForms
                               string strDELETE = "DELETE FROM [" 
                                                  + dataTableMain.TableName + "]";
 
+                              object[] arrayPrimaryKey = this.GetPrimaryKeyArray();
                               System.Data.OleDb.OleDbCommand opCommand = 
-                                                           this.CreatePrimaryKeyCommand(strDELETE, this.GetPrimaryKeyArray(), opConnection);
+                                                           this.CreatePrimaryKeyCommand(strDELETE, arrayPrimaryKey, opConnection);
 
 
                               opConnection.Open();
                               opCommand.ExecuteNonQuery();
                               opConnection.Close();
-                              System.Data.DataRow dataRow = dataTableMain.Rows.Find(this.GetPrimaryKeyArray());
+                              System.Data.DataRow dataRow = dataTableMain.Rows.Find(arrayPrimaryKey);
                               if (dataRow != null)
                                     dataTableMain.Rows.Remove(dataRow);
 
