@@ -609,14 +609,14 @@ namespace SolraVik.Forms.MasterDetail
 				// the parameters stay in step.
 				commandMasterDataRow.CommandText = SolraVik.DBUtilities.DataTableUtilities.GetSQLJoinStringForTablesInDataSet(dataSetMasterDetail, dataTableMaster.TableName, dataTableDetail.TableName, objectArrayToOrderByColumns) + " " + this.WhereClauseDetail(true, commandMasterDataRow);
 				opAdapter = new OleDbDataAdapter(commandMasterDataRow);
-				// Filling a table named after the master plus "View" adds it to the DataSet on
-				// first use. Later calls fill the same table again.
-				opAdapter.Fill(dataSetMasterDetail, dataTableMaster.TableName + "View");
-				foreach(DataColumn dataColumn in dataSetMasterDetail.Tables[dataTableMaster.TableName + "View"].Columns)
+				// Each call fills a table of its own, so it holds only the master selected now.
+				DataTable dataTableMasterDataRow = new DataTable();
+				opAdapter.Fill(dataTableMasterDataRow);
+				foreach(DataColumn dataColumn in dataTableMasterDataRow.Columns)
 				{
 					// Only the first row goes into the text. With no matching row, Rows[0] throws
 					// and an empty string is returned.
-					stringReturnValue = stringReturnValue + dataColumn.ColumnName + ":" + dataSetMasterDetail.Tables[dataTableMaster.TableName + "View"].Rows[0][dataColumn.ColumnName].ToString() + "; ";
+					stringReturnValue = stringReturnValue + dataColumn.ColumnName + ":" + dataTableMasterDataRow.Rows[0][dataColumn.ColumnName].ToString() + "; ";
 				}
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 				return stringReturnValue;

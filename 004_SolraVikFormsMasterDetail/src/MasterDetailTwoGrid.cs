@@ -624,10 +624,9 @@ namespace SolraVik.Forms.MasterDetail
         }
         
         /// <summary>
-        /// Returns the first row of the master view as "Column:value; " pairs, for example "Id:7;
-        /// Naziv:A; ". The query fills into the existing master view table, so Rows[0] is the
-        /// table's first row, which may not be the newly filled one. On error it returns an empty
-        /// string.
+        /// Returns the selected master row as "Column:value; " pairs, for example "Id:7; Naziv:A; ".
+        /// The query fills a table of its own, so Rows[0] is the row it selected. On error it
+        /// returns an empty string.
         /// </summary>
         private string GetMasterDataRowString()
         {
@@ -644,11 +643,12 @@ namespace SolraVik.Forms.MasterDetail
                 commandMasterDataRow.CommandText = DataTableUtilities.GetSQLJoinStringForTablesInDataSet(dataSetMasterDetail, dataTableMaster.TableName, dataTableDetail.TableName, arrayListMasterColumnsToHide) + " " + WhereClauseDetail(true, commandMasterDataRow);
                 opAdapter = new OleDbDataAdapter(commandMasterDataRow);
                 
-                opAdapter.Fill(dataSetMasterDetail, dataTableMaster.TableName + "View");
+                DataTable dataTableMasterDataRow = new DataTable();
+                opAdapter.Fill(dataTableMasterDataRow);
 
-                foreach (DataColumn dcMaster in dataSetMasterDetail.Tables[dataTableMaster.TableName + "View"].Columns)
+                foreach (DataColumn dcMaster in dataTableMasterDataRow.Columns)
                 {
-                    sMasterDataRow = sMasterDataRow + dcMaster.ColumnName + ":" + dataSetMasterDetail.Tables[dataTableMaster.TableName + "View"].Rows[0][dcMaster.ColumnName].ToString() + "; ";
+                    sMasterDataRow = sMasterDataRow + dcMaster.ColumnName + ":" + dataTableMasterDataRow.Rows[0][dcMaster.ColumnName].ToString() + "; ";
                 }
 
                 Cursor.Current = Cursors.Default;

@@ -313,6 +313,14 @@ INSERT INTO [Stavke Racuna] VALUES (1, 'prva'), (2, 'druga');"))
 			}
 		}
 
+		/// <summary>The master text that Ispis prints above the lines in edit mode.</summary>
+		private static string MasterText(Form form)
+		{
+			string text = null;
+			Dialogs.Run(() => text = (string)form.GetType().GetMethod("GetMasterDataRowString", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null));
+			return text;
+		}
+
 		[Fact]
 		public void OneGridMasterTextNamesNoOtherMasterWhenItsKeyCannotBeRead()
 		{
@@ -321,9 +329,37 @@ INSERT INTO [Stavke Racuna] VALUES (1, 'prva'), (2, 'druga');"))
 				null, false, LibraryScreensTests.Load(db, "Klijenti").Rows.Find(2), null, null, null, true, true, true, false))
 			{
 				form.Show();
-				string text = null;
-				Dialogs.Run(() => text = (string)form.GetType().GetMethod("GetMasterDataRowString", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null));
-				Assert.Equal("", text);
+				Assert.Equal("", MasterText(form));
+			}
+		}
+
+		[Fact]
+		public void PrintHeaderNamesTheMasterPrintedInBothForms()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Shop))
+			{
+				DataRow first = LibraryScreensTests.Load(db, "Klijenti").Rows.Find(1);
+				using (Form form = new SolraVik.Forms.MasterDetail.MasterDetailTwoGrid("Trgovina", db.ConnectionString, "Klijenti", "Narudzbe",
+					null, false, first, null, null, null, true, true, true, false))
+				{
+					form.Show();
+					((DataGrid)form.Controls["dataGrid1"]).CurrentCell = new DataGridCell(1, 0);
+					Assert.Contains("PrezimeIme:Babic Ivo;", MasterText(form));
+					Assert.Equal(2, Shown((DataGrid)form.Controls["dataGrid1"]));
+				}
+				using (Form form = new SolraVik.Forms.MasterDetail.MasterDetailOneGrid("Trgovina", db.ConnectionString, "Klijenti", "Narudzbe",
+					null, false, first, null, null, null, true, true, true, false))
+				{
+					form.Show();
+					DataGrid grid = (DataGrid)form.Controls["dataGrid1"];
+					grid.NavigateTo(0, "Klijenti");
+					grid.NavigateTo(0, "KlijentiNarudzbe");
+					Assert.Contains("PrezimeIme:Horvat Ana;", MasterText(form));
+					grid.NavigateBack();
+					grid.CurrentCell = new DataGridCell(1, 0);
+					grid.NavigateTo(1, "KlijentiNarudzbe");
+					Assert.Contains("PrezimeIme:Babic Ivo;", MasterText(form));
+				}
 			}
 		}
 
