@@ -117,363 +117,151 @@ namespace SolraVik.Forms.Documents
 
 			connectionDokument = new OleDbConnection(opConnectionString);
 			connectionDokument.Open();
-
-			dataSetDokument = new DataSet(paramTableName);
-
-			if(!boolEditMode)
+			// A form that cannot be built is never disposed, so its connection is closed here.
+			try
 			{
-				dataTableMaster = new DataTable(paramTableName);
-				opAdapter = new OleDbDataAdapter("SELECT * FROM "+paramTableName,connectionDokument);
-				opAdapter.FillSchema(dataTableMaster,SchemaType.Source);
-			}
-			else
-			{
-				dataTableMaster = dataRowMaster.Table;
-			}
-			dataSetDokument.Tables.Add(dataTableMaster);
-			SchemaHelper.InferDataRelations(this.connectionDokument, this.dataSetDokument, dataTableMaster.TableName, true, false, true, true, true, false);
-			// The detail table is taken as the first child relation of the master. The relation
-			// order produced by InferDataRelations therefore decides which table is shown as the
-			// lines.
-			this.dataTableDetail = this.dataTableMaster.ChildRelations[0].ChildTable;
-			// Rows filled while the relations were inferred are dropped, so the detail table only
-			// ever holds the rows for this document, loaded further down.
-			dataTableDetail.Clear();
-			SchemaHelper.InferDataRelations(connectionDokument, dataSetDokument, dataTableDetail.TableName, true, false, true, true, false, false);
-			SchemaHelper.InferDataRelationsRecursion(this.connectionDokument, this.dataSetDokument, this.dataTableDetail.TableName, true, false, true, true, false, false);
-			DataTableUtilities.SetPrimaryKeyExtendedProperty(this.dataSetDokument);
-			DataTableUtilities.SetForeignKeyExtendedProperty(this.dataSetDokument);
-			DataTableUtilities.SetAllowDBNullProperty(this.dataSetDokument, this.connectionDokument);
-			DataTableUtilities.SetDefaultValueProperty(dataSetDokument,connectionDokument);
-			DataTableUtilities.SetLookUpExtendedPropertyForDataSet(dataSetDokument,connectionDokument);
 
-			this.StartPosition = FormStartPosition.CenterScreen;
+				dataSetDokument = new DataSet(paramTableName);
 
-			ToolTip toolTip1 = new ToolTip();
-			toolTip1.AutoPopDelay = 5000;
-			toolTip1.InitialDelay = 1000;
-			toolTip1.ReshowDelay = 500;
-			toolTip1.ShowAlways = true;
-			int LeftPos = 0;
-			int TopPos = 0;
-			int columnsCounterTotal = 0;
-			int columnsCounterOfColumnsPerRow = 0;
-			// Anouncement: "4" means that we "hardcode", we always have 4 columns
-			int maxColumnsPerRow = dataTableMaster.Columns.Count / 10;
-			// The row width is fixed at four header fields, whatever the column count. Each field
-			// gets Width/4 pixels, and labels and inputs are 15 pixels narrower than that.
-			maxColumnsPerRow = 4;
-
-			foreach(DataColumn CurrentDataColumn in dataTableMaster.Columns)
-			{
-				// Position within the current row. For example, the fifth column (counter 4) gives
-				// remainder 0, so it starts a new row 48 pixels lower at left 5.
-				decimal remainder = System.Decimal.Remainder(columnsCounterTotal,maxColumnsPerRow);
-				columnsCounterOfColumnsPerRow = int.Parse(remainder.ToString());
-
-				switch(columnsCounterOfColumnsPerRow)
+				if(!boolEditMode)
 				{
-					case 0 :
-						LeftPos = 5;
-						if(columnsCounterTotal == 0)
-						{
-							TopPos = 12;
-						}
-						else
-						{
-							TopPos = TopPos + 48;
-						}
-						break;
-				 
-					default:
-						LeftPos = LeftPos + this.Width / maxColumnsPerRow;
-						break;
+					dataTableMaster = new DataTable(paramTableName);
+					opAdapter = new OleDbDataAdapter("SELECT * FROM "+paramTableName,connectionDokument);
+					opAdapter.FillSchema(dataTableMaster,SchemaType.Source);
 				}
-
-				columnsCounterTotal++;
-
-
-				Label tempLabel1 = new Label();
-				tempLabel1.Width = this.Width / maxColumnsPerRow - 15;
-				tempLabel1.Height = 20;
-				tempLabel1.Location = new Point(LeftPos,TopPos);
-				tempLabel1.Text = CurrentDataColumn.ColumnName.ToString();
-				tempLabel1.Name = "label"+CurrentDataColumn.ColumnName.ToString();
-				tempLabel1.Tag = "Label";
-
-                // Extended properties are stored as strings, so the flag is compared with "True"
-                // and not cast to bool.
-                bool dataColumnExtendedPropertyPrimaryKeBoolValue = CurrentDataColumn.ExtendedProperties["PrimaryKey"].ToString() == true.ToString();
-
-				if(dataColumnExtendedPropertyPrimaryKeBoolValue)
+				else
 				{
-					tempLabel1.BackColor = Color.LightSteelBlue;
-					tempLabel1.Text += " (PrimaryKey)";
+					dataTableMaster = dataRowMaster.Table;
 				}
+				dataSetDokument.Tables.Add(dataTableMaster);
+				SchemaHelper.InferDataRelations(this.connectionDokument, this.dataSetDokument, dataTableMaster.TableName, true, false, true, true, true, false);
+				// The detail table is taken as the first child relation of the master. The relation
+				// order produced by InferDataRelations therefore decides which table is shown as the
+				// lines.
+				this.dataTableDetail = this.dataTableMaster.ChildRelations[0].ChildTable;
+				// Rows filled while the relations were inferred are dropped, so the detail table only
+				// ever holds the rows for this document, loaded further down.
+				dataTableDetail.Clear();
+				SchemaHelper.InferDataRelations(connectionDokument, dataSetDokument, dataTableDetail.TableName, true, false, true, true, false, false);
+				SchemaHelper.InferDataRelationsRecursion(this.connectionDokument, this.dataSetDokument, this.dataTableDetail.TableName, true, false, true, true, false, false);
+				DataTableUtilities.SetPrimaryKeyExtendedProperty(this.dataSetDokument);
+				DataTableUtilities.SetForeignKeyExtendedProperty(this.dataSetDokument);
+				DataTableUtilities.SetAllowDBNullProperty(this.dataSetDokument, this.connectionDokument);
+				DataTableUtilities.SetDefaultValueProperty(dataSetDokument,connectionDokument);
+				DataTableUtilities.SetLookUpExtendedPropertyForDataSet(dataSetDokument,connectionDokument);
 
-				// RbrDokumenta keeps its label and input but both are hidden. The value still
-				// enters the master row through getMasterColumnValues.
-				if(CurrentDataColumn.ColumnName == "RbrDokumenta")
+				this.StartPosition = FormStartPosition.CenterScreen;
+
+				ToolTip toolTip1 = new ToolTip();
+				toolTip1.AutoPopDelay = 5000;
+				toolTip1.InitialDelay = 1000;
+				toolTip1.ReshowDelay = 500;
+				toolTip1.ShowAlways = true;
+				int LeftPos = 0;
+				int TopPos = 0;
+				int columnsCounterTotal = 0;
+				int columnsCounterOfColumnsPerRow = 0;
+				// Anouncement: "4" means that we "hardcode", we always have 4 columns
+				int maxColumnsPerRow = dataTableMaster.Columns.Count / 10;
+				// The row width is fixed at four header fields, whatever the column count. Each field
+				// gets Width/4 pixels, and labels and inputs are 15 pixels narrower than that.
+				maxColumnsPerRow = 4;
+
+				foreach(DataColumn CurrentDataColumn in dataTableMaster.Columns)
 				{
-					tempLabel1.Visible = false;
-				}
+					// Position within the current row. For example, the fifth column (counter 4) gives
+					// remainder 0, so it starts a new row 48 pixels lower at left 5.
+					decimal remainder = System.Decimal.Remainder(columnsCounterTotal,maxColumnsPerRow);
+					columnsCounterOfColumnsPerRow = int.Parse(remainder.ToString());
 
-				this.Controls.Add(tempLabel1);
-
-				switch(CurrentDataColumn.DataType.Name.ToString())
-				{
-					case "Boolean":
-						MCCheckBox tempCheckBox1 = new MCCheckBox();
-						tempCheckBox1.Width = this.Width / maxColumnsPerRow - 15;
-						tempCheckBox1.Location = new Point(LeftPos,TopPos+20);
-						tempCheckBox1.Text = CurrentDataColumn.ColumnName.ToString();
-						tempCheckBox1.Name = CurrentDataColumn.ColumnName.ToString();
-						tempCheckBox1.Tag = "CheckBox";
-						this.Controls.Add(tempCheckBox1);
-						dataColumnExtendedPropertyPrimaryKeBoolValue = CurrentDataColumn.ExtendedProperties["PrimaryKey"].ToString() == true.ToString();
-						if(dataColumnExtendedPropertyPrimaryKeBoolValue)
-						{
-							// The input was added just before this line, after its label, so the
-							// last control is the input. This list is later used to read the key
-							// values in column order.
-							arrayListMasterTablePrimaryKeyControls.Add(this.Controls[this.Controls.Count - 1]);
-						}
-						if(!object.Equals(null, dataRowMaster))
-						{
-							// The stored value is compared as text without regard to case. Any
-							// value other than "true", including DBNull, leaves the box unchecked.
-							if((dataRowMaster[CurrentDataColumn.ColumnName].ToString().ToUpper() == "True".ToUpper()))
+					switch(columnsCounterOfColumnsPerRow)
+					{
+						case 0 :
+							LeftPos = 5;
+							if(columnsCounterTotal == 0)
 							{
-								tempCheckBox1.Checked = true;
+								TopPos = 12;
 							}
 							else
 							{
-								tempCheckBox1.Checked = false;
+								TopPos = TopPos + 48;
 							}
-						}
-						break;
-					case "DateTime":
-						MCDateTimePicker tempDateTimePicker1 = new MCDateTimePicker();
-						tempDateTimePicker1.Width = this.Width / maxColumnsPerRow - 15;
-						tempDateTimePicker1.Location = new Point(LeftPos,TopPos+20);
-						tempDateTimePicker1.Name = CurrentDataColumn.ColumnName.ToString();
-						tempDateTimePicker1.Tag = "DateTimePicker";
-						this.Controls.Add(tempDateTimePicker1);
-						dataColumnExtendedPropertyPrimaryKeBoolValue = CurrentDataColumn.ExtendedProperties["PrimaryKey"].ToString() == true.ToString();
-						if(dataColumnExtendedPropertyPrimaryKeBoolValue)
-						{
-							arrayListMasterTablePrimaryKeyControls.Add(this.Controls[this.Controls.Count - 1]);
-						}
-						if(!object.Equals(null, dataRowMaster))
-						{
-							tempDateTimePicker1.Text = dataRowMaster[CurrentDataColumn.ColumnName].ToString();
-						}
-						break;
-					case "Decimal" :
-                    case "Double" :
-                    case "Int16" :
-                    case "Int32" :
-                    case "Int64" :
-                    case "SByte" :
-                    case "Single" :
-                    case "String" :
-                    case "TimeSpan" :
-                    case "UInt16" :
-                    case "UInt32" :
-                    case "UInt64" :
-                    case "Byte" :
-                    case "Char" :
+							break;
+				 
+						default:
+							LeftPos = LeftPos + this.Width / maxColumnsPerRow;
+							break;
+					}
 
-						// Any foreign key column of a numeric, text or char type becomes a combo
-						// box bound to its parent table. Other columns of these types become text
-						// boxes.
-						dataColumnExtendedPropertyPrimaryKeBoolValue = CurrentDataColumn.ExtendedProperties["ForeignKey"].ToString() == true.ToString();
-						if(dataColumnExtendedPropertyPrimaryKeBoolValue)
-						{
-							MCComboBox tempComboBox1 = new MCComboBox();
-							tempComboBox1.DataSource = dataSetDokument.Tables[CurrentDataColumn.ExtendedProperties["ParentTable"].ToString()];
-							tempComboBox1.DisplayMember = "Naziv";
-							tempComboBox1.ValueMember = "Sifra";
-							tempComboBox1.Width = this.Width / maxColumnsPerRow - 40;
-							tempComboBox1.Location = new Point(LeftPos,TopPos+20);
-							tempComboBox1.Name = CurrentDataColumn.ColumnName.ToString();
-							tempComboBox1.Tag = "ComboBox";
-							this.Controls.Add(tempComboBox1);
+					columnsCounterTotal++;
 
+
+					Label tempLabel1 = new Label();
+					tempLabel1.Width = this.Width / maxColumnsPerRow - 15;
+					tempLabel1.Height = 20;
+					tempLabel1.Location = new Point(LeftPos,TopPos);
+					tempLabel1.Text = CurrentDataColumn.ColumnName.ToString();
+					tempLabel1.Name = "label"+CurrentDataColumn.ColumnName.ToString();
+					tempLabel1.Tag = "Label";
+
+	                // Extended properties are stored as strings, so the flag is compared with "True"
+	                // and not cast to bool.
+	                bool dataColumnExtendedPropertyPrimaryKeBoolValue = CurrentDataColumn.ExtendedProperties["PrimaryKey"].ToString() == true.ToString();
+
+					if(dataColumnExtendedPropertyPrimaryKeBoolValue)
+					{
+						tempLabel1.BackColor = Color.LightSteelBlue;
+						tempLabel1.Text += " (PrimaryKey)";
+					}
+
+					// RbrDokumenta keeps its label and input but both are hidden. The value still
+					// enters the master row through getMasterColumnValues.
+					if(CurrentDataColumn.ColumnName == "RbrDokumenta")
+					{
+						tempLabel1.Visible = false;
+					}
+
+					this.Controls.Add(tempLabel1);
+
+					switch(CurrentDataColumn.DataType.Name.ToString())
+					{
+						case "Boolean":
+							MCCheckBox tempCheckBox1 = new MCCheckBox();
+							tempCheckBox1.Width = this.Width / maxColumnsPerRow - 15;
+							tempCheckBox1.Location = new Point(LeftPos,TopPos+20);
+							tempCheckBox1.Text = CurrentDataColumn.ColumnName.ToString();
+							tempCheckBox1.Name = CurrentDataColumn.ColumnName.ToString();
+							tempCheckBox1.Tag = "CheckBox";
+							this.Controls.Add(tempCheckBox1);
 							dataColumnExtendedPropertyPrimaryKeBoolValue = CurrentDataColumn.ExtendedProperties["PrimaryKey"].ToString() == true.ToString();
 							if(dataColumnExtendedPropertyPrimaryKeBoolValue)
 							{
+								// The input was added just before this line, after its label, so the
+								// last control is the input. This list is later used to read the key
+								// values in column order.
 								arrayListMasterTablePrimaryKeyControls.Add(this.Controls[this.Controls.Count - 1]);
 							}
-
-							Button tempButton = new Button();
-							tempButton.Width = 25;
-							tempButton.Location = new Point(tempComboBox1.Location.X + tempComboBox1.Width,TopPos+20);
-							tempButton.Name = "button" + CurrentDataColumn.ExtendedProperties["ParentTable"].ToString();
-							// The button carries the parent table name and its combo box.
-							// buttonAddNewParentRecord_Click unpacks them by position: 0 is the
-							// name and 1 is the combo box.
-							object[] tempArrayOfControlsForButtonEvent = {CurrentDataColumn.ExtendedProperties["ParentTable"].ToString(),tempComboBox1};
-							tempButton.Tag = tempArrayOfControlsForButtonEvent;
-							tempButton.Text = "...";
-							toolTip1.SetToolTip(tempButton,
-								"Dodaj: '" +
-								CurrentDataColumn.ExtendedProperties["ParentTable"].ToString() +
-								"'");
-							tempButton.TabStop = false;
-							tempButton.Click += new EventHandler(this.buttonAddNewParentRecord_Click);
-							this.Controls.Add(tempButton);
-
-							// This call already binds the combo box to a query result. The lines
-							// below then rebind it to a copy of the parent table held in the data
-							// set.
-							SetParentTableData(CurrentDataColumn,dataTableMaster,tempComboBox1);
-
-							DataTable tempDataTable1 = dataSetDokument.Tables[CurrentDataColumn.ExtendedProperties["ParentTable"].ToString()].Copy();
-
-							bool tempBoolFoundTempDataTable1 =  false;
-							foreach(Control tempCntrl2 in this.Controls)
+							if(!object.Equals(null, dataRowMaster))
 							{
-								if(tempCntrl2.Tag.ToString() == "ComboBox")
+								// The stored value is compared as text without regard to case. Any
+								// value other than "true", including DBNull, leaves the box unchecked.
+								if((dataRowMaster[CurrentDataColumn.ColumnName].ToString().ToUpper() == "True".ToUpper()))
 								{
-									ComboBox tempComboBox2 = (ComboBox)tempCntrl2;
-									if(tempComboBox2.DataSource == tempDataTable1)
-									{
-										tempBoolFoundTempDataTable1 = true;
-									}
+									tempCheckBox1.Checked = true;
+								}
+								else
+								{
+									tempCheckBox1.Checked = false;
 								}
 							}
-							// A combo box already bound to this very table gets its own copy. That
-							// way two lookups do not share one data source and currency position.
-							if(tempBoolFoundTempDataTable1)
-							{
-								tempComboBox1.DataSource = tempDataTable1.Copy();
-							}
-							else
-							{
-								tempComboBox1.DataSource = tempDataTable1;
-							}
-
-							// Anouncement - Umjesto kolone 0 (PrimaryKey) koristim prvu nakon PrimaryKey.
-							tempComboBox1.DisplayMember = tempDataTable1.Columns[tempDataTable1.PrimaryKey.Length].ColumnName.ToString();
-
-							// The lookup value is a computed string column that joins the key
-							// columns' texts. For a key of Sifra and Godina the expression is
-							// "Convert(Sifra, 'System.String')+Convert(Godina, 'System.String')",
-							// so numbers are joined as text, as the stored key is. The same column
-							// name, PrimaryKey, is used by SetParentTableData and the add-parent
-							// handler.
-							if(!tempDataTable1.Columns.Contains("PrimaryKey"))
-							{
-								string stringPrimaryKeyVariable = "";
-								foreach(DataColumn LocalDataColumn in tempDataTable1.PrimaryKey)
-								{
-									stringPrimaryKeyVariable += "Convert(" + LocalDataColumn.ColumnName + ", 'System.String')+";
-								}
-								stringPrimaryKeyVariable = stringPrimaryKeyVariable.Remove(stringPrimaryKeyVariable.Length - 1,1);
-								tempDataTable1.Columns.Add("PrimaryKey",typeof(string),stringPrimaryKeyVariable);
-							}
-
-							tempComboBox1.ValueMember = "PrimaryKey";
-
-							// Define what relation to use for combo box insert/select from relations
-							string tableNameParentTable = CurrentDataColumn.ExtendedProperties["ParentTable"].ToString();
-							DataRelation tempDataRelation1 = null;
-							foreach (DataRelation tempDataRelation2 in dataSetDokument.Tables[tableNameParentTable].ChildRelations )
-							{
-								if(tempDataRelation2.ChildTable == dataTableMaster)
-								{
-									bool tempRelationFound = false;
-									for(int counterCol = 0; counterCol < tempDataRelation2.ChildColumns.Length; counterCol++)
-									{
-										// Only the first child column of each relation is matched,
-										// so for this field a relation with a composite key is
-										// told apart by its first column alone.
-										if(tempDataRelation2.ChildColumns[0].ColumnName == CurrentDataColumn.ColumnName) //ovdje uzimam prvu kolonu koja bi trebala biti ona ista koja i dolazi s UIInfoTable.TableChildRelations[counterChildRelations].ChildColumns.Length ovisno koliko ih ima, ali cisto zbog citljivosti neka ostane ispod
-										{
-											tempRelationFound = true;
-										}
-									}
-									if(tempRelationFound)
-									{
-										tempDataRelation1 = tempDataRelation2;
-									}
-								}
-							}
-
-							// The selected value is built by concatenating the master row's values
-							// in the order of the relation's child columns. This matches the order
-							// in the PrimaryKey column expression.
-							if((dataRowMaster != null) && !(dataRowMaster.IsNull(CurrentDataColumn.ColumnName)))
-							{
-								string stringToSelectForDataBindingOfComboBox = "";
-								for(int counterChildColumns = 0; counterChildColumns < tempDataRelation1.ChildColumns.Length; counterChildColumns++)
-								{
-									switch(tempDataRelation1.ChildColumns[counterChildColumns].DataType.Name.ToString())
-									{
-										case "Char" :
-                                        case "String" :
-											stringToSelectForDataBindingOfComboBox += dataRowMaster[tempDataRelation1.ChildColumns[counterChildColumns].ColumnName].ToString();
-											break;
-										default :
-											stringToSelectForDataBindingOfComboBox += dataRowMaster[tempDataRelation1.ChildColumns[counterChildColumns].ColumnName].ToString();
-											break;
-									}
-									tempComboBox1.SelectedValue = stringToSelectForDataBindingOfComboBox;
-								}
-							}
-
-							if(object.Equals(null,dataRowMaster))
-							{
-								// A new document starts on the first row of the parent table. An
-								// empty parent table makes Rows[0] throw here, which aborts the
-								// constructor.
-								tempComboBox1.SelectedText = dataSetDokument.Tables[CurrentDataColumn.ExtendedProperties["ParentTable"].ToString()].Rows[0][1].ToString();
-								tempComboBox1.SelectedValue = dataSetDokument.Tables[CurrentDataColumn.ExtendedProperties["ParentTable"].ToString()].Rows[0][0].ToString();
-							}
-							else
-							{
-								if(!dataRowMaster.IsNull(CurrentDataColumn.ColumnName))
-								{
-									// GET THE ExtendedPropertyNaziv CURRENT FIELD
-									OleDbCommand dbcommand1 = new OleDbCommand("SELECT " 
-										+ dataSetDokument.Tables[CurrentDataColumn.ExtendedProperties["ParentTable"].ToString()].Columns[1].ColumnName
-										+ " FROM " + CurrentDataColumn.ExtendedProperties["ParentTable"].ToString()
-										+ " WHERE Sifra=?", connectionDokument);
-									// The stored foreign key is looked up against the parent's
-									// Sifra column, and column 1 of the parent table supplies the
-									// text.
-									dbcommand1.Parameters.AddWithValue("Sifra", dataRowMaster[CurrentDataColumn.ColumnName]);
-
-									tempComboBox1.SelectedText = (string)dbcommand1.ExecuteScalar();
-									// Mono: the combo's values are the text column PrimaryKey and an
-									// int finds no item there, so the stored key is given as its text.
-									tempComboBox1.SelectedValue = dataRowMaster[CurrentDataColumn.ColumnName].ToString();
-								}
-							}
-						}
-						else
-						{
-							MCTextBox tempTextBox1 = new MCTextBox();
-
-							if(IsNumericType(CurrentDataColumn.DataType))
-							{
-								tempTextBox1.Numeric = true;
-							}
-
-							tempTextBox1.Width = this.Width / maxColumnsPerRow - 15;
-							tempTextBox1.Location = new Point(LeftPos,TopPos+20);
-							tempTextBox1.Name = CurrentDataColumn.ColumnName.ToString();
-							tempTextBox1.Tag = "TextBox";
-							// A new text box starts with the column default from the schema. In
-							// edit mode the stored value replaces it.
-							tempTextBox1.Text = CurrentDataColumn.DefaultValue.ToString();
-							if(CurrentDataColumn.ColumnName == "RbrDokumenta")
-							{
-								tempTextBox1.Visible = false;
-							}
-							this.Controls.Add(tempTextBox1);
-
+							break;
+						case "DateTime":
+							MCDateTimePicker tempDateTimePicker1 = new MCDateTimePicker();
+							tempDateTimePicker1.Width = this.Width / maxColumnsPerRow - 15;
+							tempDateTimePicker1.Location = new Point(LeftPos,TopPos+20);
+							tempDateTimePicker1.Name = CurrentDataColumn.ColumnName.ToString();
+							tempDateTimePicker1.Tag = "DateTimePicker";
+							this.Controls.Add(tempDateTimePicker1);
 							dataColumnExtendedPropertyPrimaryKeBoolValue = CurrentDataColumn.ExtendedProperties["PrimaryKey"].ToString() == true.ToString();
 							if(dataColumnExtendedPropertyPrimaryKeBoolValue)
 							{
@@ -481,117 +269,339 @@ namespace SolraVik.Forms.Documents
 							}
 							if(!object.Equals(null, dataRowMaster))
 							{
-								tempTextBox1.Text = dataRowMaster[CurrentDataColumn.ColumnName].ToString();
+								tempDateTimePicker1.Text = dataRowMaster[CurrentDataColumn.ColumnName].ToString();
+							}
+							break;
+						case "Decimal" :
+	                    case "Double" :
+	                    case "Int16" :
+	                    case "Int32" :
+	                    case "Int64" :
+	                    case "SByte" :
+	                    case "Single" :
+	                    case "String" :
+	                    case "TimeSpan" :
+	                    case "UInt16" :
+	                    case "UInt32" :
+	                    case "UInt64" :
+	                    case "Byte" :
+	                    case "Char" :
+
+							// Any foreign key column of a numeric, text or char type becomes a combo
+							// box bound to its parent table. Other columns of these types become text
+							// boxes.
+							dataColumnExtendedPropertyPrimaryKeBoolValue = CurrentDataColumn.ExtendedProperties["ForeignKey"].ToString() == true.ToString();
+							if(dataColumnExtendedPropertyPrimaryKeBoolValue)
+							{
+								MCComboBox tempComboBox1 = new MCComboBox();
+								tempComboBox1.DataSource = dataSetDokument.Tables[CurrentDataColumn.ExtendedProperties["ParentTable"].ToString()];
+								tempComboBox1.DisplayMember = "Naziv";
+								tempComboBox1.ValueMember = "Sifra";
+								tempComboBox1.Width = this.Width / maxColumnsPerRow - 40;
+								tempComboBox1.Location = new Point(LeftPos,TopPos+20);
+								tempComboBox1.Name = CurrentDataColumn.ColumnName.ToString();
+								tempComboBox1.Tag = "ComboBox";
+								this.Controls.Add(tempComboBox1);
+
+								dataColumnExtendedPropertyPrimaryKeBoolValue = CurrentDataColumn.ExtendedProperties["PrimaryKey"].ToString() == true.ToString();
+								if(dataColumnExtendedPropertyPrimaryKeBoolValue)
+								{
+									arrayListMasterTablePrimaryKeyControls.Add(this.Controls[this.Controls.Count - 1]);
+								}
+
+								Button tempButton = new Button();
+								tempButton.Width = 25;
+								tempButton.Location = new Point(tempComboBox1.Location.X + tempComboBox1.Width,TopPos+20);
+								tempButton.Name = "button" + CurrentDataColumn.ExtendedProperties["ParentTable"].ToString();
+								// The button carries the parent table name and its combo box.
+								// buttonAddNewParentRecord_Click unpacks them by position: 0 is the
+								// name and 1 is the combo box.
+								object[] tempArrayOfControlsForButtonEvent = {CurrentDataColumn.ExtendedProperties["ParentTable"].ToString(),tempComboBox1};
+								tempButton.Tag = tempArrayOfControlsForButtonEvent;
+								tempButton.Text = "...";
+								toolTip1.SetToolTip(tempButton,
+									"Dodaj: '" +
+									CurrentDataColumn.ExtendedProperties["ParentTable"].ToString() +
+									"'");
+								tempButton.TabStop = false;
+								tempButton.Click += new EventHandler(this.buttonAddNewParentRecord_Click);
+								this.Controls.Add(tempButton);
+
+								// This call already binds the combo box to a query result. The lines
+								// below then rebind it to a copy of the parent table held in the data
+								// set.
+								SetParentTableData(CurrentDataColumn,dataTableMaster,tempComboBox1);
+
+								DataTable tempDataTable1 = dataSetDokument.Tables[CurrentDataColumn.ExtendedProperties["ParentTable"].ToString()].Copy();
+
+								bool tempBoolFoundTempDataTable1 =  false;
+								foreach(Control tempCntrl2 in this.Controls)
+								{
+									if(tempCntrl2.Tag.ToString() == "ComboBox")
+									{
+										ComboBox tempComboBox2 = (ComboBox)tempCntrl2;
+										if(tempComboBox2.DataSource == tempDataTable1)
+										{
+											tempBoolFoundTempDataTable1 = true;
+										}
+									}
+								}
+								// A combo box already bound to this very table gets its own copy. That
+								// way two lookups do not share one data source and currency position.
+								if(tempBoolFoundTempDataTable1)
+								{
+									tempComboBox1.DataSource = tempDataTable1.Copy();
+								}
+								else
+								{
+									tempComboBox1.DataSource = tempDataTable1;
+								}
+
+								// Anouncement - Umjesto kolone 0 (PrimaryKey) koristim prvu nakon PrimaryKey.
+								tempComboBox1.DisplayMember = tempDataTable1.Columns[tempDataTable1.PrimaryKey.Length].ColumnName.ToString();
+
+								// The lookup value is a computed string column that joins the key
+								// columns' texts. For a key of Sifra and Godina the expression is
+								// "Convert(Sifra, 'System.String')+Convert(Godina, 'System.String')",
+								// so numbers are joined as text, as the stored key is. The same column
+								// name, PrimaryKey, is used by SetParentTableData and the add-parent
+								// handler.
+								if(!tempDataTable1.Columns.Contains("PrimaryKey"))
+								{
+									string stringPrimaryKeyVariable = "";
+									foreach(DataColumn LocalDataColumn in tempDataTable1.PrimaryKey)
+									{
+										stringPrimaryKeyVariable += "Convert(" + LocalDataColumn.ColumnName + ", 'System.String')+";
+									}
+									stringPrimaryKeyVariable = stringPrimaryKeyVariable.Remove(stringPrimaryKeyVariable.Length - 1,1);
+									tempDataTable1.Columns.Add("PrimaryKey",typeof(string),stringPrimaryKeyVariable);
+								}
+
+								tempComboBox1.ValueMember = "PrimaryKey";
+
+								// Define what relation to use for combo box insert/select from relations
+								string tableNameParentTable = CurrentDataColumn.ExtendedProperties["ParentTable"].ToString();
+								DataRelation tempDataRelation1 = null;
+								foreach (DataRelation tempDataRelation2 in dataSetDokument.Tables[tableNameParentTable].ChildRelations )
+								{
+									if(tempDataRelation2.ChildTable == dataTableMaster)
+									{
+										bool tempRelationFound = false;
+										for(int counterCol = 0; counterCol < tempDataRelation2.ChildColumns.Length; counterCol++)
+										{
+											// Only the first child column of each relation is matched,
+											// so for this field a relation with a composite key is
+											// told apart by its first column alone.
+											if(tempDataRelation2.ChildColumns[0].ColumnName == CurrentDataColumn.ColumnName) //ovdje uzimam prvu kolonu koja bi trebala biti ona ista koja i dolazi s UIInfoTable.TableChildRelations[counterChildRelations].ChildColumns.Length ovisno koliko ih ima, ali cisto zbog citljivosti neka ostane ispod
+											{
+												tempRelationFound = true;
+											}
+										}
+										if(tempRelationFound)
+										{
+											tempDataRelation1 = tempDataRelation2;
+										}
+									}
+								}
+
+								// The selected value is built by concatenating the master row's values
+								// in the order of the relation's child columns. This matches the order
+								// in the PrimaryKey column expression.
+								string stringToSelectForDataBindingOfComboBox = "";
+								if((dataRowMaster != null) && !(dataRowMaster.IsNull(CurrentDataColumn.ColumnName)))
+								{
+									for(int counterChildColumns = 0; counterChildColumns < tempDataRelation1.ChildColumns.Length; counterChildColumns++)
+									{
+										switch(tempDataRelation1.ChildColumns[counterChildColumns].DataType.Name.ToString())
+										{
+											case "Char" :
+	                                        case "String" :
+												stringToSelectForDataBindingOfComboBox += dataRowMaster[tempDataRelation1.ChildColumns[counterChildColumns].ColumnName].ToString();
+												break;
+											default :
+												stringToSelectForDataBindingOfComboBox += dataRowMaster[tempDataRelation1.ChildColumns[counterChildColumns].ColumnName].ToString();
+												break;
+										}
+										tempComboBox1.SelectedValue = stringToSelectForDataBindingOfComboBox;
+									}
+								}
+
+								if(object.Equals(null,dataRowMaster))
+								{
+									// A new document starts on the first row of the parent table. An
+									// empty parent table makes Rows[0] throw here, which aborts the
+									// constructor.
+									tempComboBox1.SelectedText = dataSetDokument.Tables[CurrentDataColumn.ExtendedProperties["ParentTable"].ToString()].Rows[0][1].ToString();
+									tempComboBox1.SelectedValue = dataSetDokument.Tables[CurrentDataColumn.ExtendedProperties["ParentTable"].ToString()].Rows[0][0].ToString();
+								}
+								else
+								{
+									if(!dataRowMaster.IsNull(CurrentDataColumn.ColumnName))
+									{
+										// GET THE ExtendedPropertyNaziv CURRENT FIELD
+										OleDbCommand dbcommand1 = new OleDbCommand("SELECT " 
+											+ dataSetDokument.Tables[CurrentDataColumn.ExtendedProperties["ParentTable"].ToString()].Columns[1].ColumnName
+											+ " FROM " + CurrentDataColumn.ExtendedProperties["ParentTable"].ToString()
+											+ " WHERE Sifra=?", connectionDokument);
+										// The stored foreign key is looked up against the parent's
+										// Sifra column, and column 1 of the parent table supplies the
+										// text.
+										dbcommand1.Parameters.AddWithValue("Sifra", dataRowMaster[CurrentDataColumn.ColumnName]);
+
+										tempComboBox1.SelectedText = (string)dbcommand1.ExecuteScalar();
+										// Mono: the combo's values are the text column PrimaryKey and an
+										// int finds no item there, so the stored key is given as the text
+										// that column joins, built above.
+										tempComboBox1.SelectedValue = stringToSelectForDataBindingOfComboBox;
+									}
+								}
+							}
+							else
+							{
+								MCTextBox tempTextBox1 = new MCTextBox();
+
+								if(IsNumericType(CurrentDataColumn.DataType))
+								{
+									tempTextBox1.Numeric = true;
+								}
+
+								tempTextBox1.Width = this.Width / maxColumnsPerRow - 15;
+								tempTextBox1.Location = new Point(LeftPos,TopPos+20);
+								tempTextBox1.Name = CurrentDataColumn.ColumnName.ToString();
+								tempTextBox1.Tag = "TextBox";
+								// A new text box starts with the column default from the schema. In
+								// edit mode the stored value replaces it.
+								tempTextBox1.Text = CurrentDataColumn.DefaultValue.ToString();
+								if(CurrentDataColumn.ColumnName == "RbrDokumenta")
+								{
+									tempTextBox1.Visible = false;
+								}
+								this.Controls.Add(tempTextBox1);
+
+								dataColumnExtendedPropertyPrimaryKeBoolValue = CurrentDataColumn.ExtendedProperties["PrimaryKey"].ToString() == true.ToString();
+								if(dataColumnExtendedPropertyPrimaryKeBoolValue)
+								{
+									arrayListMasterTablePrimaryKeyControls.Add(this.Controls[this.Controls.Count - 1]);
+								}
+								if(!object.Equals(null, dataRowMaster))
+								{
+									tempTextBox1.Text = dataRowMaster[CurrentDataColumn.ColumnName].ToString();
+								}
+							}
+							break;
+						default:
+							// Any column type not listed above stops form construction with this
+							// exception, so every master column type must be handled here.
+							throw new ApplicationException("Tip " + CurrentDataColumn.DataType.Name.ToString() + " nije bio očekivan.");
+					}
+
+					if(!boolEditMode)
+					{
+						// On a new document the last key column is filled with the next integer
+						// computed from the values gathered so far. That is why it must come after the
+						// other key fields have their values.
+						if(CurrentDataColumn == dataTableMaster.PrimaryKey[dataTableMaster.PrimaryKey.Length - 1])
+						{
+							this.Controls[this.Controls.Count - 1].Text = DataTableUtilities.GetLastColumnInPrimaryKeyNewIntValue(dataTableMaster,getMasterColumnValues().ToArray(),connectionDokument).ToString();
+						}
+					}
+					else
+					{
+						dataColumnExtendedPropertyPrimaryKeBoolValue = CurrentDataColumn.ExtendedProperties["PrimaryKey"].ToString() == true.ToString();
+						if(dataColumnExtendedPropertyPrimaryKeBoolValue)
+						{
+							switch(CurrentDataColumn.DataType.Name.ToString())
+							{
+								case "Int16" :
+	                            case "Int32" :
+	                            case "UInt16" :
+	                            case "UInt32" :
+									// In edit mode, integer key fields are shown again from the row,
+									// overwriting what the generic control setup wrote.
+									this.Controls[this.Controls.Count - 1].Text = dataRowMaster[CurrentDataColumn.ColumnName].ToString();
+									break;
+								default :
+									break;
 							}
 						}
-						break;
-					default:
-						// Any column type not listed above stops form construction with this
-						// exception, so every master column type must be handled here.
-						throw new ApplicationException("Tip " + CurrentDataColumn.DataType.Name.ToString() + " nije bio očekivan.");
+					}
 				}
 
+				// Values come from the controls in the order they were added. That order matches the
+				// master table's column order only because exactly one input per column carries a
+				// value Tag. Labels and "..." buttons have tags that getMasterColumnValues ignores.
+				ArrayList arrayListOfMasterTable = getMasterColumnValues();
+				object[] arrayOfMasterTable = arrayListOfMasterTable.ToArray();
 				if(!boolEditMode)
 				{
-					// On a new document the last key column is filled with the next integer
-					// computed from the values gathered so far. That is why it must come after the
-					// other key fields have their values.
-					if(CurrentDataColumn == dataTableMaster.PrimaryKey[dataTableMaster.PrimaryKey.Length - 1])
-					{
-						this.Controls[this.Controls.Count - 1].Text = DataTableUtilities.GetLastColumnInPrimaryKeyNewIntValue(dataTableMaster,getMasterColumnValues().ToArray(),connectionDokument).ToString();
-					}
+					// A new document gets its master row in memory only. The detail WHERE clauses and
+					// GetDoNotShowColumnsValues read the key from it.
+					dataTableMaster.Rows.Add(arrayOfMasterTable);
 				}
-				else
+
+
+				// setting tababindex for buttons and datagrid
+				this.Controls[7].Focus();
+				// The fixed buttons are given tab indexes after every generated control, so tabbing
+				// walks the header fields first.
+				this.buttonProknjizi.TabIndex = this.Controls.Count;
+				this.buttonZatvori.TabIndex = this.Controls.Count + 1;
+				this.buttonDodaj.TabIndex = this.Controls.Count + 2;
+				this.buttonOtvori.TabIndex = this.Controls.Count + 3;
+				this.buttonBrisi.TabIndex = this.Controls.Count + 4;
+				this.dataGrid1.TabIndex = this.Controls.Count + 5;
+
+				//if edit mode, populate the detail table here
+				if(this.boolEditMode)
 				{
-					dataColumnExtendedPropertyPrimaryKeBoolValue = CurrentDataColumn.ExtendedProperties["PrimaryKey"].ToString() == true.ToString();
-					if(dataColumnExtendedPropertyPrimaryKeBoolValue)
-					{
-						switch(CurrentDataColumn.DataType.Name.ToString())
-						{
-							case "Int16" :
-                            case "Int32" :
-                            case "UInt16" :
-                            case "UInt32" :
-								// In edit mode, integer key fields are shown again from the row,
-								// overwriting what the generic control setup wrote.
-								this.Controls[this.Controls.Count - 1].Text = dataRowMaster[CurrentDataColumn.ColumnName].ToString();
-								break;
-							default :
-								break;
-						}
-					}
+	                // In edit mode only the lines whose key matches the master key on the form are
+	                // loaded.
+	                string[] arr0 = new string[6]{"SELECT * FROM ", dataTableDetail.TableName, " ", WhereClauseDetail(false),
+	                DataTableUtilities.GetOrderByPrimaryKey(dataTableDetail), ""};
+	                string tempSQLString = string.Concat(arr0);
+					this.opAdapter = new OleDbDataAdapter(tempSQLString,connectionDokument);
+					this.opAdapter.Fill(dataSetDokument,dataTableDetail.TableName);
+					dataTableDetail = dataSetDokument.Tables[dataTableDetail.TableName];
 				}
-			}
 
-			// Values come from the controls in the order they were added. That order matches the
-			// master table's column order only because exactly one input per column carries a
-			// value Tag. Labels and "..." buttons have tags that getMasterColumnValues ignores.
-			ArrayList arrayListOfMasterTable = getMasterColumnValues();
-			object[] arrayOfMasterTable = arrayListOfMasterTable.ToArray();
-			if(!boolEditMode)
+				// The grid's view is a separate table named detail name plus "View".
+				this.opAdapter = new OleDbDataAdapter(GetDetailViewSelect(),connectionDokument);
+				this.opAdapter.Fill(dataSetDokument,dataTableDetail.TableName + "View");
+				this.dataTableDetailView = dataSetDokument.Tables[dataTableDetail.TableName + "View"];
+
+				DataTableUtilities.CreateComputedColumns(this.dataTableDetailView);
+
+				// The view's key mirrors the detail key column by column. This lets Rows.Find on the
+				// view take the same key array as the detail table when a line is deleted.
+				DataColumn[] tempArrayDataColumnsPrimaryKeyForView = new DataColumn[dataTableDetail.PrimaryKey.Length];
+				int tempCounter2 = 0;
+				foreach (DataColumn tempDataColumn2 in dataTableDetail.PrimaryKey)
+				{
+					tempArrayDataColumnsPrimaryKeyForView[tempCounter2] = this.dataTableDetailView.Columns[tempDataColumn2.ColumnName];
+					tempCounter2++;
+				}
+				this.dataTableDetailView.PrimaryKey = tempArrayDataColumnsPrimaryKeyForView;
+
+				dataGrid1.DataSource = this.dataTableDetailView;
+				CreateDataGridTableStyle();
+				dataGrid1.CaptionText = dataTableDetail.TableName.ToString();
+				this.Text = dataTableMaster.TableName;
+
+				dataGrid1.TableStyles.Add(TheDataGridTableStyle);
+
+				for(int counterControls = 0; counterControls < arrayListMasterTablePrimaryKeyControls.Count; counterControls++)
+				{
+					Control tempControl1 = (Control)arrayListMasterTablePrimaryKeyControls[counterControls];
+					tempControl1.Leave += new System.EventHandler(this.controlPrimaryKey_Leave);
+				}
+
+				Cursor.Current = Cursors.Default;
+			}
+			catch
 			{
-				// A new document gets its master row in memory only. The detail WHERE clauses and
-				// GetDoNotShowColumnsValues read the key from it.
-				dataTableMaster.Rows.Add(arrayOfMasterTable);
+				connectionDokument.Close();
+				throw;
 			}
-
-
-			// setting tababindex for buttons and datagrid
-			this.Controls[7].Focus();
-			// The fixed buttons are given tab indexes after every generated control, so tabbing
-			// walks the header fields first.
-			this.buttonProknjizi.TabIndex = this.Controls.Count;
-			this.buttonZatvori.TabIndex = this.Controls.Count + 1;
-			this.buttonDodaj.TabIndex = this.Controls.Count + 2;
-			this.buttonOtvori.TabIndex = this.Controls.Count + 3;
-			this.buttonBrisi.TabIndex = this.Controls.Count + 4;
-			this.dataGrid1.TabIndex = this.Controls.Count + 5;
-
-			//if edit mode, populate the detail table here
-			if(this.boolEditMode)
-			{
-                // In edit mode only the lines whose key matches the master key on the form are
-                // loaded.
-                string[] arr0 = new string[6]{"SELECT * FROM ", dataTableDetail.TableName, " ", WhereClauseDetail(false),
-                DataTableUtilities.GetOrderByPrimaryKey(dataTableDetail), ""};
-                string tempSQLString = string.Concat(arr0);
-				this.opAdapter = new OleDbDataAdapter(tempSQLString,connectionDokument);
-				this.opAdapter.Fill(dataSetDokument,dataTableDetail.TableName);
-				dataTableDetail = dataSetDokument.Tables[dataTableDetail.TableName];
-			}
-
-			// The grid's view is a separate table named detail name plus "View".
-			this.opAdapter = new OleDbDataAdapter(GetDetailViewSelect(),connectionDokument);
-			this.opAdapter.Fill(dataSetDokument,dataTableDetail.TableName + "View");
-			this.dataTableDetailView = dataSetDokument.Tables[dataTableDetail.TableName + "View"];
-
-			DataTableUtilities.CreateComputedColumns(this.dataTableDetailView);
-
-			// The view's key mirrors the detail key column by column. This lets Rows.Find on the
-			// view take the same key array as the detail table when a line is deleted.
-			DataColumn[] tempArrayDataColumnsPrimaryKeyForView = new DataColumn[dataTableDetail.PrimaryKey.Length];
-			int tempCounter2 = 0;
-			foreach (DataColumn tempDataColumn2 in dataTableDetail.PrimaryKey)
-			{
-				tempArrayDataColumnsPrimaryKeyForView[tempCounter2] = this.dataTableDetailView.Columns[tempDataColumn2.ColumnName];
-				tempCounter2++;
-			}
-			this.dataTableDetailView.PrimaryKey = tempArrayDataColumnsPrimaryKeyForView;
-
-			dataGrid1.DataSource = this.dataTableDetailView;
-			CreateDataGridTableStyle();
-			dataGrid1.CaptionText = dataTableDetail.TableName.ToString();
-			this.Text = dataTableMaster.TableName;
-
-			dataGrid1.TableStyles.Add(TheDataGridTableStyle);
-
-			for(int counterControls = 0; counterControls < arrayListMasterTablePrimaryKeyControls.Count; counterControls++)
-			{
-				Control tempControl1 = (Control)arrayListMasterTablePrimaryKeyControls[counterControls];
-				tempControl1.Leave += new System.EventHandler(this.controlPrimaryKey_Leave);
-			}
-
-			Cursor.Current = Cursors.Default;
 		}
 
 		#endregion
@@ -972,7 +982,7 @@ namespace SolraVik.Forms.Documents
 					string stringPrimaryKeyVariable = "";
 					foreach(DataColumn LocalDataColumn in tempWhichClones1.PrimaryKey)
 					{
-						stringPrimaryKeyVariable += LocalDataColumn.ColumnName + "+";
+						stringPrimaryKeyVariable += "Convert(" + LocalDataColumn.ColumnName + ", 'System.String')+";
 					}
 					stringPrimaryKeyVariable = stringPrimaryKeyVariable.Remove(stringPrimaryKeyVariable.Length - 1,1);
 					tempWhichClones1.Columns.Add("PrimaryKey",typeof(string),stringPrimaryKeyVariable);
@@ -1343,6 +1353,14 @@ namespace SolraVik.Forms.Documents
 		{
 			try
 			{
+				// In connected mode the line form saves the data set from its last table to its first,
+				// this header, so a new document's header is written first: its lines refer to it.
+				if(!boolDisconectedMode && !boolEditMode)
+				{
+					OleDbDataAdapter adapterMaster = new OleDbDataAdapter("SELECT * FROM [" + dataTableMaster.TableName + "]",connectionDokument);
+					new OleDbCommandBuilder(adapterMaster);
+					adapterMaster.Update(dataTableMaster);
+				}
 				Form formAddNew1 = new SolraVik.Forms.DataForms.AddNewForm(this.opConnectionString,this.dataTableDetail.TableName,this.dataTableDetail,true,!boolDisconectedMode,SolraVik.Forms.DataForms.AddNewForm.HiddenColumnsExtraData(this.GetDoNotShowColumns(),this.GetDoNotShowColumnsValues()),null,null,this.boolConfigMode,null,null,null,null,null);
                 formAddNew1.ShowDialog();
 

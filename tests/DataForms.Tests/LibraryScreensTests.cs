@@ -502,6 +502,36 @@ INSERT INTO Racuni VALUES (2026, 1, 'prvi'), (2026, 2, 'drugi');"))
 		}
 
 		[Fact]
+		public void NewDocumentConnectedSavesItsHeaderBeforeItsFirstLine()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Documents))
+			using (Document form = Open(db, false, null))
+			{
+				Dialogs.Run(Dialogs.Button(form, "Dodaj").PerformClick, add =>
+				{
+					DataTableFormTests.Field(add, "Kolicina").Text = "3";
+					Dialogs.Run(() => Dialogs.Click("Accept")(add));
+				});
+				Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM Dokumenti WHERE Broj=3"));
+				Assert.Equal(3m, System.Convert.ToDecimal(db.Scalar("SELECT Kolicina FROM Stavke WHERE Broj=3 AND RedniBroj=1")));
+				Assert.Equal(1, ((DataTable)((DataGrid)form.Controls["dataGrid1"]).DataSource).DefaultView.Count);
+			}
+		}
+
+		[Fact]
+		public void DocumentThatCannotBeBuiltLeavesNoConnectionOpen()
+		{
+			using (TestDatabase db = new TestDatabase(TestDatabase.Documents + "DELETE FROM Stavke; DELETE FROM Dokumenti; DELETE FROM Partneri;"))
+			{
+				Assert.ThrowsAny<System.Exception>(() => Open(db, true, null));
+				// The commands' own handles on the file go with the garbage; an open connection stays.
+				System.GC.Collect();
+				System.GC.WaitForPendingFinalizers();
+				Assert.DoesNotContain(db.FileName, System.IO.Directory.GetFiles("/proc/self/fd").Select(fd => new Mono.Unix.UnixSymbolicLinkInfo(fd).ContentsPath));
+			}
+		}
+
+		[Fact]
 		public void NewDocumentWithoutItsNumberShowsNoOtherDocumentsLines()
 		{
 			using (TestDatabase db = new TestDatabase(TestDatabase.Documents))
