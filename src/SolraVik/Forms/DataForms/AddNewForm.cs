@@ -33,7 +33,7 @@ namespace SolraVik.Forms.DataForms
         ArrayList arrayListMasterTablePrimaryKeyControls = new ArrayList();
         ArrayList arrayListColumnsToShow = new ArrayList();
         private Button buttonConfig;
-        private RectTracker CSharpTracker;
+        private RectTracker rectTracker;
         private DataTable dataTableVerifyFunctions;
         private DataTable dataTableCustomFunctions;
         private Boolean boolConfigMode;
@@ -743,8 +743,7 @@ namespace SolraVik.Forms.DataForms
                     itemControl.TextChanged += new EventHandler(controlPrimaryKey_Leave);
                     if (itemControl.GetType() == typeof(MCMultiColumnComboBox))
                     {
-                        MCMultiColumnComboBox _itemControl = new MCMultiColumnComboBox();
-                        _itemControl = (MCMultiColumnComboBox)itemControl;
+                        MCMultiColumnComboBox _itemControl = (MCMultiColumnComboBox)itemControl;
                         _itemControl.SelectedIndexChanged += new EventHandler(controlPrimaryKey_Leave);
                     }
                 }
@@ -765,7 +764,7 @@ namespace SolraVik.Forms.DataForms
                         itemControl.MouseDown += new MouseEventHandler(control_RectTracker_MouseDown);
                     }
                 }
-                this.CSharpTracker = new RectTracker();
+                this.rectTracker = new RectTracker();
             }
 
             // Calculated, expression, extra-data and custom behaviour is not attached in
@@ -1570,8 +1569,8 @@ namespace SolraVik.Forms.DataForms
                 // last digit is.
                 if (1 < intModSek & intModSek < 11)
                 {
-                    int intKK = 11 - intModSek;
-                    if (intKK == int.Parse(paramStringJMBG.Substring(12, 1)))
+                    int intControlDigit = 11 - intModSek;
+                    if (intControlDigit == int.Parse(paramStringJMBG.Substring(12, 1)))
                     {
                         return true;
                     }
@@ -1633,7 +1632,7 @@ namespace SolraVik.Forms.DataForms
                 DataTable tempDataTable = this.dataTableMain;
 
                 OleDbConnection dbConnection = new OleDbConnection(this.opConnectionString);
-                OleDbCommand dbLocalCample = new OleDbCommand("", dbConnection);
+                OleDbCommand dbLocalCommand = new OleDbCommand("", dbConnection);
                 // OleDb parameters are positional "?" markers. All SET parameters are added in the
                 // loop first, and WhereClause adds the key parameters after them, so this call
                 // order must be kept.
@@ -1657,7 +1656,7 @@ namespace SolraVik.Forms.DataForms
                     if (!boolIsPrimaryKey)
                     {
                         sqlUpdate = sqlUpdate + "[" + itemDataColumn.ColumnName.ToString() + "]" + "=?, ";
-                        AddCommandParameter(dbLocalCample, itemDataColumn.DataType, columnValues[i]);
+                        AddCommandParameter(dbLocalCommand, itemDataColumn.DataType, columnValues[i]);
                     }
                     i++;
                 }
@@ -1665,10 +1664,10 @@ namespace SolraVik.Forms.DataForms
                 sqlUpdate = sqlUpdate.Substring(0, sqlUpdate.Length - 2);
                 // WhereClause appends its parameters to the same command, after the SET
                 // parameters.
-                sqlUpdate = sqlUpdate + " " + WhereClause(dbLocalCample);
-                dbLocalCample.CommandText = sqlUpdate;
+                sqlUpdate = sqlUpdate + " " + WhereClause(dbLocalCommand);
+                dbLocalCommand.CommandText = sqlUpdate;
                 dbConnection.Open();
-                dbLocalCample.ExecuteNonQuery();
+                dbLocalCommand.ExecuteNonQuery();
                 dbConnection.Close();
                 Cursor.Current = Cursors.Default;
             }
@@ -1735,7 +1734,7 @@ namespace SolraVik.Forms.DataForms
             {
                 Cursor.Current = Cursors.WaitCursor;
                 OleDbConnection dbConnection = new OleDbConnection(this.opConnectionString);
-                OleDbCommand dbLocalCample = new OleDbCommand("", dbConnection);
+                OleDbCommand dbLocalCommand = new OleDbCommand("", dbConnection);
                 String sqlInsert = "";
                 // Each value is emitted with its control's column in the column list, in Controls
                 // order; the hidden columns, which have no control, follow.
@@ -1749,7 +1748,7 @@ namespace SolraVik.Forms.DataForms
                         case "TextBox":
                             sqlColumns = sqlColumns + "[" + itemControl.Name + "],";
                             sqlInsert = sqlInsert + "?,";
-                            AddCommandParameter(dbLocalCample, typeof(String), itemControl.Text.ToString());
+                            AddCommandParameter(dbLocalCommand, typeof(String), itemControl.Text.ToString());
                             break;
                         case "ComboBox":
                             {
@@ -1757,7 +1756,7 @@ namespace SolraVik.Forms.DataForms
                                 comboBox = (ComboBox)itemControl;
                                 sqlColumns = sqlColumns + "[" + itemControl.Name + "],";
                                 sqlInsert = sqlInsert + "?,";
-                                AddCommandParameter(dbLocalCample, typeof(String), comboBox.SelectedValue.ToString());
+                                AddCommandParameter(dbLocalCommand, typeof(String), comboBox.SelectedValue.ToString());
                                 break;
                             }
                         case "CheckBox":
@@ -1813,15 +1812,15 @@ namespace SolraVik.Forms.DataForms
                         {
                             sqlColumns = sqlColumns + "[" + dataColumnExtraData.ColumnName + "],";
                             sqlInsert = sqlInsert + "?,";
-                            AddCommandParameter(dbLocalCample, dataTableMain.Columns[dataColumnExtraData.ColumnName].DataType, dataColumnExtraData.Value);
+                            AddCommandParameter(dbLocalCommand, dataTableMain.Columns[dataColumnExtraData.ColumnName].DataType, dataColumnExtraData.Value);
                         }
                     }
                 }
                 // Drops the trailing commas before closing the lists.
                 sqlInsert = "INSERT INTO [" + dataTableMain.TableName + "] (" + sqlColumns.Substring(0, sqlColumns.Length - 1) + ") VALUES (" + sqlInsert.Substring(0, sqlInsert.Length - 1) + ")";
-                dbLocalCample.CommandText = sqlInsert;
+                dbLocalCommand.CommandText = sqlInsert;
                 dbConnection.Open();
-                dbLocalCample.ExecuteNonQuery();
+                dbLocalCommand.ExecuteNonQuery();
                 dbConnection.Close();
                 Cursor.Current = Cursors.Default;
             }
@@ -2127,14 +2126,14 @@ namespace SolraVik.Forms.DataForms
             tempControl.BringToFront();
             // Releasing capture lets the tracker receive the following mouse moves.
             tempControl.Capture = false;
-            if (this.Controls.Contains(this.CSharpTracker))
+            if (this.Controls.Contains(this.rectTracker))
             {
-                this.Controls.Remove(this.CSharpTracker);
+                this.Controls.Remove(this.rectTracker);
             }
-            this.CSharpTracker = new RectTracker(tempControl);
-            this.Controls.Add(this.CSharpTracker);
-            this.CSharpTracker.BringToFront();
-            this.CSharpTracker.Draw();
+            this.rectTracker = new RectTracker(tempControl);
+            this.Controls.Add(this.rectTracker);
+            this.rectTracker.BringToFront();
+            this.rectTracker.Draw();
         }
 
         private void FormConfiguration()
@@ -2489,23 +2488,23 @@ namespace SolraVik.Forms.DataForms
                                 }
                             }
 
-                            decimal decimalSeniorSumLocal = decimal.Parse(senderControl.Text);
+                            decimal decimalTotal = decimal.Parse(senderControl.Text);
                             //set value as converted
-                            stringConvertedToX = stringConvertedToX.Replace(senderControl.Name, "CAST ('" + decimalSeniorSumLocal.ToString() + "' AS decimal(18,8))");
+                            stringConvertedToX = stringConvertedToX.Replace(senderControl.Name, "CAST ('" + decimalTotal.ToString() + "' AS decimal(18,8))");
 
-                            string stringConvertedExpression1 = "";
+                            string stringEquation = "";
                             // The same parenthesis rule applies to the edited total on the left
                             // side.
-                            if (decimalSeniorSumLocal < 0)
+                            if (decimalTotal < 0)
                             {
-                                stringConvertedExpression1 = "(" + decimalSeniorSumLocal.ToString(CultureInfo.InvariantCulture) + ")=" + stringNoNegative;
+                                stringEquation = "(" + decimalTotal.ToString(CultureInfo.InvariantCulture) + ")=" + stringNoNegative;
                             }
                             else
                             {
-                                stringConvertedExpression1 = decimalSeniorSumLocal.ToString(CultureInfo.InvariantCulture) + "=" + stringNoNegative;
+                                stringEquation = decimalTotal.ToString(CultureInfo.InvariantCulture) + "=" + stringNoNegative;
                             }
 
-                            decimal tempDec = EquationSolver.SolveEquation(stringConvertedExpression1);
+                            decimal tempDec = EquationSolver.SolveEquation(stringEquation);
                             Control columnToSet = GetControlByName(stringParameterToSmartChange);
 
                             columnToSet.Text = tempDec.ToString();
@@ -2696,11 +2695,11 @@ namespace SolraVik.Forms.DataForms
                                 }
                                 else
                                 {
-                                    ParameterInfo[] localArrayParameterInfod = localMethodInfo.GetParameters();
+                                    ParameterInfo[] localArrayParameterInfo = localMethodInfo.GetParameters();
                                     // The declared parameter type decides parsing: Int32 and
                                     // Decimal are parsed from the control value, and anything else
                                     // is passed as text.
-                                    Type specificType = System.Type.GetType(localArrayParameterInfod[i].ParameterType.FullName);
+                                    Type specificType = System.Type.GetType(localArrayParameterInfo[i].ParameterType.FullName);
                                     switch (specificType.Name)
                                     {
                                         case "Int32":
@@ -2813,13 +2812,7 @@ namespace SolraVik.Forms.DataForms
                     tempControl.Enabled = dataColumnExtraData.Enabled;
                     if (tempControl.GetType() == typeof(MCMultiColumnComboBox))
                     {
-                        tempControl = (MCMultiColumnComboBox)tempControl;
-
-                        MCMultiColumnComboBox _tempControl = new MCMultiColumnComboBox();
-                        _tempControl = (MCMultiColumnComboBox)tempControl; 
-                        _tempControl.SelectedValue = dataColumnExtraData.Value.ToString(); 
-
-                        tempControl = _tempControl; 
+                        ((MCMultiColumnComboBox)tempControl).SelectedValue = dataColumnExtraData.Value.ToString(); 
                         
                         //move primary key to last on form
                         Control primaryControl = GetControlByName(dataTableMain.Columns[dataTableMain.PrimaryKey.Length + 1].ColumnName);
@@ -3155,8 +3148,7 @@ namespace SolraVik.Forms.DataForms
                 String errorFileName = Application.StartupPath + @"\Errors.log";
                 TextWriter tw = File.AppendText(errorFileName);
                 //wiew text and close
-                TextWriter ty = tw;
-                ty.WriteLine(DateTime.Now.ToLongDateString() + " " + DateTime.Now.ToLongTimeString() + " Row skiped. Row state:" + args.Row.RowState + " Description:" + args.Errors.Message);
+                tw.WriteLine(DateTime.Now.ToLongDateString() + " " + DateTime.Now.ToLongTimeString() + " Row skiped. Row state:" + args.Row.RowState + " Description:" + args.Errors.Message);
                 // Deleted rows only have an Original version, so reading Current for them would
                 // throw. Added rows only have Current.
                 DataRowVersion rowVersion = DataRowVersion.Original;

@@ -161,7 +161,7 @@ namespace SolraVik.Forms.DataForms
 			this.buttonAccept.Size = new System.Drawing.Size(67, 21);
 			this.buttonAccept.TabIndex = 5;
 			this.buttonAccept.Text = "&Accept";
-			this.buttonAccept.Click += new System.EventHandler(this.button1_Click);
+			this.buttonAccept.Click += new System.EventHandler(this.buttonAccept_Click);
 			// 
 			// listBox1
 			// 
@@ -260,9 +260,9 @@ namespace SolraVik.Forms.DataForms
 				textBoxFind.Focus();
 
 			}
-			catch(System.Exception execption)
+			catch(System.Exception exception)
 			{
-				MessageBox.Show(execption.Message.ToString());
+				MessageBox.Show(exception.Message.ToString());
 				Cursor.Current=Cursors.Default;
 			}
 		}
@@ -273,14 +273,14 @@ namespace SolraVik.Forms.DataForms
 			{
 				listBox1.Items.Remove(listBox1.Text);
 			}
-			catch(System.Exception execption)
+			catch(System.Exception exception)
 			{
-				MessageBox.Show(execption.Message.ToString());
+				MessageBox.Show(exception.Message.ToString());
 				Cursor.Current=Cursors.Default;
 			}
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void buttonAccept_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -326,9 +326,9 @@ namespace SolraVik.Forms.DataForms
 				myDataTableForm.ChangeFilter(arrayListFilters);
 				this.Close();
 			}
-			catch(System.Exception execption)
+			catch(System.Exception exception)
 			{
-				MessageBox.Show(execption.Message.ToString());
+				MessageBox.Show(exception.Message.ToString());
 				Cursor.Current=Cursors.Default;
 			}
 		}
@@ -344,46 +344,46 @@ namespace SolraVik.Forms.DataForms
 			{
 				return;
 			}
-			string stringI=mcComboBoxFilters.Text;
+			string stringFilters=mcComboBoxFilters.Text;
 
-			if(stringI!="")
+			if(stringFilters!="")
 			{
 
 				string stringFindParameter;
 				int int32StartIndex=0;
 
-				int int32Index1=0;
-				int int32Index2=0;							
+				int int32IndexAnd=0;
+				int int32IndexOr=0;							
 				int int32CurrentIndex=0;
 
 				while(int32CurrentIndex!=-1)
 				{
 					stringFindParameter=" and ";
 					// Joiners inside quoted values are matched as well and split the term.
-					int32Index1=stringI.IndexOf(stringFindParameter, int32CurrentIndex)  ;
+					int32IndexAnd=stringFilters.IndexOf(stringFindParameter, int32CurrentIndex)  ;
 					stringFindParameter=" or  ";
-					int32Index2=stringI.IndexOf(stringFindParameter, int32CurrentIndex);
-					int32CurrentIndex=int32Index1;
+					int32IndexOr=stringFilters.IndexOf(stringFindParameter, int32CurrentIndex);
+					int32CurrentIndex=int32IndexAnd;
 
-					if(int32Index2!=-1&(int32CurrentIndex==-1|int32Index2<int32CurrentIndex))
+					if(int32IndexOr!=-1&(int32CurrentIndex==-1|int32IndexOr<int32CurrentIndex))
 					{
-						int32CurrentIndex=int32Index2;
+						int32CurrentIndex=int32IndexOr;
 					}	
 					else
 					{
-						int32CurrentIndex=int32Index1;
+						int32CurrentIndex=int32IndexAnd;
 					}
 
 					if(int32CurrentIndex!=-1)
 					{
-						listBox1.Items.Add(stringI.Substring(int32StartIndex,int32CurrentIndex-int32StartIndex));
+						listBox1.Items.Add(stringFilters.Substring(int32StartIndex,int32CurrentIndex-int32StartIndex));
 						// Steps past the joiner; both are five characters long.
 						int32CurrentIndex=int32CurrentIndex+stringFindParameter.Length;
 						int32StartIndex=int32CurrentIndex;
 					}
 					else
 					{
-						listBox1.Items.Add(stringI.Substring(int32StartIndex));  
+						listBox1.Items.Add(stringFilters.Substring(int32StartIndex));  
 					}
 				}	
 			}

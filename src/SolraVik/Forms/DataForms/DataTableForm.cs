@@ -463,7 +463,7 @@ namespace SolraVik.Forms.DataForms
 			this.mcComboBoxRecordStates.Name = "mcComboBoxRecordStates";
 			this.mcComboBoxRecordStates.Size = new System.Drawing.Size(159, 21);
 			this.mcComboBoxRecordStates.TabIndex = 8;
-			this.mcComboBoxRecordStates.SelectedIndexChanged += new System.EventHandler(this.mcComboBox1_SelectedIndexChanged);
+			this.mcComboBoxRecordStates.SelectedIndexChanged += new System.EventHandler(this.mcComboBoxRecordStates_SelectedIndexChanged);
 			// 
 			// buttonUndo
 			// 
@@ -475,7 +475,7 @@ namespace SolraVik.Forms.DataForms
 			this.buttonUndo.Size = new System.Drawing.Size(67, 21);
 			this.buttonUndo.TabIndex = 4;
 			this.buttonUndo.Text = "&Undo";
-			this.buttonUndo.Click += new System.EventHandler(this.button2_Click);
+			this.buttonUndo.Click += new System.EventHandler(this.buttonUndo_Click);
 			// 
 			// dataGrid1
 			// 
@@ -690,66 +690,66 @@ namespace SolraVik.Forms.DataForms
 
 				for(int i=0;i<dataTableMain.PrimaryKey.Length;i++)
 				{
-					string sPrrimeryKeyValue;
+					string sPrimaryKeyValue;
 
 					switch(this.dataTableMain.PrimaryKey[i].DataType.Name.ToString())
 					{
 						case "DateTime":
-							sPrrimeryKeyValue="'" + paramArrayPrimaryKey[i].ToString() + "'";
+							sPrimaryKeyValue="'" + paramArrayPrimaryKey[i].ToString() + "'";
 							break;
 						case "Boolean":
-							sPrrimeryKeyValue="'" + paramArrayPrimaryKey[i].ToString() + "'";
+							sPrimaryKeyValue="'" + paramArrayPrimaryKey[i].ToString() + "'";
 							break;
 						case "Byte":
-							sPrrimeryKeyValue="'" + paramArrayPrimaryKey[i].ToString() + "'";
+							sPrimaryKeyValue="'" + paramArrayPrimaryKey[i].ToString() + "'";
 							break;
 						case "Char":
-							sPrrimeryKeyValue="'" + paramArrayPrimaryKey[i].ToString().Replace("'", "''") + "'";
+							sPrimaryKeyValue="'" + paramArrayPrimaryKey[i].ToString().Replace("'", "''") + "'";
 							break;
 						case "Decimal":
-							sPrrimeryKeyValue=paramArrayPrimaryKey[i].ToString();
+							sPrimaryKeyValue=paramArrayPrimaryKey[i].ToString();
 							break;
 						case "Double":
-							sPrrimeryKeyValue=paramArrayPrimaryKey[i].ToString();
+							sPrimaryKeyValue=paramArrayPrimaryKey[i].ToString();
 							break;
 						case "Int16":
-							sPrrimeryKeyValue=paramArrayPrimaryKey[i].ToString();
+							sPrimaryKeyValue=paramArrayPrimaryKey[i].ToString();
 							break;
 						case "Int32":
-							sPrrimeryKeyValue=paramArrayPrimaryKey[i].ToString();
+							sPrimaryKeyValue=paramArrayPrimaryKey[i].ToString();
 							break;
 						case "Int64":
-							sPrrimeryKeyValue=paramArrayPrimaryKey[i].ToString();
+							sPrimaryKeyValue=paramArrayPrimaryKey[i].ToString();
 							break;
 						case "SByte":
-							sPrrimeryKeyValue="'" + paramArrayPrimaryKey[i].ToString() + "'";
+							sPrimaryKeyValue="'" + paramArrayPrimaryKey[i].ToString() + "'";
 							break;
 						case "Single":
-							sPrrimeryKeyValue=paramArrayPrimaryKey[i].ToString();
+							sPrimaryKeyValue=paramArrayPrimaryKey[i].ToString();
 							break;
 						case "String":
 							// Quotes inside string and char keys are doubled so the value cannot
 							// end the literal early.
-							sPrrimeryKeyValue="'" + paramArrayPrimaryKey[i].ToString().Replace("'", "''") + "'";
+							sPrimaryKeyValue="'" + paramArrayPrimaryKey[i].ToString().Replace("'", "''") + "'";
 							break;
 						case "TimeSpan":
-							sPrrimeryKeyValue="'" + paramArrayPrimaryKey[i].ToString() + "'";
+							sPrimaryKeyValue="'" + paramArrayPrimaryKey[i].ToString() + "'";
 							break;
 						case "UInt16":
-							sPrrimeryKeyValue=paramArrayPrimaryKey[i].ToString();
+							sPrimaryKeyValue=paramArrayPrimaryKey[i].ToString();
 							break;
 						case "UInt32":
-							sPrrimeryKeyValue=paramArrayPrimaryKey[i].ToString();
+							sPrimaryKeyValue=paramArrayPrimaryKey[i].ToString();
 							break;
 						case "UInt64":
-							sPrrimeryKeyValue=paramArrayPrimaryKey[i].ToString();
+							sPrimaryKeyValue=paramArrayPrimaryKey[i].ToString();
 							break;
 						default:
-							sPrrimeryKeyValue=paramArrayPrimaryKey[i].ToString();
+							sPrimaryKeyValue=paramArrayPrimaryKey[i].ToString();
 							break;
 					}
 
-					sWhereClause=sWhereClause + "[" + this.dataTableMain.PrimaryKey[i].ColumnName.ToString() + "]=" + sPrrimeryKeyValue + " AND ";
+					sWhereClause=sWhereClause + "[" + this.dataTableMain.PrimaryKey[i].ColumnName.ToString() + "]=" + sPrimaryKeyValue + " AND ";
 				}
 				// Removes the trailing " AND " of five characters. Without a primary key this
 				// throws: no row can be told apart, and the caller shows the error.
@@ -1064,7 +1064,7 @@ namespace SolraVik.Forms.DataForms
 		/// Switches the grid between current, added, modified and deleted rows by binding it to a
 		/// new view with that row-state filter.
 		/// </summary>
-		private void mcComboBox1_SelectedIndexChanged(object sender, System.EventArgs e)
+		private void mcComboBoxRecordStates_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			switch(this.mcComboBoxRecordStates.Text)
 			{
@@ -1085,7 +1085,7 @@ namespace SolraVik.Forms.DataForms
 			}
 		}
 
-		private void button2_Click(object sender, System.EventArgs e)
+		private void buttonUndo_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -1400,7 +1400,7 @@ namespace SolraVik.Forms.DataForms
 			
 					// The row is found again through a BindingSource, because the grid index
 					// follows the bound list's order, not the order Select returns.
-					int iFoundIndex=bsFinder.Find(sColumnNameLookupValue,((object)drResults[0][sColumnNameLookupValue]).ToString());
+					int iFoundIndex=bsFinder.Find(sColumnNameLookupValue,drResults[0][sColumnNameLookupValue].ToString());
 					if(iFoundIndex>=0)
 					{
 						dataGrid1.CurrentCell=dataGrid1[dataGrid1.CurrentCell.ColumnIndex,iFoundIndex];
@@ -1485,7 +1485,7 @@ namespace SolraVik.Forms.DataForms
 			// Rows are accepted only after the commit, so a rollback leaves none accepted.
 			opAdapter.AcceptChangesDuringUpdate=false;
 			OleDbTransaction opTransactionAll=null;
-			string stringIntervalInterferenceErrorLog;
+			string stringErrorLog;
 
 			try
 			{
@@ -1495,10 +1495,10 @@ namespace SolraVik.Forms.DataForms
 				System.Windows.Forms.Cursor.Current=Cursors.WaitCursor;
 
 				// Set the filename for errors
-				stringIntervalInterferenceErrorLog=System.Windows.Forms.Application.StartupPath + @"\Errors.log";
+				stringErrorLog=System.Windows.Forms.Application.StartupPath + @"\Errors.log";
 				// The error log is cleared first, so after the save its existence means that rows
 				// were skipped in this save.
-				System.IO.File.Delete(stringIntervalInterferenceErrorLog);
+				System.IO.File.Delete(stringErrorLog);
 			
 				int i;
 
@@ -1591,19 +1591,19 @@ namespace SolraVik.Forms.DataForms
 
 				// The log only exists if OnRowUpdated skipped at least one row. It is kept when
 				// the user opens it in Notepad and deleted otherwise.
-				if(System.IO.File.Exists(stringIntervalInterferenceErrorLog))
+				if(System.IO.File.Exists(stringErrorLog))
 				{
 					System.Windows.Forms.DialogResult result=System.Windows.Forms.MessageBox.Show("Do you want to view error log.","Some errors ocurred",System.Windows.Forms.MessageBoxButtons.YesNo);
 					if(result==System.Windows.Forms.DialogResult.Yes)
 					{
-						Process stringErrors=new Process();	
-						stringErrors.StartInfo.FileName="notepad.exe";
-						stringErrors.StartInfo.Arguments=stringIntervalInterferenceErrorLog;
-						stringErrors.Start();
+						Process processErrors=new Process();	
+						processErrors.StartInfo.FileName="notepad.exe";
+						processErrors.StartInfo.Arguments=stringErrorLog;
+						processErrors.Start();
 					}
 					else
 					{
-						System.IO.File.Delete(stringIntervalInterferenceErrorLog);
+						System.IO.File.Delete(stringErrorLog);
 					}
 				}
 

@@ -495,7 +495,7 @@ namespace SolraVik.Forms.DataForms
         	  this.mcComboBoxRecordStates.Name = "mcComboBoxRecordStates";
         	  this.mcComboBoxRecordStates.Size = new System.Drawing.Size(159, 21);
         	  this.mcComboBoxRecordStates.TabIndex = 10;
-		      this.mcComboBoxRecordStates.SelectedIndexChanged += new System.EventHandler(this.mcComboBox1_SelectedIndexChanged);
+		      this.mcComboBoxRecordStates.SelectedIndexChanged += new System.EventHandler(this.mcComboBoxRecordStates_SelectedIndexChanged);
 		      this.buttonUndo.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
 		      this.buttonUndo.Image = ((System.Drawing.Image)(resources.GetObject("buttonUndo.Image")));
 		      this.buttonUndo.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -504,7 +504,7 @@ namespace SolraVik.Forms.DataForms
         	  this.buttonUndo.Size = new System.Drawing.Size(67, 21);
         	  this.buttonUndo.TabIndex = 12;
         	  this.buttonUndo.Text = "&Undo";
-		      this.buttonUndo.Click += new System.EventHandler(this.button2_Click);
+		      this.buttonUndo.Click += new System.EventHandler(this.buttonUndo_Click);
 		      this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 		      this.ClientSize = new System.Drawing.Size(576, 298);
 		      this.Controls.Add(this.buttonUndo);
@@ -1400,7 +1400,7 @@ namespace SolraVik.Forms.DataForms
             /// through ChangeFilter on the default view is not carried into it; the next
             /// ChangeFilter shows the default view with both again.
             /// </summary>
-            private void mcComboBox1_SelectedIndexChanged(object sender, System.EventArgs e)
+            private void mcComboBoxRecordStates_SelectedIndexChanged(object sender, System.EventArgs e)
             {
                   switch (this.mcComboBoxRecordStates.Text)
                   {
@@ -1436,7 +1436,7 @@ namespace SolraVik.Forms.DataForms
             /// Undo button. It works like delete: it undoes the selected rows, or only the current
             /// row when none are selected.
             /// </summary>
-            private void button2_Click(object sender, System.EventArgs e)
+            private void buttonUndo_Click(object sender, System.EventArgs e)
             {
                   try
                   {

@@ -55,7 +55,7 @@ namespace SolraVik.Forms.DataForms
                 {
                     // A one-digit number is taken from its character code. Longer numbers are
                     // rebuilt leftwards and parsed as decimal, with a decimal point in any culture.
-                    answer = token - 48;
+                    answer = token - '0';
                     digits = token + digits;
                     while (pointer >= 0 && ((token = expression[pointer]) >= '0' && token <= '9' || token == '.'))
                     {
@@ -121,7 +121,7 @@ namespace SolraVik.Forms.DataForms
                     answer = xVal;
                 else
                 {
-                    answer = token - 48;
+                    answer = token - '0';
                     digits = token + digits;
                     while (pointer >= 0 && ((token = expression[pointer]) >= '0' && token <= '9' || token == '.'))
                     {
@@ -162,13 +162,13 @@ namespace SolraVik.Forms.DataForms
         public static decimal SolveEquation(string MyEquation)
         {
             Parser p = new Parser(MyEquation);
-            decimal m = p.Evaluate(0);
-            decimal mm = p.Evaluate(1);
+            decimal differenceAtZero = p.Evaluate(0);
+            decimal differenceAtOne = p.Evaluate(1);
 
-            // The difference is linear, f(X) = m + (mm - m)X, so its root is m / (m - mm). For
-            // "2*X+4=10", m = -6 and mm = -4, so X = 3. If X has no effect, m equals mm and this
-            // throws DivideByZeroException.
-            return m /(m - mm);
+            // The difference is linear, f(X) = f(0) + (f(1) - f(0))X, so its root is
+            // f(0) / (f(0) - f(1)). For "2*X+4=10", f(0) = -6 and f(1) = -4, so X = 3. If X has
+            // no effect, f(0) equals f(1) and this throws DivideByZeroException.
+            return differenceAtZero /(differenceAtZero - differenceAtOne);
         }
     }
 }
