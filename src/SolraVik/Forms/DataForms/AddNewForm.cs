@@ -1627,8 +1627,7 @@ namespace SolraVik.Forms.DataForms
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
-                ArrayList columnValues = new ArrayList();
-                columnValues = this.getColumnValues(false);
+                ArrayList columnValues = this.getColumnValues(false);
                 DataTable tempDataTable = this.dataTableMain;
 
                 OleDbConnection dbConnection = new OleDbConnection(this.opConnectionString);
@@ -1752,8 +1751,7 @@ namespace SolraVik.Forms.DataForms
                             break;
                         case "ComboBox":
                             {
-                                ComboBox comboBox = new ComboBox();
-                                comboBox = (ComboBox)itemControl;
+                                ComboBox comboBox = (ComboBox)itemControl;
                                 sqlColumns = sqlColumns + "[" + itemControl.Name + "],";
                                 sqlInsert = sqlInsert + "?,";
                                 AddCommandParameter(dbLocalCommand, typeof(String), comboBox.SelectedValue.ToString());
@@ -1761,8 +1759,7 @@ namespace SolraVik.Forms.DataForms
                             }
                         case "CheckBox":
                             {
-                                CheckBox checkBox = new CheckBox();
-                                checkBox = (CheckBox)itemControl;
+                                CheckBox checkBox = (CheckBox)itemControl;
                                 sqlColumns = sqlColumns + "[" + itemControl.Name + "],";
                                 // Booleans are written as literal 1 or 0 rather than as
                                 // parameters.
@@ -1778,8 +1775,7 @@ namespace SolraVik.Forms.DataForms
                             }
                         case "DateTimePicker":
                             {
-                                DateTimePicker dateTimePicker = new DateTimePicker();
-                                dateTimePicker = (DateTimePicker)itemControl;
+                                DateTimePicker dateTimePicker = (DateTimePicker)itemControl;
                                 sqlColumns = sqlColumns + "[" + itemControl.Name + "],";
                                 if (dateTimePicker.ShowCheckBox.ToString() == true.ToString())
                                 {
@@ -1957,8 +1953,7 @@ namespace SolraVik.Forms.DataForms
                                     break;
                                 case "ComboBox":
                                     {
-                                        ComboBox comboBox = new ComboBox();
-                                        comboBox = (ComboBox)itemControl;
+                                        ComboBox comboBox = (ComboBox)itemControl;
                                         DataTable parentTable = opDataSet.Tables[dataTableMain.Columns[comboBox.Name].ExtendedProperties["ParentTable"].ToString()];
                                         DataRowView dataRowView = (DataRowView)comboBox.SelectedItem;
 
@@ -1977,8 +1972,7 @@ namespace SolraVik.Forms.DataForms
                                     break;
                                 case "CheckBox":
                                     {
-                                        CheckBox checkBox = new CheckBox();
-                                        checkBox = (CheckBox)itemControl;
+                                        CheckBox checkBox = (CheckBox)itemControl;
                                         // Stored as the string "True" or "False", which
                                         // Boolean.Parse in CheckValues accepts.
                                         returnArrayValues.Add(checkBox.Checked.ToString());
@@ -1986,8 +1980,7 @@ namespace SolraVik.Forms.DataForms
                                     break;
                                 case "DateTimePicker":
                                     {
-                                        DateTimePicker dateTimePicker = new DateTimePicker();
-                                        dateTimePicker = (DateTimePicker)itemControl;
+                                        DateTimePicker dateTimePicker = (DateTimePicker)itemControl;
                                         // A nullable date shows a check box. Unchecked means
                                         // DBNull, checked means the picked value.
                                         if (dateTimePicker.ShowCheckBox.ToString() == true.ToString())
