@@ -38,7 +38,7 @@ namespace SolraVik.DBUtilities
 
 			#region Original Tables
 			OleDbConnection DBconnection=new OleDbConnection(paramConnectionString);
-			OleDbDataAdapter adp=new OleDbDataAdapter();
+			OleDbDataAdapter adp;
 			DataSet ds=new DataSet(paramArrayTableNames[0]);
 
 			DBconnection.Open();
@@ -93,8 +93,7 @@ namespace SolraVik.DBUtilities
 			//we have created the first Tables=> ds
 			//instead we wish to have one with views from those tables
 
-			DataSet ds_view=new DataSet();
-			ds_view=DataTableUtilities.CreateDataSetWithViewsFromDataSet(ds, paramArrayTableWhereClauses, DBconnection, paramFillData);
+			DataSet ds_view=DataTableUtilities.CreateDataSetWithViewsFromDataSet(ds, paramArrayTableWhereClauses, DBconnection, paramFillData);
 			
 			//infer data relations in the DataSet
 			DataSetSchemaHelper.InferDataRelationsForTablesInDataSet(DBconnection,ds_view);

@@ -313,7 +313,7 @@ namespace SolraVik.DBUtilities
             string strSQL;
             string strFrom;
             string strWhere;
-            DataTable childDataTable;
+            DataTable parentDataTable;
             strSQL = "SELECT ";
             // strFrom starts with the base table. strWhere, despite its name, collects one "(" per
             // joined parent. These are prefixed to the FROM list so that each join is wrapped, as
@@ -353,10 +353,9 @@ namespace SolraVik.DBUtilities
                         // from joining, is selected as a plain column.
                         if (dataColumn.ExtendedProperties["ParentTable"].ToString() != "" & dataColumn.ExtendedProperties["ParentTable"].ToString() != paramDataTableNameNoJoin)
                         {
-                            // "childDataTable" holds the parent table of the relation. Its
-                            // ChildRelations are searched for the relation back to this table.
-                            childDataTable = paramDataSet.Tables[dataColumn.ExtendedProperties["ParentTable"].ToString()];
-                            foreach (DataRelation dataRelation in childDataTable.ChildRelations)
+                            // The parent table's ChildRelations are searched for the relation back to this table.
+                            parentDataTable = paramDataSet.Tables[dataColumn.ExtendedProperties["ParentTable"].ToString()];
+                            foreach (DataRelation dataRelation in parentDataTable.ChildRelations)
                             {
                                 if (dataRelation.ChildTable.TableName == dataColumn.Table.TableName)
                                 {
@@ -390,7 +389,7 @@ namespace SolraVik.DBUtilities
                                         // example, a parent with a two-column key gives
                                         // Columns[2], aliased as "<name>_<RelationName>". This
                                         // keeps two relations to the same parent distinct.
-                                        strSQL = strSQL + "[" + childDataTable.TableName + dataRelation.RelationName + "].[" + childDataTable.Columns[childDataTable.PrimaryKey.Length].ColumnName + "] AS [" + childDataTable.Columns[childDataTable.PrimaryKey.Length].ColumnName + "_" + dataRelation.RelationName + "], ";
+                                        strSQL = strSQL + "[" + parentDataTable.TableName + dataRelation.RelationName + "].[" + parentDataTable.Columns[parentDataTable.PrimaryKey.Length].ColumnName + "] AS [" + parentDataTable.Columns[parentDataTable.PrimaryKey.Length].ColumnName + "_" + dataRelation.RelationName + "], ";
                                         #endregion
                                     }
                                 }
@@ -398,7 +397,7 @@ namespace SolraVik.DBUtilities
                             #region Join parent table under relation alias
                             // Opens the parenthesis that the ")" appended after the join closes.
                             strWhere = strWhere + "(";
-                            foreach (DataRelation dataRelationNoJoin in childDataTable.ChildRelations)
+                            foreach (DataRelation dataRelationNoJoin in parentDataTable.ChildRelations)
                             {
                                 if (dataRelationNoJoin.ChildTable.TableName == dataColumn.Table.TableName)
                                 {
@@ -441,7 +440,7 @@ namespace SolraVik.DBUtilities
                                         // The alias is the parent name joined to the relation
                                         // name, for example [ArtiklFK1]. Two relations to the same
                                         // parent therefore get separate join instances.
-                                        strFrom = strFrom + " " + joinType + " [" + childDataTable.TableName + "] AS [" + childDataTable.TableName + dataRelationNoJoin.RelationName + "] ON ";
+                                        strFrom = strFrom + " " + joinType + " [" + parentDataTable.TableName + "] AS [" + parentDataTable.TableName + dataRelationNoJoin.RelationName + "] ON ";
                                         #region Match child columns with aliased parent columns in relation
                                         for (int iChildColumnInRelation = 0; iChildColumnInRelation < dataRelationNoJoin.ChildColumns.Length; iChildColumnInRelation++)
                                         {
@@ -450,13 +449,13 @@ namespace SolraVik.DBUtilities
                                             // on the relation having as many child columns as the
                                             // parent has key columns. For a two-column key, index
                                             // 0 gets " AND " and index 1 does not.
-                                            if (iChildColumnInRelation < childDataTable.PrimaryKey.Length - 1)
+                                            if (iChildColumnInRelation < parentDataTable.PrimaryKey.Length - 1)
                                             {
-                                                strFrom = strFrom + "[" + dataColumn.Table.TableName + "].[" + dataRelationNoJoin.ChildColumns[iChildColumnInRelation].ColumnName + "]=[" + childDataTable.TableName + dataRelationNoJoin.RelationName + "].[" + dataRelationNoJoin.ParentColumns[iChildColumnInRelation].ColumnName + "] AND ";
+                                                strFrom = strFrom + "[" + dataColumn.Table.TableName + "].[" + dataRelationNoJoin.ChildColumns[iChildColumnInRelation].ColumnName + "]=[" + parentDataTable.TableName + dataRelationNoJoin.RelationName + "].[" + dataRelationNoJoin.ParentColumns[iChildColumnInRelation].ColumnName + "] AND ";
                                             }
                                             else
                                             {
-                                                strFrom = strFrom + "[" + dataColumn.Table.TableName + "].[" + dataRelationNoJoin.ChildColumns[iChildColumnInRelation].ColumnName + "]=[" + childDataTable.TableName + dataRelationNoJoin.RelationName + "].[" + dataRelationNoJoin.ParentColumns[iChildColumnInRelation].ColumnName + "]";
+                                                strFrom = strFrom + "[" + dataColumn.Table.TableName + "].[" + dataRelationNoJoin.ChildColumns[iChildColumnInRelation].ColumnName + "]=[" + parentDataTable.TableName + dataRelationNoJoin.RelationName + "].[" + dataRelationNoJoin.ParentColumns[iChildColumnInRelation].ColumnName + "]";
                                             }
                                         }
                                         #endregion
@@ -515,7 +514,7 @@ namespace SolraVik.DBUtilities
         {
             string strFrom;
             string strWhere;
-            DataTable childDataTable;
+            DataTable parentDataTable;
             strFrom = "[" + paramDataTableName + "] ";
             strWhere = "";
             for (int iDataColumn = 0; iDataColumn < paramDataSet.Tables[paramDataTableName].Columns.Count; iDataColumn++)
@@ -527,12 +526,12 @@ namespace SolraVik.DBUtilities
                 if ((dataColumn.ExtendedProperties["ForeignKey"].ToString() == true.ToString()) && 
                     (dataColumn.ExtendedProperties["ParentTable"].ToString() != ""))
                 {
-                    childDataTable = paramDataSet.Tables[dataColumn.ExtendedProperties["ParentTable"].ToString()];
+                    parentDataTable = paramDataSet.Tables[dataColumn.ExtendedProperties["ParentTable"].ToString()];
                     // The "(" is added for every marked foreign key column that reaches here. The
                     // matching ")" is appended after the relation loop even if no join text was
                     // written.
                     strWhere = strWhere + "(";
-                    foreach (DataRelation dataRelation in childDataTable.ChildRelations)
+                    foreach (DataRelation dataRelation in parentDataTable.ChildRelations)
                     {
                         if (dataRelation.ChildTable.TableName == dataColumn.Table.TableName)
                         {
@@ -571,20 +570,20 @@ namespace SolraVik.DBUtilities
                                     joinType = "LEFT JOIN";
                                 }
 
-                                strFrom = strFrom + " " + joinType + " [" + childDataTable.TableName + "] ON "; 
+                                strFrom = strFrom + " " + joinType + " [" + parentDataTable.TableName + "] ON "; 
                                 #region Match child columns in master detail relation
                                 for (int iParentColumn = 0; iParentColumn < dataRelation.ChildColumns.Length; iParentColumn++)
                                 {
                                     // The separator logic is the same as in the aliased join: "
                                     // AND " is written for every index below the parent key length
                                     // minus one.
-                                    if (iParentColumn < childDataTable.PrimaryKey.Length - 1)
+                                    if (iParentColumn < parentDataTable.PrimaryKey.Length - 1)
                                     {
-                                        strFrom = strFrom + "[" + dataColumn.Table.TableName + "].[" + dataRelation.ChildColumns[iParentColumn].ColumnName + "]=[" + childDataTable.TableName + "].[" + dataRelation.ParentColumns[iParentColumn].ColumnName + "] AND ";
+                                        strFrom = strFrom + "[" + dataColumn.Table.TableName + "].[" + dataRelation.ChildColumns[iParentColumn].ColumnName + "]=[" + parentDataTable.TableName + "].[" + dataRelation.ParentColumns[iParentColumn].ColumnName + "] AND ";
                                     }
                                     else
                                     {
-                                        strFrom = strFrom + "[" + dataColumn.Table.TableName + "].[" + dataRelation.ChildColumns[iParentColumn].ColumnName + "]=[" + childDataTable.TableName + "].[" + dataRelation.ParentColumns[iParentColumn].ColumnName + "]";
+                                        strFrom = strFrom + "[" + dataColumn.Table.TableName + "].[" + dataRelation.ChildColumns[iParentColumn].ColumnName + "]=[" + parentDataTable.TableName + "].[" + dataRelation.ParentColumns[iParentColumn].ColumnName + "]";
                                     }
                                 }
                                 #endregion
@@ -615,7 +614,7 @@ namespace SolraVik.DBUtilities
         {
             string strFrom;
             string strWhere;
-            DataTable childDataTable;
+            DataTable parentDataTable;
             strFrom = "[" + paramDataTableName + "] ";
             strWhere = "";
             for (int iDataColumn = 0; iDataColumn < paramDataSet.Tables[paramDataTableName].Columns.Count; iDataColumn++)
@@ -627,9 +626,9 @@ namespace SolraVik.DBUtilities
                 if (dataColumn.ExtendedProperties["ForeignKey"].ToString() == true.ToString() 
                     && dataColumn.ExtendedProperties["ParentTable"].ToString() != "")
                 {
-                    childDataTable = paramDataSet.Tables[dataColumn.ExtendedProperties["ParentTable"].ToString()];
+                    parentDataTable = paramDataSet.Tables[dataColumn.ExtendedProperties["ParentTable"].ToString()];
                     strWhere = strWhere + "(";
-                    foreach (DataRelation dataRelation in childDataTable.ChildRelations)
+                    foreach (DataRelation dataRelation in parentDataTable.ChildRelations)
                     {
                         if (dataRelation.ChildTable.TableName == dataColumn.Table.TableName)
                         {
@@ -651,7 +650,7 @@ namespace SolraVik.DBUtilities
                                 // columns does not matter here.
                                 joinType = "CROSS JOIN";
 
-                                strFrom = strFrom + " " + joinType + " [" + childDataTable.TableName + "] ";
+                                strFrom = strFrom + " " + joinType + " [" + parentDataTable.TableName + "] ";
                                 #region Find next column after one in relation and continue from there
                                 iDataColumn = paramDataSet.Tables[paramDataTableName].Columns[dataRelation.ChildColumns[dataRelation.ChildColumns.Length - 1].ColumnName].Ordinal;
                                 dataColumn = paramDataSet.Tables[paramDataTableName].Columns[iDataColumn];
@@ -735,7 +734,7 @@ namespace SolraVik.DBUtilities
             {
                 // The column count is read once at the start, so columns added inside the loop are
                 // not scanned again in the same pass.
-                for (int DCoutCols = paramDataTable.Columns.Count, iDC = 0; iDC < DCoutCols; iDC++)
+                for (int countDC = paramDataTable.Columns.Count, iDC = 0; iDC < countDC; iDC++)
                 {
                     DataColumn dcCol = paramDataTable.Columns[iDC];
                     #region Create columns with Cijena Vrijednost
@@ -1074,18 +1073,18 @@ namespace SolraVik.DBUtilities
             DataTable localDataTable = new DataTable();
             System.Data.OleDb.OleDbDataAdapter localDataAdapter = new System.Data.OleDb.OleDbDataAdapter("SELECT * FROM [" + paramTableName + "]", paramConnection);
             localDataAdapter.FillSchema(localDataTable, System.Data.SchemaType.Source);
-            int primaryKeyColumnsCount;
+            int lastPrimaryKeyColumnIndex;
             // This holds the zero-based index of the last key column. For a two-column key in a
             // five-column table it is 1, and the method returns Columns[2]. With no key it is −1,
             // and Columns[0] is returned.
-            primaryKeyColumnsCount = localDataTable.PrimaryKey.GetLength(0) - 1;
-            if ((int)localDataTable.Columns.Count > (int)(primaryKeyColumnsCount + 1))
+            lastPrimaryKeyColumnIndex = localDataTable.PrimaryKey.GetLength(0) - 1;
+            if (localDataTable.Columns.Count > lastPrimaryKeyColumnIndex + 1)
             {
-                return localDataTable.Columns[primaryKeyColumnsCount + 1].ColumnName;
+                return localDataTable.Columns[lastPrimaryKeyColumnIndex + 1].ColumnName;
             }
             else
             {
-                return localDataTable.Columns[primaryKeyColumnsCount].ColumnName;
+                return localDataTable.Columns[lastPrimaryKeyColumnIndex].ColumnName;
             }
         }
 
