@@ -693,7 +693,7 @@ namespace SolraVik.Forms.MasterDetail
 		/// Like WhereClause, but reads the key values straight from the grid's current row. The
 		/// values are not escaped.
 		/// </summary>
-		private string WhereClause1()
+		private string WhereClauseOfCurrentRow()
 		{
 			/*
 				Method goes through the PrimaryKey(s) collection of a DataTable for a given argument by the user, and builds a string which can be used in building of a query, like this:

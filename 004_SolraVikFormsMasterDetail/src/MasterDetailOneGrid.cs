@@ -234,19 +234,16 @@ namespace SolraVik.Forms.MasterDetail
 						arrayListMasterColumnValues.Add(ctrl.Text.ToString());
 						break;
 					case "ComboBox" :
-						ComboBox cb = new ComboBox();
-						cb = (ComboBox) ctrl;
+						ComboBox cb = (ComboBox) ctrl;
 						// Throws when the ComboBox has no SelectedValue.
 						arrayListMasterColumnValues.Add(cb.SelectedValue.ToString());
 						break;
 					case "CheckBox" :
-						CheckBox ch = new CheckBox();
-						ch = (CheckBox) ctrl;
+						CheckBox ch = (CheckBox) ctrl;
 						arrayListMasterColumnValues.Add(ch.Checked.ToString());
 						break;
 					case "DateTimePicker" :
-						DateTimePicker dtp = new DateTimePicker();
-						dtp = (DateTimePicker) ctrl;
+						DateTimePicker dtp = (DateTimePicker) ctrl;
 						// The short date string follows the current culture, so the text differs
 						// from machine to machine.
 						arrayListMasterColumnValues.Add(dtp.Value.ToShortDateString());
@@ -519,7 +516,7 @@ namespace SolraVik.Forms.MasterDetail
 			this.Controls.Add(this.buttonDodaj);
 			this.Name = "MasterDetail";
 			this.Text = "MasterDetail";
-			this.Load += new System.EventHandler(this.Dokument_Load);
+			this.Load += new System.EventHandler(this.MasterDetailOneGrid_Load);
 			((System.ComponentModel.ISupportInitialize)(this.dataGrid1)).EndInit();
 			this.ResumeLayout(false);
 
@@ -661,7 +658,7 @@ namespace SolraVik.Forms.MasterDetail
 		/// Builds the condition with the values written into the SQL text, taken from the current
 		/// grid row. Each key column is located by its mapping name in the table style.
 		/// </summary>
-		private string WhereClause1()
+		private string WhereClauseOfCurrentRow()
 		{
 			try
 			{
@@ -912,15 +909,15 @@ namespace SolraVik.Forms.MasterDetail
 					else
 					{
 						System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-						OleDbConnection connection149 = new OleDbConnection(
+						OleDbConnection connection = new OleDbConnection(
 							opConnectionString);
-						OleDbCommand myCommand151 = new OleDbCommand();
-						myCommand151.Connection = connection149;
-						string SQLString150 = "DELETE FROM " + dataTableDetail.TableName + " WHERE " + this.WhereClause(paramPrimaryKey, myCommand151);
-						myCommand151.CommandText = SQLString150;
-						connection149.Open();
-						myCommand151.ExecuteNonQuery();
-						connection149.Close();
+						OleDbCommand command = new OleDbCommand();
+						command.Connection = connection;
+						string sqlDelete = "DELETE FROM " + dataTableDetail.TableName + " WHERE " + this.WhereClause(paramPrimaryKey, command);
+						command.CommandText = sqlDelete;
+						connection.Open();
+						command.ExecuteNonQuery();
+						connection.Close();
 						System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 						// Refreshing after each delete reloads the grid. DeleteDataGridRows
 						// collects all keys before deleting, so the refresh does not shift the
@@ -968,7 +965,7 @@ namespace SolraVik.Forms.MasterDetail
 				}
 			}
 
-			private void Dokument_Load(object sender, System.EventArgs e)
+			private void MasterDetailOneGrid_Load(object sender, System.EventArgs e)
 			{
 				this.Location = new System.Drawing.Point(0,0);
 			}

@@ -213,18 +213,15 @@ namespace SolraVik.Forms.MasterDetail
                         list.Add(c.Text.ToString());
                         break;
                     case "ComboBox":
-                        ComboBox combo = new ComboBox();
-                        combo = (ComboBox)c;
+                        ComboBox combo = (ComboBox)c;
                         list.Add(combo.SelectedValue.ToString());
                         break;
                     case "CheckBox":
-                        CheckBox check = new CheckBox();
-                        check = (CheckBox)c;
+                        CheckBox check = (CheckBox)c;
                         list.Add(check.Checked.ToString());
                         break;
                     case "DateTimePicker":
-                        DateTimePicker picker = new DateTimePicker();
-                        picker = (DateTimePicker)c;
+                        DateTimePicker picker = (DateTimePicker)c;
                         list.Add(picker.Value.ToShortDateString());
                         break; 
                 }
@@ -541,7 +538,7 @@ namespace SolraVik.Forms.MasterDetail
             this.Controls.Add(this.buttonDodaj);
             this.Name = "MasterDetailTwoGrid";
             this.Text = "MasterDetail";
-            this.Load += new System.EventHandler(this.Dokument_Load);
+            this.Load += new System.EventHandler(this.MasterDetailTwoGrid_Load);
             ((System.ComponentModel.ISupportInitialize)(this.dataGrid2)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.dataGrid1)).EndInit();
             this.ResumeLayout(false);
@@ -665,7 +662,7 @@ namespace SolraVik.Forms.MasterDetail
 
         #endregion GetPrimaryKey i GetMasterPrimaryKey i GetMasterDataRowString
 
-        #region WhereClause, WhereClause1, WhereClauseDetail
+        #region WhereClause, WhereClauseOfCurrentRow, WhereClauseDetail
 
         private string WhereClause(object [] paramArrayPrimaryKey, OleDbCommand paramCommand)
         {
@@ -735,7 +732,7 @@ namespace SolraVik.Forms.MasterDetail
         /// and Boolean values are wrapped in single quotes, while numbers and other types are
         /// inserted as-is.
         /// </summary>
-        private string WhereClause1()
+        private string WhereClauseOfCurrentRow()
         {
             try
             {
@@ -755,9 +752,9 @@ namespace SolraVik.Forms.MasterDetail
                     // The grid column index is found through the mapping name in dataGrid1's table
                     // style for the detail view. If no style with that name is registered on
                     // dataGrid1, the lookup fails and "" is returned.
-                    foreach (DataGridColumnStyle oCs in dataGrid1.TableStyles[dataTableDetailView.TableName].GridColumnStyles)
+                    foreach (DataGridColumnStyle columnStyle in dataGrid1.TableStyles[dataTableDetailView.TableName].GridColumnStyles)
                     {
-                        if (oCs.MappingName == dataTableDetailView.PrimaryKey[i].ColumnName)
+                        if (columnStyle.MappingName == dataTableDetailView.PrimaryKey[i].ColumnName)
                         {
                             dgCell.ColumnNumber = iCounter;
                         }
@@ -889,7 +886,7 @@ namespace SolraVik.Forms.MasterDetail
 
         }
 
-        #endregion WhereClause, WhereClause1, WhereClauseDetail
+        #endregion WhereClause, WhereClauseOfCurrentRow, WhereClauseDetail
 
         #region buttonDodaj_Click  i ArrayList ColumnHiding & ColumnValues
 
@@ -1021,17 +1018,17 @@ namespace SolraVik.Forms.MasterDetail
         /// </summary>
         private void buttonBrisi_Click(object sender, EventArgs e)
         {
-            CurrencyManager cmMdolje = (CurrencyManager)this.BindingContext[dataTableDetail];
-            CurrencyManager cmMdole = (CurrencyManager)this.BindingContext[dataTableDetailView];
+            CurrencyManager currencyManagerDetail = (CurrencyManager)this.BindingContext[dataTableDetail];
+            CurrencyManager currencyManagerDetailView = (CurrencyManager)this.BindingContext[dataTableDetailView];
 
             ArrayList pkList = new ArrayList();
 
-            for ( int i = 0; i <= cmMdole.Count - 1; i++)
+            for ( int i = 0; i <= currencyManagerDetailView.Count - 1; i++)
             {
                 if (dataGrid2.IsSelected(i))
                 {
-                    cmMdolje.Position = i;
-                    cmMdole.Position = i;
+                    currencyManagerDetail.Position = i;
+                    currencyManagerDetailView.Position = i;
 
                     pkList.Add(this.GetPrimaryKeyArray());
                 }
@@ -1097,8 +1094,8 @@ namespace SolraVik.Forms.MasterDetail
                     command.Connection = conn;
                     // WhereClause fills command's parameters, so it must run before
                     // ExecuteNonQuery and against this same command.
-                    string sSQLR = ("DELETE FROM " + dataTableDetail.TableName + " WHERE " + this.WhereClause(paramPrimaryKey, command));
-                    command.CommandText = sSQLR;
+                    string sqlDelete = ("DELETE FROM " + dataTableDetail.TableName + " WHERE " + this.WhereClause(paramPrimaryKey, command));
+                    command.CommandText = sqlDelete;
                     conn.Open();
 
                     command.ExecuteNonQuery();
@@ -1144,7 +1141,7 @@ namespace SolraVik.Forms.MasterDetail
         /// Runs after the constructor, so it moves the form to the top-left corner even though
         /// StartPosition asks for CenterScreen.
         /// </summary>
-        private void Dokument_Load(object sender, System.EventArgs e)
+        private void MasterDetailTwoGrid_Load(object sender, System.EventArgs e)
 		{
             this.Location = new Point(0, 0);
 		}
