@@ -802,7 +802,7 @@ namespace SolraVik.Forms.DataForms
             /// Same expression as WhereClause, but the values are read from the grid's current row
             /// instead of being passed in.
             /// </summary>
-            string WhereClause1()
+            string WhereClauseOfCurrentRow()
             {
                   try
                   {
