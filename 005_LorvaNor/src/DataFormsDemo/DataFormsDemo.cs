@@ -14,13 +14,13 @@ namespace DataFormsDemo
 	public class DataFormsDemo : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.MainMenu mainMenu1;
-		private System.Windows.Forms.MenuItem menuItem5;
-		private System.Windows.Forms.MenuItem menuItem7;
-		private System.Windows.Forms.MenuItem menuItem21;
-		private System.Windows.Forms.MenuItem menuItem25;
-		private System.Windows.Forms.MenuItem menuItem26;
-		private System.Windows.Forms.MenuItem menuItem27;
-		private System.Windows.Forms.MenuItem menuItem28;
+		private System.Windows.Forms.MenuItem menuExit;
+		private System.Windows.Forms.MenuItem menuSelectTable;
+		private System.Windows.Forms.MenuItem menuAbout;
+		private System.Windows.Forms.MenuItem menuArrange;
+		private System.Windows.Forms.MenuItem menuTileHorizontally;
+		private System.Windows.Forms.MenuItem menuTileVertically;
+		private System.Windows.Forms.MenuItem menuDatabaseSeparator;
 		private System.Windows.Forms.MenuItem menuBazeOtvori;
 		private System.Windows.Forms.MenuItem menuBaze;
 		private System.Windows.Forms.MenuItem menuOsnovniPodaci;
@@ -31,10 +31,10 @@ namespace DataFormsDemo
 		/// Required designer variable.
 		/// </summary>
 		private System.ComponentModel.IContainer components;
-		private System.Windows.Forms.MenuItem menuItem75;
+		private System.Windows.Forms.MenuItem menuHelpSeparator;
 		private System.Windows.Forms.MenuItem menuConfigMode;
-		private System.Windows.Forms.MenuItem menuItem1;
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem menuWholeDatabase;
+		private System.Windows.Forms.MenuItem menuOpenSQL;
 		private string appKorisnickoIme="";
 		public DataFormsDemo()
 		{
@@ -79,21 +79,21 @@ namespace DataFormsDemo
 			this.mainMenu1 = new System.Windows.Forms.MainMenu(this.components);
 			this.menuBaze = new System.Windows.Forms.MenuItem();
 			this.menuBazeOtvori = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.menuOpenSQL = new System.Windows.Forms.MenuItem();
 			this.menuZatvori = new System.Windows.Forms.MenuItem();
-			this.menuItem28 = new System.Windows.Forms.MenuItem();
-			this.menuItem5 = new System.Windows.Forms.MenuItem();
+			this.menuDatabaseSeparator = new System.Windows.Forms.MenuItem();
+			this.menuExit = new System.Windows.Forms.MenuItem();
 			this.menuOsnovniPodaci = new System.Windows.Forms.MenuItem();
-			this.menuItem7 = new System.Windows.Forms.MenuItem();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.menuSelectTable = new System.Windows.Forms.MenuItem();
+			this.menuWholeDatabase = new System.Windows.Forms.MenuItem();
 			this.menuProzori = new System.Windows.Forms.MenuItem();
-			this.menuItem25 = new System.Windows.Forms.MenuItem();
-			this.menuItem26 = new System.Windows.Forms.MenuItem();
-			this.menuItem27 = new System.Windows.Forms.MenuItem();
+			this.menuArrange = new System.Windows.Forms.MenuItem();
+			this.menuTileHorizontally = new System.Windows.Forms.MenuItem();
+			this.menuTileVertically = new System.Windows.Forms.MenuItem();
 			this.menuPomoc = new System.Windows.Forms.MenuItem();
 			this.menuConfigMode = new System.Windows.Forms.MenuItem();
-			this.menuItem75 = new System.Windows.Forms.MenuItem();
-			this.menuItem21 = new System.Windows.Forms.MenuItem();
+			this.menuHelpSeparator = new System.Windows.Forms.MenuItem();
+			this.menuAbout = new System.Windows.Forms.MenuItem();
 			this.SuspendLayout();
 			// 
 			// mainMenu1
@@ -109,23 +109,23 @@ namespace DataFormsDemo
 			this.menuBaze.Index = 0;
 			this.menuBaze.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					 this.menuBazeOtvori,
-																					 this.menuItem2,
+																					 this.menuOpenSQL,
 																					 this.menuZatvori,
-																					 this.menuItem28,
-																					 this.menuItem5});
+																					 this.menuDatabaseSeparator,
+																					 this.menuExit});
 			this.menuBaze.Text = "&Database";
 			// 
 			// menuBazeOtvori
 			// 
 			this.menuBazeOtvori.Index = 0;
 			this.menuBazeOtvori.Text = "Open &MDB";
-			this.menuBazeOtvori.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuBazeOtvori.Click += new System.EventHandler(this.menuBazeOtvori_Click);
 			// 
-			// menuItem2
+			// menuOpenSQL
 			// 
-			this.menuItem2.Index = 1;
-			this.menuItem2.Text = "Open &SQL";
-			this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click_1);
+			this.menuOpenSQL.Index = 1;
+			this.menuOpenSQL.Text = "Open &SQL";
+			this.menuOpenSQL.Click += new System.EventHandler(this.menuOpenSQL_Click);
 			// 
 			// menuZatvori
 			// 
@@ -133,72 +133,72 @@ namespace DataFormsDemo
 			this.menuZatvori.Text = "&Close";
 			this.menuZatvori.Click += new System.EventHandler(this.menuZatvori_Click);
 			// 
-			// menuItem28
+			// menuDatabaseSeparator
 			// 
-			this.menuItem28.Index = 3;
-			this.menuItem28.Text = "-";
+			this.menuDatabaseSeparator.Index = 3;
+			this.menuDatabaseSeparator.Text = "-";
 			// 
-			// menuItem5
+			// menuExit
 			// 
-			this.menuItem5.Index = 4;
-			this.menuItem5.Text = "&Exit";
-			this.menuItem5.Click += new System.EventHandler(this.menuItem5_Click);
+			this.menuExit.Index = 4;
+			this.menuExit.Text = "&Exit";
+			this.menuExit.Click += new System.EventHandler(this.menuExit_Click);
 			// 
 			// menuOsnovniPodaci
 			// 
 			this.menuOsnovniPodaci.Index = 1;
 			this.menuOsnovniPodaci.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																							  this.menuItem7,
-																							  this.menuItem1});
+																							  this.menuSelectTable,
+																							  this.menuWholeDatabase});
 			this.menuOsnovniPodaci.Text = "&Tables";
 			// 
-			// menuItem7
+			// menuSelectTable
 			// 
-			this.menuItem7.Index = 0;
-			this.menuItem7.Text = "&Select table";
-			this.menuItem7.Click += new System.EventHandler(this.menuItem7_Click);
+			this.menuSelectTable.Index = 0;
+			this.menuSelectTable.Text = "&Select table";
+			this.menuSelectTable.Click += new System.EventHandler(this.menuSelectTable_Click);
 			// 
-			// menuItem1
+			// menuWholeDatabase
 			// 
-			this.menuItem1.Index = 1;
-			this.menuItem1.Text = "Whole database";
-			this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click_1);
+			this.menuWholeDatabase.Index = 1;
+			this.menuWholeDatabase.Text = "Whole database";
+			this.menuWholeDatabase.Click += new System.EventHandler(this.menuWholeDatabase_Click);
 			// 
 			// menuProzori
 			// 
 			this.menuProzori.Index = 2;
 			this.menuProzori.MdiList = true;
 			this.menuProzori.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																						this.menuItem25,
-																						this.menuItem26,
-																						this.menuItem27});
+																						this.menuArrange,
+																						this.menuTileHorizontally,
+																						this.menuTileVertically});
 			this.menuProzori.Text = "&Window";
 			// 
-			// menuItem25
+			// menuArrange
 			// 
-			this.menuItem25.Index = 0;
-			this.menuItem25.Text = "Arrange";
-			this.menuItem25.Click += new System.EventHandler(this.menuItem25_Click);
+			this.menuArrange.Index = 0;
+			this.menuArrange.Text = "Arrange";
+			this.menuArrange.Click += new System.EventHandler(this.menuArrange_Click);
 			// 
-			// menuItem26
+			// menuTileHorizontally
 			// 
-			this.menuItem26.Index = 1;
-			this.menuItem26.Text = "Tile horizontally";
-			this.menuItem26.Click += new System.EventHandler(this.menuItem26_Click);
+			this.menuTileHorizontally.Index = 1;
+			this.menuTileHorizontally.Text = "Tile horizontally";
+			this.menuTileHorizontally.Click += new System.EventHandler(this.menuTileHorizontally_Click);
 			// 
-			// menuItem27
+			// menuTileVertically
 			// 
-			this.menuItem27.Index = 2;
-			this.menuItem27.Text = "Tile vertically";
-			this.menuItem27.Click += new System.EventHandler(this.menuItem27_Click);
+			this.menuTileVertically.Index = 2;
+			this.menuTileVertically.Text = "Tile vertically";
+			this.menuTileVertically.Click += new System.EventHandler(this.menuTileVertically_Click);
 			// 
 			// menuPomoc
 			// 
 			this.menuPomoc.Index = 3;
 			this.menuPomoc.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.menuConfigMode,
-																					  this.menuItem75,
-																					  this.menuItem21});
+																					  this.menuHelpSeparator,
+																					  this.menuAbout});
 			this.menuPomoc.Text = "&Help";
 			// 
 			// menuConfigMode
@@ -207,16 +207,16 @@ namespace DataFormsDemo
 			this.menuConfigMode.Text = "ConfigMode";
 			this.menuConfigMode.Click += new System.EventHandler(this.menuConfigMode_Click);
 			// 
-			// menuItem75
+			// menuHelpSeparator
 			// 
-			this.menuItem75.Index = 1;
-			this.menuItem75.Text = "-";
+			this.menuHelpSeparator.Index = 1;
+			this.menuHelpSeparator.Text = "-";
 			// 
-			// menuItem21
+			// menuAbout
 			// 
-			this.menuItem21.Index = 2;
-			this.menuItem21.Text = "About";
-			this.menuItem21.Click += new System.EventHandler(this.menuItem21_Click);
+			this.menuAbout.Index = 2;
+			this.menuAbout.Text = "About";
+			this.menuAbout.Click += new System.EventHandler(this.menuAbout_Click);
 			// 
 			// DataFormsDemo
 			// 
@@ -244,7 +244,7 @@ namespace DataFormsDemo
 			Application.Run(new DataFormsDemo());
 		}
 
-		private void menuItem7_Click(object sender, System.EventArgs e)
+		private void menuSelectTable_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -264,7 +264,7 @@ namespace DataFormsDemo
 				System.Windows.Forms.Cursor.Current = Cursors.Default;
 			}
 		}
-		private void menuItem5_Click(object sender, System.EventArgs e)
+		private void menuExit_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -278,7 +278,7 @@ namespace DataFormsDemo
 			}
 		}
 
-		private void menuItem25_Click(object sender, System.EventArgs e)
+		private void menuArrange_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -292,7 +292,7 @@ namespace DataFormsDemo
 			}
 		}
 
-		private void menuItem26_Click(object sender, System.EventArgs e)
+		private void menuTileHorizontally_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -306,7 +306,7 @@ namespace DataFormsDemo
 			}
 		}
 
-		private void menuItem27_Click(object sender, System.EventArgs e)
+		private void menuTileVertically_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -320,7 +320,7 @@ namespace DataFormsDemo
 			}
 		}
 
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void menuBazeOtvori_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -390,7 +390,7 @@ namespace DataFormsDemo
 			}
 		}
 
-		private void menuItem21_Click(object sender, System.EventArgs e)
+		private void menuAbout_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -409,7 +409,7 @@ namespace DataFormsDemo
 
 		}
 
-		private void menuItem1_Click_1(object sender, System.EventArgs e)
+		private void menuWholeDatabase_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -476,7 +476,7 @@ namespace DataFormsDemo
 			}
 		}
 
-		private void menuItem2_Click_1(object sender, System.EventArgs e)
+		private void menuOpenSQL_Click(object sender, System.EventArgs e)
 		{
 			try
 			{

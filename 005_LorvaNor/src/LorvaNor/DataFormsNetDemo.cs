@@ -17,24 +17,24 @@ public class DataFormsDemo : System.Windows.Forms.Form
 	#region Components
 
     private System.Windows.Forms.MainMenu mainMenu1;
-	private System.Windows.Forms.MenuItem menuItem5;
-	private System.Windows.Forms.MenuItem menuItem7;
-    private System.Windows.Forms.MenuItem menuItem21;
-	private System.Windows.Forms.MenuItem menuItem25;
-	private System.Windows.Forms.MenuItem menuItem26;
-    private System.Windows.Forms.MenuItem menuItem27;
-    private System.Windows.Forms.MenuItem menuItem28;
+	private System.Windows.Forms.MenuItem menuExit;
+	private System.Windows.Forms.MenuItem menuSelectTable;
+    private System.Windows.Forms.MenuItem menuAbout;
+	private System.Windows.Forms.MenuItem menuArrange;
+	private System.Windows.Forms.MenuItem menuTileHorizontally;
+    private System.Windows.Forms.MenuItem menuTileVertically;
+    private System.Windows.Forms.MenuItem menuDatabaseSeparator;
 	private System.Windows.Forms.MenuItem menuBazeOtvori;
 	private System.Windows.Forms.MenuItem menuBaze;
 	private System.Windows.Forms.MenuItem menuOsnovniPodaci;
 	private System.Windows.Forms.MenuItem menuProzori;
 	private System.Windows.Forms.MenuItem menuPomoc;
 	private System.Windows.Forms.MenuItem menuZatvori;
-	private System.Windows.Forms.MenuItem menuItem75;
+	private System.Windows.Forms.MenuItem menuHelpSeparator;
     private System.Windows.Forms.MenuItem menuConfigMode;
-    private System.Windows.Forms.MenuItem menuItem1;
-    private System.Windows.Forms.MenuItem menuItem2;
-    private System.Windows.Forms.MenuItem menuItem3;
+    private System.Windows.Forms.MenuItem menuWholeDatabase;
+    private System.Windows.Forms.MenuItem menuOpenSQL;
+    private System.Windows.Forms.MenuItem menuTest;
 	
     private System.ComponentModel.Container components = null;
 	#endregion
@@ -80,22 +80,22 @@ public class DataFormsDemo : System.Windows.Forms.Form
 		this.mainMenu1 = new System.Windows.Forms.MainMenu();
 		this.menuBaze = new System.Windows.Forms.MenuItem();
 		this.menuBazeOtvori = new System.Windows.Forms.MenuItem();
-		this.menuItem2 = new System.Windows.Forms.MenuItem();
+		this.menuOpenSQL = new System.Windows.Forms.MenuItem();
 		this.menuZatvori = new System.Windows.Forms.MenuItem();
-		this.menuItem28 = new System.Windows.Forms.MenuItem();
-		this.menuItem5 = new System.Windows.Forms.MenuItem();
+		this.menuDatabaseSeparator = new System.Windows.Forms.MenuItem();
+		this.menuExit = new System.Windows.Forms.MenuItem();
 		this.menuOsnovniPodaci = new System.Windows.Forms.MenuItem();
-		this.menuItem7 = new System.Windows.Forms.MenuItem();
-		this.menuItem1 = new System.Windows.Forms.MenuItem();
-		this.menuItem3 = new System.Windows.Forms.MenuItem();
+		this.menuSelectTable = new System.Windows.Forms.MenuItem();
+		this.menuWholeDatabase = new System.Windows.Forms.MenuItem();
+		this.menuTest = new System.Windows.Forms.MenuItem();
 		this.menuProzori = new System.Windows.Forms.MenuItem();
-		this.menuItem25 = new System.Windows.Forms.MenuItem();
-		this.menuItem26 = new System.Windows.Forms.MenuItem();
-		this.menuItem27 = new System.Windows.Forms.MenuItem();
+		this.menuArrange = new System.Windows.Forms.MenuItem();
+		this.menuTileHorizontally = new System.Windows.Forms.MenuItem();
+		this.menuTileVertically = new System.Windows.Forms.MenuItem();
 		this.menuPomoc = new System.Windows.Forms.MenuItem();
 		this.menuConfigMode = new System.Windows.Forms.MenuItem();
-		this.menuItem75 = new System.Windows.Forms.MenuItem();
-		this.menuItem21 = new System.Windows.Forms.MenuItem();
+		this.menuHelpSeparator = new System.Windows.Forms.MenuItem();
+		this.menuAbout = new System.Windows.Forms.MenuItem();
 		// 
 		// mainMenu1
 		// 
@@ -110,23 +110,23 @@ public class DataFormsDemo : System.Windows.Forms.Form
 		this.menuBaze.Index = 0;
 		this.menuBaze.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																				 this.menuBazeOtvori,
-																				 this.menuItem2,
+																				 this.menuOpenSQL,
 																				 this.menuZatvori,
-																				 this.menuItem28,
-																				 this.menuItem5});
+																				 this.menuDatabaseSeparator,
+																				 this.menuExit});
 		this.menuBaze.Text = "&Database";
 		// 
 		// menuBazeOtvori
 		// 
 		this.menuBazeOtvori.Index = 0;
 		this.menuBazeOtvori.Text = "Open &MDB";
-		this.menuBazeOtvori.Click += new System.EventHandler(this.menuItem2_Click);
+		this.menuBazeOtvori.Click += new System.EventHandler(this.menuBazeOtvori_Click);
 		// 
-		// menuItem2
+		// menuOpenSQL
 		// 
-		this.menuItem2.Index = 1;
-		this.menuItem2.Text = "Open &SQL";
-		this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click_1);
+		this.menuOpenSQL.Index = 1;
+		this.menuOpenSQL.Text = "Open &SQL";
+		this.menuOpenSQL.Click += new System.EventHandler(this.menuOpenSQL_Click);
 		// 
 		// menuZatvori
 		// 
@@ -134,80 +134,80 @@ public class DataFormsDemo : System.Windows.Forms.Form
 		this.menuZatvori.Text = "&Close";
 		this.menuZatvori.Click += new System.EventHandler(this.menuZatvori_Click);
 		// 
-		// menuItem28
+		// menuDatabaseSeparator
 		// 
-		this.menuItem28.Index = 3;
-		this.menuItem28.Text = "-";
+		this.menuDatabaseSeparator.Index = 3;
+		this.menuDatabaseSeparator.Text = "-";
 		// 
-		// menuItem5
+		// menuExit
 		// 
-		this.menuItem5.Index = 4;
-		this.menuItem5.Text = "&Exit";
-		this.menuItem5.Click += new System.EventHandler(this.menuItem5_Click);
+		this.menuExit.Index = 4;
+		this.menuExit.Text = "&Exit";
+		this.menuExit.Click += new System.EventHandler(this.menuExit_Click);
 		// 
 		// menuOsnovniPodaci
 		// 
 		this.menuOsnovniPodaci.Index = 1;
 		this.menuOsnovniPodaci.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																						   this.menuItem7,
-																						   this.menuItem1,
-																						   this.menuItem3});
+																						   this.menuSelectTable,
+																						   this.menuWholeDatabase,
+																						   this.menuTest});
 		this.menuOsnovniPodaci.Text = "&Tables";
 		// 
-		// menuItem7
+		// menuSelectTable
 		// 
-		this.menuItem7.Index = 0;
-		this.menuItem7.Text = "&Select table";
-		this.menuItem7.Click += new System.EventHandler(this.menuItem7_Click);
+		this.menuSelectTable.Index = 0;
+		this.menuSelectTable.Text = "&Select table";
+		this.menuSelectTable.Click += new System.EventHandler(this.menuSelectTable_Click);
 		// 
-		// menuItem1
+		// menuWholeDatabase
 		// 
-		this.menuItem1.Index = 1;
-		this.menuItem1.Text = "Whole database";
-		this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click_1);
+		this.menuWholeDatabase.Index = 1;
+		this.menuWholeDatabase.Text = "Whole database";
+		this.menuWholeDatabase.Click += new System.EventHandler(this.menuWholeDatabase_Click);
 		// 
-		// menuItem3
+		// menuTest
 		// 
-		this.menuItem3.Index = 2;
-		this.menuItem3.Text = "test";
-		this.menuItem3.Visible = false;
-		this.menuItem3.Click += new System.EventHandler(this.menuItem3_Click);
+		this.menuTest.Index = 2;
+		this.menuTest.Text = "test";
+		this.menuTest.Visible = false;
+		this.menuTest.Click += new System.EventHandler(this.menuTest_Click);
 		// 
 		// menuProzori
 		// 
 		this.menuProzori.Index = 2;
 		this.menuProzori.MdiList = true;
 		this.menuProzori.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																					 this.menuItem25,
-																					 this.menuItem26,
-																					 this.menuItem27});
+																					 this.menuArrange,
+																					 this.menuTileHorizontally,
+																					 this.menuTileVertically});
 		this.menuProzori.Text = "&Window";
 		// 
-		// menuItem25
+		// menuArrange
 		// 
-		this.menuItem25.Index = 0;
-		this.menuItem25.Text = "Arrange";
-		this.menuItem25.Click += new System.EventHandler(this.menuItem25_Click);
+		this.menuArrange.Index = 0;
+		this.menuArrange.Text = "Arrange";
+		this.menuArrange.Click += new System.EventHandler(this.menuArrange_Click);
 		// 
-		// menuItem26
+		// menuTileHorizontally
 		// 
-		this.menuItem26.Index = 1;
-		this.menuItem26.Text = "Tile horizontally";
-		this.menuItem26.Click += new System.EventHandler(this.menuItem26_Click);
+		this.menuTileHorizontally.Index = 1;
+		this.menuTileHorizontally.Text = "Tile horizontally";
+		this.menuTileHorizontally.Click += new System.EventHandler(this.menuTileHorizontally_Click);
 		// 
-		// menuItem27
+		// menuTileVertically
 		// 
-		this.menuItem27.Index = 2;
-		this.menuItem27.Text = "Tile vertically";
-		this.menuItem27.Click += new System.EventHandler(this.menuItem27_Click);
+		this.menuTileVertically.Index = 2;
+		this.menuTileVertically.Text = "Tile vertically";
+		this.menuTileVertically.Click += new System.EventHandler(this.menuTileVertically_Click);
 		// 
 		// menuPomoc
 		// 
 		this.menuPomoc.Index = 3;
 		this.menuPomoc.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																				  this.menuConfigMode,
-																				  this.menuItem75,
-																				  this.menuItem21});
+																				  this.menuHelpSeparator,
+																				  this.menuAbout});
 		this.menuPomoc.Text = "&Help";
 		// 
 		// menuConfigMode
@@ -216,16 +216,16 @@ public class DataFormsDemo : System.Windows.Forms.Form
 		this.menuConfigMode.Text = "ConfigMode";
 		this.menuConfigMode.Click += new System.EventHandler(this.menuConfigMode_Click);
 		// 
-		// menuItem75
+		// menuHelpSeparator
 		// 
-		this.menuItem75.Index = 1;
-		this.menuItem75.Text = "-";
+		this.menuHelpSeparator.Index = 1;
+		this.menuHelpSeparator.Text = "-";
 		// 
-		// menuItem21
+		// menuAbout
 		// 
-		this.menuItem21.Index = 2;
-		this.menuItem21.Text = "About";
-		this.menuItem21.Click += new System.EventHandler(this.menuItem21_Click);
+		this.menuAbout.Index = 2;
+		this.menuAbout.Text = "About";
+		this.menuAbout.Click += new System.EventHandler(this.menuAbout_Click);
 		// 
 		// DataFormsDemo
 		// 
@@ -257,7 +257,7 @@ public class DataFormsDemo : System.Windows.Forms.Form
 	}
 	#endregion
 
-	private void menuItem7_Click(object sender, System.EventArgs e)
+	private void menuSelectTable_Click(object sender, System.EventArgs e)
 	{
 		try
 		{
@@ -276,7 +276,7 @@ public class DataFormsDemo : System.Windows.Forms.Form
         }
 	}
 
-	private void menuItem5_Click(object sender, System.EventArgs e)
+	private void menuExit_Click(object sender, System.EventArgs e)
 	{
         try
         {
@@ -289,7 +289,7 @@ public class DataFormsDemo : System.Windows.Forms.Form
         }
 	}
 
-	private void menuItem25_Click(object sender, System.EventArgs e)
+	private void menuArrange_Click(object sender, System.EventArgs e)
 	{
         try
         {
@@ -302,7 +302,7 @@ public class DataFormsDemo : System.Windows.Forms.Form
         }
 	}
 
-	private void menuItem26_Click(object sender, System.EventArgs e)
+	private void menuTileHorizontally_Click(object sender, System.EventArgs e)
 	{
         try
         {
@@ -315,7 +315,7 @@ public class DataFormsDemo : System.Windows.Forms.Form
         }
 	}
 
-	private void menuItem27_Click(object sender, System.EventArgs e)
+	private void menuTileVertically_Click(object sender, System.EventArgs e)
 	{
         try
         {
@@ -328,7 +328,7 @@ public class DataFormsDemo : System.Windows.Forms.Form
         }
 	}
 	// Open Database
-	private void menuItem2_Click(object sender, System.EventArgs e)
+	private void menuBazeOtvori_Click(object sender, System.EventArgs e)
 	{
         try
         {
@@ -376,29 +376,29 @@ public class DataFormsDemo : System.Windows.Forms.Form
         }
 	}
 
-	private void menuItem1_Click(object sender, System.EventArgs e)
+	private void menuPrimke_Click(object sender, System.EventArgs e)
 	{
         try
         {
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
-			OleDbConnection OleDbConnection1 = new OleDbConnection(Settings.getConnectionString());
-			OleDbConnection1.Open();
+			OleDbConnection oleDbConnection = new OleDbConnection(Settings.getConnectionString());
+			oleDbConnection.Open();
 
-			OleDbDataAdapter OleDbDataAdapter1 = new OleDbDataAdapter("SELECT * FROM StavkePrimki", OleDbConnection1);
+			OleDbDataAdapter oleDbDataAdapter = new OleDbDataAdapter("SELECT * FROM StavkePrimki", oleDbConnection);
 
 			DataTable dataTableStavkePrimki = new DataTable("StavkePrimki");
 			// Only the item table's column metadata is read here, with no rows, so the
 			// purchase-total formula below can match the columns this database actually has.
-			OleDbDataAdapter1.FillSchema(dataTableStavkePrimki, SchemaType.Source);
+			oleDbDataAdapter.FillSchema(dataTableStavkePrimki, SchemaType.Source);
 
 			// The discounted formula is used only when both FakturnaCijena and RabatPosto exist;
 			// otherwise the total is plain quantity times NabavnaCijena.
 			if (dataTableStavkePrimki.Columns.Contains("FakturnaCijena") & dataTableStavkePrimki.Columns.Contains("RabatPosto"))
 			{
-				OleDbDataAdapter1 = new OleDbDataAdapter(
+				oleDbDataAdapter = new OleDbDataAdapter(
 					"SELECT Primke.Broj, Primke.Datum, Primke.Dobavljac, Partneri.Naziv AS DobavljacNaziv, Primke.Opis, SUM(Kolicina*(FakturnaCijena*(1-RabatPosto/100))) AS NabavnaVrijednost  FROM (Primke INNER JOIN Partneri  ON Primke.Dobavljac=Partneri.Sifra)  LEFT JOIN StavkePrimki  ON Primke.Broj=StavkePrimki.Broj  GROUP BY Primke.Broj, Primke.Datum, Primke.Dobavljac, Partneri.Naziv, Primke.Opis",
-					OleDbConnection1);
+					oleDbConnection);
 			}
 			else
 			{
@@ -406,14 +406,14 @@ public class DataFormsDemo : System.Windows.Forms.Form
 				// receipt's NabavnaVrijednost. The LEFT JOIN keeps receipts that have no items,
 				// while the INNER JOIN drops receipts whose Dobavljac has no matching
 				// Partneri.Sifra.
-				OleDbDataAdapter1 = new OleDbDataAdapter(
+				oleDbDataAdapter = new OleDbDataAdapter(
 					"SELECT Primke.Broj, Primke.Datum, Primke.Dobavljac, Partneri.Naziv AS DobavljacNaziv, Primke.Opis, SUM(Kolicina*NabavnaCijena) AS NabavnaVrijednost  FROM (Primke INNER JOIN Partneri  ON Primke.Dobavljac=Partneri.Sifra)  LEFT JOIN StavkePrimki  ON Primke.Broj=StavkePrimki.Broj  GROUP BY Primke.Broj, Primke.Datum, Primke.Dobavljac, Partneri.Naziv, Primke.Opis",
-					OleDbConnection1);
+					oleDbConnection);
 			}
 
 			DataTable dataTablePrimke = new DataTable("Primke");
-			OleDbDataAdapter1.Fill(dataTablePrimke);
-			OleDbDataAdapter1.FillSchema(dataTablePrimke, SchemaType.Source);
+			oleDbDataAdapter.Fill(dataTablePrimke);
+			oleDbDataAdapter.FillSchema(dataTablePrimke, SchemaType.Source);
 
 			// Broj is one of the grouping columns. If one receipt ever produced two rows, setting
 			// this key would throw, and the catch would report it.
@@ -454,7 +454,7 @@ public class DataFormsDemo : System.Windows.Forms.Form
 	}
 
 	#region Open Database
-	private void menuItem2_Click_1(object sender, System.EventArgs e)
+	private void menuOpenSQL_Click(object sender, System.EventArgs e)
 	{
 		try
 		{
@@ -498,7 +498,7 @@ public class DataFormsDemo : System.Windows.Forms.Form
 	#region Informacije o programu (znakovlje)
 
 
-	private void menuItem21_Click(object sender, System.EventArgs e)
+	private void menuAbout_Click(object sender, System.EventArgs e)
 	{
 		try
 		{
@@ -522,25 +522,25 @@ public class DataFormsDemo : System.Windows.Forms.Form
 
 	#endregion Informacije o programu (znakovlje)
 
-	private void menuItem1_Click_1(object sender, System.EventArgs e)
+	private void menuWholeDatabase_Click(object sender, System.EventArgs e)
 	{
         try
         {
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
-            OleDbConnection OleDbConnection1 = new System.Data.OleDb.OleDbConnection(Settings.getConnectionString());
-            OleDbDataAdapter OleDbDataAdapter1 = new System.Data.OleDb.OleDbDataAdapter();
+            OleDbConnection oleDbConnection = new System.Data.OleDb.OleDbConnection(Settings.getConnectionString());
+            OleDbDataAdapter oleDbDataAdapter = new System.Data.OleDb.OleDbDataAdapter();
 
-            OleDbConnection1.Open();
+            oleDbConnection.Open();
 
             // The restrictions are catalog, schema, table name and table type. Filtering on
             // "TABLE" leaves out views and system tables.
-            DataTable dataTableTablesList = OleDbConnection1.GetOleDbSchemaTable(OleDbSchemaGuid.Tables,
+            DataTable dataTableTablesList = oleDbConnection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables,
                 new object[] {null, null, null, "TABLE"});
 		
             // The connection is needed only for the table list. CreateDataSetWithTables receives
             // the connection string rather than this connection.
-            OleDbConnection1.Close();
+            oleDbConnection.Close();
             
             // The array is sized to the row count, so every row fills one slot. A database with no
             // tables gives an empty array.
@@ -584,7 +584,7 @@ public class DataFormsDemo : System.Windows.Forms.Form
         }
 	}
 
-    private void menuItem3_Click(object sender, System.EventArgs e)
+    private void menuTest_Click(object sender, System.EventArgs e)
     {
         try
         {
@@ -612,20 +612,20 @@ public class DataFormsDemo : System.Windows.Forms.Form
 
             #region Dohvat podataka za report
                                         
-            OleDbConnection OleDbConnection1 = new OleDbConnection(
+            OleDbConnection oleDbConnection = new OleDbConnection(
 				Settings.getConnectionString()); 
 			
-            OleDbConnection1.Open(); 
+            oleDbConnection.Open(); 
 
-            OleDbDataAdapter OleDbDataAdapter1 = new OleDbDataAdapter(stringSQL, OleDbConnection1);
+            OleDbDataAdapter oleDbDataAdapter = new OleDbDataAdapter(stringSQL, oleDbConnection);
 
             DataTable dataTablePivot = new DataTable("PIVOT");
 
             // Fill needs the connection already open here, because it was opened explicitly above.
             // It is closed again right after the data is read.
-            OleDbDataAdapter1.Fill(dataTablePivot);
+            oleDbDataAdapter.Fill(dataTablePivot);
 
-            OleDbConnection1.Close();
+            oleDbConnection.Close();
 
             #endregion Dohvat podataka za report
 
@@ -728,18 +728,18 @@ public class IzborOsnovniPodaci : System.Windows.Forms.Form
 
         #region za ovaj dialog - popunjavanje comboBoxa sa nazivima tabela baze
             
-        OleDbConnection OleDbConnection1 = new OleDbConnection(Settings.getConnectionString()); 
+        OleDbConnection oleDbConnection = new OleDbConnection(Settings.getConnectionString()); 
 			
-        OleDbDataAdapter OleDbDataAdapter1 = new OleDbDataAdapter();
+        OleDbDataAdapter oleDbDataAdapter = new OleDbDataAdapter();
 
-        OleDbConnection1.Open(); 
+        oleDbConnection.Open(); 
 
         #region Dohvat liste svih tabela baze
 
-        DataTable dataTableTablesList = OleDbConnection1.GetOleDbSchemaTable(OleDbSchemaGuid.Tables,
+        DataTable dataTableTablesList = oleDbConnection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables,
             new object[] {null, null, null, "TABLE"});
 
-        OleDbConnection1.Close();
+        oleDbConnection.Close();
         #endregion Dohvat liste svih tabela baze
 
         // The combo is bound to the schema rows, and both display and value are TABLE_NAME. The
