@@ -5,6 +5,6 @@
 set -euo pipefail
 stubs="$(cd "$(dirname "$0")" && pwd)"
 program="${1:?DataFormsDemo or LorvaNor}"
-cd "$stubs/../005_LorvaNor/src/$program/bin/Debug/net48"
+cd "$stubs/../src/$program/bin/Debug/net48"
 . "$stubs/env.sh"
 exec mono "$program.exe"
