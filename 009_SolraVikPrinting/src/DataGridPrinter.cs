@@ -219,9 +219,9 @@ namespace SolraVik.Printing{
                 format.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.LineLimit; 
                 
                 int columnwidth = PageWidth/TheTable.Columns.Count; 
-                // rowCOUNTonpage equals RowCount, so the offset term below is always zero and the
+                // rowCountOnPage equals RowCount, so the offset term below is always zero and the
                 // heading band sits directly under the caption band, at TopMargin + HeaderHeight.
-                int rowCOUNTonpage = RowCount; 
+                int rowCountOnPage = RowCount; 
                 float leftMargin = LeftMargin;
                 #endregion
                 #region Draw single cells
@@ -229,7 +229,7 @@ namespace SolraVik.Printing{
                 RectangleF TheRowRectangle = new RectangleF(0, 0, 0, 0); 
                     
                 TheRowRectangle.X = (float)LeftMargin; 
-                TheRowRectangle.Y = (float)TopMargin + HeaderHeight + ((RowCount - rowCOUNTonpage) * (TheDataGrid.Font.SizeInPoints + kVerticalCellLeeway));
+                TheRowRectangle.Y = (float)TopMargin + HeaderHeight + ((RowCount - rowCountOnPage) * (TheDataGrid.Font.SizeInPoints + kVerticalCellLeeway));
                 TheRowRectangle.Height = TheDataGrid.Font.SizeInPoints + kVerticalCellLeeway; 
                 TheRowRectangle.Width = (float)PageWidth - LeftMargin - RightMargin; 
 
@@ -262,7 +262,7 @@ namespace SolraVik.Printing{
 
                         TheHeaderRectangle = new RectangleF(
                             leftMargin, 
-                            (float)(TopMargin + HeaderHeight + ((RowCount - rowCOUNTonpage) * (TheDataGrid.Font.SizeInPoints + kVerticalCellLeeway))), 
+                            (float)(TopMargin + HeaderHeight + ((RowCount - rowCountOnPage) * (TheDataGrid.Font.SizeInPoints + kVerticalCellLeeway))), 
                             columnwidth, 
                             TheDataGrid.HeaderFont.SizeInPoints + kVerticalCellLeeway); 
                         // A column that would cross the right margin is skipped, but leftMargin
@@ -461,14 +461,14 @@ namespace SolraVik.Printing{
                 CurrencyManager TheBindingContext = (CurrencyManager)TheDataGrid.BindingContext[TheDataGrid.DataSource, TheDataGrid.DataMember];
 
                 // Keep drawing the rows until the page is full or no rows are left
-                for(int ncurrentrow=initialRowCount;
-                    ncurrentrow < TheBindingContext.Count;
-                    ncurrentrow++)
+                for(int nCurrentRow=initialRowCount;
+                    nCurrentRow < TheBindingContext.Count;
+                    nCurrentRow++)
                 {
                     // Moving the CurrencyManager also moves the grid's current row.
                     // GetPrimaryKeyArray reads the key from that row, so Position must be set
                     // before Find.
-                    TheBindingContext.Position = ncurrentrow; 
+                    TheBindingContext.Position = nCurrentRow; 
                     // Rows.Find needs TheTable to have a primary key. If it throws, the catch
                     // below ends the job with false.
                     DataRow TheCurrentDataRow = TheTable.Rows.Find(this.GetPrimaryKeyArray()); 
@@ -490,7 +490,7 @@ namespace SolraVik.Printing{
 
                     // Parity is taken from the absolute row index, so the alternating colours
                     // continue across page breaks.
-                    if(ncurrentrow % 2 == 0){
+                    if(nCurrentRow % 2 == 0){
                         g.FillRectangle(TheBackBrush, TheRowRectangle);
                     }else{
                         g.FillRectangle(TheAlternateBackBrush, TheRowRectangle);
@@ -528,10 +528,10 @@ namespace SolraVik.Printing{
                                 {
                                     // Decimal columns must have a DataGridTextBoxColumn style,
                                     // because its Format string formats the value.
-                                    DataGridTextBoxColumn CustomEditor=((DataGridTextBoxColumn)TheDataGridTableStyle.GridColumnStyles[TheDataColumn.ColumnName]);
+                                    DataGridTextBoxColumn TheTextBoxColumnStyle=((DataGridTextBoxColumn)TheDataGridTableStyle.GridColumnStyles[TheDataColumn.ColumnName]);
                                     
                                     g.DrawString(
-                                        decimal.Parse(TheCurrentDataRow[TheDataColumn.ColumnName].ToString()).ToString(CustomEditor.Format), 
+                                        decimal.Parse(TheCurrentDataRow[TheDataColumn.ColumnName].ToString()).ToString(TheTextBoxColumnStyle.Format), 
                                         TheDataGrid.Font, 
                                         TheForeBrush, 
                                         TheCellRectangle, 
@@ -700,7 +700,7 @@ namespace SolraVik.Printing{
             {
                 // The wait cursor is restored both on success and in the catch.
                 Cursor.Current=Cursors.WaitCursor;
-                ArrayList AL = new ArrayList(); //table primary key actual values
+                ArrayList ThePrimaryKeyValues = new ArrayList(); //table primary key actual values
 
                 for (int nPrimaryIndex = 0; nPrimaryIndex < TheTable.PrimaryKey.Length; nPrimaryIndex++)
                 {
@@ -721,11 +721,11 @@ namespace SolraVik.Printing{
                         nCurrent++;
                     }
 
-                    AL.Add(TheDataGrid[TheTempGridCell]);
+                    ThePrimaryKeyValues.Add(TheDataGrid[TheTempGridCell]);
                 }        
                 Cursor.Current=Cursors.Default;
 
-                object[] TheObjectArray=AL.ToArray();
+                object[] TheObjectArray=ThePrimaryKeyValues.ToArray();
 
                 return TheObjectArray;
                 
@@ -942,9 +942,9 @@ namespace SolraVik.Printing{
                 #endregion
             }
             #region Catch Exception
-            catch (Exception eSDD) 
+            catch (Exception ex) 
             { 
-                MessageBox.Show(eSDD.Message.ToString());
+                MessageBox.Show(ex.Message.ToString());
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
             }
             #endregion
