@@ -496,7 +496,6 @@ namespace SolraVik.Printing
 			try
 			{
 				DataTable myMasterDataTable = null;
-				string myString = TheDataGridView.DataMember;
 
 				foreach(DataRelation myRelation in TheTable.ParentRelations )
 				{
@@ -645,10 +644,10 @@ namespace SolraVik.Printing
 			{
 				DrawHeader(g);
 				// True=ima jos redaka za ispis, false nema
-				bool someError=DrawRows(g);
+				bool bContinue=DrawRows(g);
 				DrawFooter(g,this.PageNumber);
 
-				return someError;
+				return bContinue;
 			}
 			catch(Exception Ex)
 			{
