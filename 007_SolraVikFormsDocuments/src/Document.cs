@@ -556,9 +556,8 @@ namespace SolraVik.Forms.Documents
 				{
 	                // In edit mode only the lines whose key matches the master key on the form are
 	                // loaded.
-	                string[] arr0 = new string[6]{"SELECT * FROM ", dataTableDetail.TableName, " ", WhereClauseDetail(false),
-	                DataTableUtilities.GetOrderByPrimaryKey(dataTableDetail), ""};
-	                string tempSQLString = string.Concat(arr0);
+	                string tempSQLString = "SELECT * FROM " + dataTableDetail.TableName + " " + WhereClauseDetail(false) +
+	                DataTableUtilities.GetOrderByPrimaryKey(dataTableDetail);
 					this.opAdapter = new OleDbDataAdapter(tempSQLString,connectionDokument);
 					this.opAdapter.Fill(dataSetDokument,dataTableDetail.TableName);
 					dataTableDetail = dataSetDokument.Tables[dataTableDetail.TableName];
@@ -974,20 +973,20 @@ namespace SolraVik.Forms.Documents
                 tempFormAddNew1.ShowDialog();
 	
 				// Update comboBox
-				DataTable tempWhichClones1 = tempInputDataTable.Copy();
+				DataTable tempComboBoxTable = tempInputDataTable.Copy();
 				// The copy gets the same computed PrimaryKey column as at construction, so
 				// ValueMember "PrimaryKey" still resolves after the rebind.
-				if(!tempWhichClones1.Columns.Contains("PrimaryKey"))
+				if(!tempComboBoxTable.Columns.Contains("PrimaryKey"))
 				{
 					string stringPrimaryKeyVariable = "";
-					foreach(DataColumn LocalDataColumn in tempWhichClones1.PrimaryKey)
+					foreach(DataColumn LocalDataColumn in tempComboBoxTable.PrimaryKey)
 					{
 						stringPrimaryKeyVariable += "Convert(" + LocalDataColumn.ColumnName + ", 'System.String')+";
 					}
 					stringPrimaryKeyVariable = stringPrimaryKeyVariable.Remove(stringPrimaryKeyVariable.Length - 1,1);
-					tempWhichClones1.Columns.Add("PrimaryKey",typeof(string),stringPrimaryKeyVariable);
+					tempComboBoxTable.Columns.Add("PrimaryKey",typeof(string),stringPrimaryKeyVariable);
 				}
-				tempInputComboBox.DataSource = tempWhichClones1;
+				tempInputComboBox.DataSource = tempComboBoxTable;
 
 			}
 			catch(System.Exception ex)
@@ -1100,8 +1099,7 @@ namespace SolraVik.Forms.Documents
 				Cursor.Current = Cursors.WaitCursor;
 
 				tempReturnDataRow = "";
-                object[] arr0 = new object[] { };
-                object[] arrayOfDoNotShowColumns = arr0;
+                object[] arrayOfDoNotShowColumns = new object[] { };
 
 				this.opAdapter = new OleDbDataAdapter(DataTableUtilities.GetSQLJoinStringForTablesInDataSet(dataSetDokument,dataTableMaster.TableName,dataTableDetail.TableName, arrayOfDoNotShowColumns) +
 					" " + WhereClauseDetail(true),connectionDokument);
@@ -1140,7 +1138,7 @@ namespace SolraVik.Forms.Documents
 				string tempWhereClause = "";
 				for(int counter = 0; counter < dataTableDetail.PrimaryKey.Length; counter++)
 				{
-					string localVar1 = "";
+					string stringKeyValue = "";
 
 					switch(dataTableDetail.PrimaryKey[counter].DataType.Name.ToString())
 					{
@@ -1150,10 +1148,10 @@ namespace SolraVik.Forms.Documents
 						case "SByte" :
 						case "String" :
 						case "TimeSpan" :
-							localVar1 = "'" + paramArrayPrimaryKey[counter].ToString().Replace("'", "''") + "'";
+							stringKeyValue = "'" + paramArrayPrimaryKey[counter].ToString().Replace("'", "''") + "'";
 							break;
 						case "Boolean":
-							localVar1 = "'" + paramArrayPrimaryKey[counter].ToString().Replace("'", "''") + "'";
+							stringKeyValue = "'" + paramArrayPrimaryKey[counter].ToString().Replace("'", "''") + "'";
 							break;
 						case "Decimal" :
 						case "Double" :
@@ -1164,17 +1162,17 @@ namespace SolraVik.Forms.Documents
 						case "UInt16" :
 						case "UInt32" :
 						case "UInt64" :
-							localVar1 = FormatNumericLiteral(paramArrayPrimaryKey[counter], dataTableDetail.PrimaryKey[counter].DataType);
+							stringKeyValue = FormatNumericLiteral(paramArrayPrimaryKey[counter], dataTableDetail.PrimaryKey[counter].DataType);
 							break;
 						default :
-							localVar1 = paramArrayPrimaryKey[counter].ToString();
+							stringKeyValue = paramArrayPrimaryKey[counter].ToString();
 							break;
 					}
 
 					tempWhereClause = tempWhereClause +
 						"[" +
 						dataTableDetail.PrimaryKey[counter].ColumnName.ToString() + "]=" +
-						localVar1 +
+						stringKeyValue +
 						" AND ";
 				}
 				// Removes the trailing " AND " (5 characters). An empty key would leave too little
@@ -1196,7 +1194,7 @@ namespace SolraVik.Forms.Documents
 		/// Same clause as WhereClause, but over the view's key and with values read from the
 		/// current grid row. Each grid column is found by its MappingName.
 		/// </summary>
-		private string WhereClause1()
+		private string WhereClauseOfCurrentRow()
 		{
 			try
 			{
@@ -1219,7 +1217,7 @@ namespace SolraVik.Forms.Documents
 						counter2++;
 					}
 
-					string localVar1 = "";
+					string stringKeyValue = "";
 
 					switch(dataTableDetailView.PrimaryKey[counter1].DataType.Name.ToString())
 					{
@@ -1229,10 +1227,10 @@ namespace SolraVik.Forms.Documents
 						case "SByte" :
 						case "String" :
 						case "TimeSpan" :
-							localVar1 = "'" + dataGrid1[tempDataGridCell1].ToString().Replace("'", "''") + "'";
+							stringKeyValue = "'" + dataGrid1[tempDataGridCell1].ToString().Replace("'", "''") + "'";
 							break;
 						case "Boolean":
-							localVar1 = "'" + dataGrid1[tempDataGridCell1].ToString().Replace("'", "''") + "'";
+							stringKeyValue = "'" + dataGrid1[tempDataGridCell1].ToString().Replace("'", "''") + "'";
 							break;
 						case "Decimal" :
 						case "Double" :
@@ -1243,17 +1241,17 @@ namespace SolraVik.Forms.Documents
 						case "UInt16" :
 						case "UInt32" :
 						case "UInt64" :
-							localVar1 = FormatNumericLiteral(dataGrid1[tempDataGridCell1], dataTableDetailView.PrimaryKey[counter1].DataType);
+							stringKeyValue = FormatNumericLiteral(dataGrid1[tempDataGridCell1], dataTableDetailView.PrimaryKey[counter1].DataType);
 							break;
 						default :
-							localVar1 = dataGrid1[tempDataGridCell1].ToString();
+							stringKeyValue = dataGrid1[tempDataGridCell1].ToString();
 							break;
 					}
 
 					tempWhereClause = tempWhereClause +
 						"[" +
 						dataTableDetailView.PrimaryKey[counter1].ColumnName.ToString() + "]=" +
-						localVar1 +
+						stringKeyValue +
 						" AND ";
 				}
 
@@ -1284,7 +1282,7 @@ namespace SolraVik.Forms.Documents
 				int counter = 0;
 				foreach(DataColumn tempDataColumn in dataTableMaster.PrimaryKey)
 				{
-					string localVar1 = "";
+					string stringKeyValue = "";
 
 					switch(tempDataColumn.DataType.Name.ToString())
 					{
@@ -1294,10 +1292,10 @@ namespace SolraVik.Forms.Documents
 						case "SByte" :
 						case "String" :
 						case "TimeSpan" :
-							localVar1 = "'" + Convert.ToString(tempMasterPrimaryKey[counter]).Replace("'", "''") + "'";
+							stringKeyValue = "'" + Convert.ToString(tempMasterPrimaryKey[counter]).Replace("'", "''") + "'";
 							break;
 						case "Boolean":
-							localVar1 = "'" + Convert.ToString(tempMasterPrimaryKey[counter]).Replace("'", "''") + "'";
+							stringKeyValue = "'" + Convert.ToString(tempMasterPrimaryKey[counter]).Replace("'", "''") + "'";
 							break;
 						case "Decimal" :
 						case "Double" :
@@ -1308,10 +1306,10 @@ namespace SolraVik.Forms.Documents
 						case "UInt16" :
 						case "UInt32" :
 						case "UInt64" :
-							localVar1 = FormatNumericLiteral(tempMasterPrimaryKey[counter], tempDataColumn.DataType);
+							stringKeyValue = FormatNumericLiteral(tempMasterPrimaryKey[counter], tempDataColumn.DataType);
 							break;
 						default :
-							localVar1 = tempMasterPrimaryKey[counter].ToString();
+							stringKeyValue = tempMasterPrimaryKey[counter].ToString();
 							break;
 					}
 
@@ -1320,7 +1318,7 @@ namespace SolraVik.Forms.Documents
 						tempWhereClause = tempWhereClause +
 							dataTableDetail.TableName + "." +
 							tempDataColumn.ColumnName.ToString() + "=" +
-							localVar1 +
+							stringKeyValue +
 							" AND ";
 					}
 					else
@@ -1328,7 +1326,7 @@ namespace SolraVik.Forms.Documents
 						tempWhereClause = tempWhereClause +
 							dataTableMaster.TableName + "." +
 							tempDataColumn.ColumnName.ToString() + "=" +
-							localVar1 +
+							stringKeyValue +
 							" AND ";
 					}
 

@@ -157,28 +157,28 @@ namespace SolraVik.Forms.Documents
 			this.TheDataGridTableStyle.SelectionForeColor = this.dataGrid1.SelectionForeColor;
 			this.TheDataGridTableStyle.Site = this.dataGrid1.Site;
 
-			foreach (DataColumn dataColumnx in this.localDataTable.Columns)
+			foreach (DataColumn dataColumn in this.localDataTable.Columns)
 			{
-				System.Windows.Forms.DataGridTextBoxColumn dataGridTextBoxColumnx = new DataGridTextBoxColumn();
+				System.Windows.Forms.DataGridTextBoxColumn dataGridTextBoxColumn = new DataGridTextBoxColumn();
 
-				switch (dataColumnx.DataType.Name.ToString())
+				switch (dataColumn.DataType.Name.ToString())
 				{
 					// Decimal and Double values are right-aligned with two decimals, e.g. 1234.5
 					// shows as 1234.50.
 					case "Decimal":
-						dataGridTextBoxColumnx.Alignment = HorizontalAlignment.Right;
-						dataGridTextBoxColumnx.Format = "0.00";
+						dataGridTextBoxColumn.Alignment = HorizontalAlignment.Right;
+						dataGridTextBoxColumn.Format = "0.00";
 						break;
 					case "Double":
-						dataGridTextBoxColumnx.Alignment = HorizontalAlignment.Right;
-						dataGridTextBoxColumnx.Format = "0.00";
+						dataGridTextBoxColumn.Alignment = HorizontalAlignment.Right;
+						dataGridTextBoxColumn.Format = "0.00";
 						break;
 				} 
 
-				dataGridTextBoxColumnx.MappingName = dataColumnx.ColumnName;
-				dataGridTextBoxColumnx.HeaderText = dataColumnx.ColumnName;
+				dataGridTextBoxColumn.MappingName = dataColumn.ColumnName;
+				dataGridTextBoxColumn.HeaderText = dataColumn.ColumnName;
 
-				this.TheDataGridTableStyle.GridColumnStyles.Add(dataGridTextBoxColumnx);
+				this.TheDataGridTableStyle.GridColumnStyles.Add(dataGridTextBoxColumn);
 			}
 		}
 
@@ -319,7 +319,7 @@ namespace SolraVik.Forms.Documents
 			this.Controls.Add(this.dataGrid1);
 			this.Name = "DocumentsViewer";
 			this.Text = "Pregled";
-			this.Load += new System.EventHandler(this.DataTableViewer_Load);
+			this.Load += new System.EventHandler(this.DocumentsViewer_Load);
 			((System.ComponentModel.ISupportInitialize)(this.dataGrid1)).EndInit();
 			this.ResumeLayout(false);
 
@@ -346,11 +346,11 @@ namespace SolraVik.Forms.Documents
 
 		private void buttonIspis_Click(object sender, System.EventArgs e)
 		{
-			SolraVik.Printing.DataGridPrinter dataGridPrinterx = new DataGridPrinter(this.dataGrid1,this.localDataTable,this.stringPodaciFirme,"",this.boolPrintDataGridBackColor);
-			dataGridPrinterx.PrintPreviewDataGrid();
+			SolraVik.Printing.DataGridPrinter dataGridPrinter = new DataGridPrinter(this.dataGrid1,this.localDataTable,this.stringPodaciFirme,"",this.boolPrintDataGridBackColor);
+			dataGridPrinter.PrintPreviewDataGrid();
 		}
 
-		private void DataTableViewer_Load(object sender, System.EventArgs e)
+		private void DocumentsViewer_Load(object sender, System.EventArgs e)
 		{
 			// Places the window at the top-left corner of its container every time it loads.
 			this.Location = new Point(0, 0);
@@ -374,17 +374,17 @@ namespace SolraVik.Forms.Documents
 					// the position first, as the delete loop does.
 					cell.RowNumber = dataGrid1.CurrentCell.RowNumber;
 
-					int colX = 0;
+					int columnNumber = 0;
 
 					// If no column style maps to the key column, ColumnNumber stays 0 and the
 					// first column's value is used.
-					foreach (System.Windows.Forms.DataGridColumnStyle x in this.dataGrid1.TableStyles[this.localDataTable.TableName].GridColumnStyles)
+					foreach (System.Windows.Forms.DataGridColumnStyle columnStyle in this.dataGrid1.TableStyles[this.localDataTable.TableName].GridColumnStyles)
 					{
-						if (x.MappingName == this.localDataTable.PrimaryKey[i].ColumnName)
+						if (columnStyle.MappingName == this.localDataTable.PrimaryKey[i].ColumnName)
 						{
-							cell.ColumnNumber = colX;
+							cell.ColumnNumber = columnNumber;
 						}
-						colX = colX + 1;
+						columnNumber = columnNumber + 1;
 					}
 				 
 					// Reading through the grid follows the view's filter and sort, so the row
