@@ -55,11 +55,9 @@ namespace SolraVik.Controls
 
 		private void MCTextBox_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			MCTextBox mcTextControl=(MCTextBox)sender;
-
 			// Multiline boxes keep Enter and the arrow keys for editing, so only single-line boxes
 			// move focus with them.
-			if (!mcTextControl.Multiline)
+			if (!this.Multiline)
             {
                 #region Navigation
  				if(e.KeyCode==System.Windows.Forms.Keys.Return || e.KeyCode == System.Windows.Forms.Keys.Down)
@@ -74,15 +72,15 @@ namespace SolraVik.Controls
                 System.Windows.Forms.SendKeys.Send("+{TAB}");
 
             #region Only Numeric
-            // Key codes 48-57 are the top-row digits and 96-105 the keypad digits; Backspace,
+            // D0-D9 are the top-row digits and NumPad0-NumPad9 the keypad digits; Backspace,
             // comma, period, decimal, and both minus keys also pass. Any other key sets the flag
             // so KeyPress drops its character.
             if (boolNumeric)
             {
                 boolNonNumericInput = false;
-                if (((int)e.KeyCode < 48) || ((int)e.KeyCode > 57))
+                if ((e.KeyCode < Keys.D0) || (e.KeyCode > Keys.D9))
                 {
-                    if (((int)e.KeyCode < 96) || ((int)e.KeyCode > 105))
+                    if ((e.KeyCode < Keys.NumPad0) || (e.KeyCode > Keys.NumPad9))
                     {
 
                         if (e.KeyCode != Keys.Back && e.KeyCode != Keys.Oemcomma && e.KeyCode != Keys.OemPeriod && e.KeyCode != Keys.Decimal &&
@@ -145,7 +143,7 @@ namespace SolraVik.Controls
 		{
 		    if( boolNumeric)
 			{
-				if(boolConvertCommaToDot && e.KeyChar==char.Parse(","))
+				if(boolConvertCommaToDot && e.KeyChar==',')
 				{
 					e.Handled=true;
 					// The comma is swallowed and a period is typed in its place, so 3,5 becomes
