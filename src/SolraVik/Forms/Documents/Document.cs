@@ -1584,8 +1584,7 @@ namespace SolraVik.Forms.Documents
 				MethodInfo tempMethodInfoPostProcessingAssembly = tempTypePostProcessingAssembly.GetMethod(this.stringPostProcessingAssemblyFunction);
                 // The target must be a static public method that takes edit mode, the master
                 // table, the master values in control order and the detail table, in that order.
-                object[] arr0 = new object[4] { this.boolEditMode, dsPostProcessingAssembly.Tables[dataTableMaster.TableName], tempArrayMasterColValues, dsPostProcessingAssembly.Tables[dataTableDetail.TableName] };
-                object[] parameters = arr0;
+                object[] parameters = new object[4] { this.boolEditMode, dsPostProcessingAssembly.Tables[dataTableMaster.TableName], tempArrayMasterColValues, dsPostProcessingAssembly.Tables[dataTableDetail.TableName] };
 				tempMethodInfoPostProcessingAssembly.Invoke(null,parameters);
 				this.Close();
 				Cursor.Current = Cursors.Default;
