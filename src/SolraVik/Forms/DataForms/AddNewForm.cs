@@ -367,13 +367,12 @@ namespace SolraVik.Forms.DataForms
             stringPostProcessingAssemblyFunction = paramPostProcessingAssemblyFunction;
             boolLastInWinsConcurrencyControl = true;
             opDataRow = paramDataRow;
-            DataTable paramTable = dataTableMain;
             
             this.StartPosition = FormStartPosition.CenterScreen;
             // Width is 80% of the primary screen. Height is recomputed at 616 once the number of
             // rows is known.
             this.Width = (int)(Screen.PrimaryScreen.Bounds.Width * 0.8);
-            this.Height = (int)(Screen.PrimaryScreen.Bounds.Height / 2);
+            this.Height = Screen.PrimaryScreen.Bounds.Height / 2;
 
             ToolTip toolTip1 = new ToolTip();
             toolTip1.AutoPopDelay = 5000;
@@ -383,7 +382,7 @@ namespace SolraVik.Forms.DataForms
             toolTip1.ShowAlways = true;
 
             //add column that will be shown and leave ones that will not be shown
-            foreach (DataColumn dataColumn in paramTable.Columns)
+            foreach (DataColumn dataColumn in dataTableMain.Columns)
             {
                 arrayListColumnsToShow.Add(dataColumn);
                 if (arrayDataColumnsExtraData != null)
@@ -422,7 +421,7 @@ namespace SolraVik.Forms.DataForms
                 }
 
                 //show foreign keys only once if we have multiple column foreign key
-                foreach (DataColumn dataColumnForeignKeyLoop in paramTable.Columns)
+                foreach (DataColumn dataColumnForeignKeyLoop in dataTableMain.Columns)
                 {
                     // For a multi-column foreign key only the lowest-ordinal column of each
                     // relation gets a control. It is the one holding the combo for the whole key.
