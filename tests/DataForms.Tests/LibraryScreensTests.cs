@@ -361,6 +361,24 @@ INSERT INTO [Stavke Racuna] VALUES (1, 'prva'), (2, 'druga');"))
 					Assert.Contains("PrezimeIme:Babic Ivo;", MasterText(form));
 				}
 			}
+			// A master with a foreign key of its own: its lookup column is named as the two-grid form names it.
+			using (TestDatabase db = new TestDatabase(@"
+CREATE TABLE Gradovi (Sifra INT PRIMARY KEY, Naziv VARCHAR(30) NOT NULL);
+CREATE TABLE Klijenti (Sifra INT PRIMARY KEY, PrezimeIme VARCHAR(50) NOT NULL, Grad INT NOT NULL REFERENCES Gradovi(Sifra));
+CREATE TABLE Narudzbe (Klijent INT NOT NULL REFERENCES Klijenti(Sifra), Broj INT NOT NULL, Opis VARCHAR(30), PRIMARY KEY (Klijent, Broj));
+INSERT INTO Gradovi VALUES (1,'Split'),(2,'Zadar');
+INSERT INTO Klijenti VALUES (1,'Horvat Ana',1),(2,'Babic Ivo',2);
+INSERT INTO Narudzbe VALUES (1,1,'prva'),(2,1,'druga');"))
+			using (Form form = new SolraVik.Forms.MasterDetail.MasterDetailOneGrid("Trgovina", db.ConnectionString, "Klijenti", "Narudzbe",
+				null, false, LibraryScreensTests.Load(db, "Klijenti").Rows.Find(2), null, null, null, true, true, true, false))
+			{
+				form.Show();
+				DataGrid grid = (DataGrid)form.Controls["dataGrid1"];
+				grid.NavigateTo(0, "Klijenti");
+				grid.CurrentCell = new DataGridCell(1, 0);
+				grid.NavigateTo(1, "KlijentiNarudzbe");
+				Assert.Equal("Sifra:2; PrezimeIme:Babic Ivo; Grad:2; Naziv_GradoviKlijenti:Zadar; ", MasterText(form));
+			}
 		}
 
 		[Fact]

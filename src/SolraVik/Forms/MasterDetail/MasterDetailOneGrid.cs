@@ -33,6 +33,9 @@ namespace SolraVik.Forms.MasterDetail
 			private DataSet dataSetMasterDetail;
 			public DataTable dataTableMaster;
 			private DataTable dataTableDetail;
+			//The join query built over the master table as read from the database, before the
+			//refill from it adds the lookup columns; the print header selects through it too.
+			private string stringMasterJoinSQL;
 			//Instantiation of a DataRow object.
 			private DataRow dataRowMaster;
 
@@ -122,7 +125,8 @@ namespace SolraVik.Forms.MasterDetail
 			SolraVik.DBUtilities.DataTableUtilities.SetDefaultValueProperty(dataSetMasterDetail, connectionMasterDetail);
 					
 			object[] objectArrayToOrderByColumns = new object[0];
-			opAdapter = new OleDbDataAdapter(SolraVik.DBUtilities.DataTableUtilities.GetSQLJoinStringForTablesInDataSet(dataSetMasterDetail, paramMasterTableName, paramDetailTableName, objectArrayToOrderByColumns) + " " + SolraVik.DBUtilities.DataTableUtilities.GetOrderByPrimaryKey(dataTableMaster), connectionMasterDetail);
+			stringMasterJoinSQL = SolraVik.DBUtilities.DataTableUtilities.GetSQLJoinStringForTablesInDataSet(dataSetMasterDetail, paramMasterTableName, paramDetailTableName, objectArrayToOrderByColumns);
+			opAdapter = new OleDbDataAdapter(stringMasterJoinSQL + " " + SolraVik.DBUtilities.DataTableUtilities.GetOrderByPrimaryKey(dataTableMaster), connectionMasterDetail);
 
 			// The master table leaves the DataSet so it can be refilled from the join query; the
 			// relations and key properties inferred for the plain table would otherwise stay on
@@ -599,12 +603,11 @@ namespace SolraVik.Forms.MasterDetail
 			{
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 				string stringReturnValue = "";
-				object[] objectArrayToOrderByColumns = new object[0];
 				OleDbCommand commandMasterDataRow = new OleDbCommand();
 				commandMasterDataRow.Connection = connectionMasterDetail;
 				// The WHERE part adds its parameters to this same command, so the placeholders and
 				// the parameters stay in step.
-				commandMasterDataRow.CommandText = SolraVik.DBUtilities.DataTableUtilities.GetSQLJoinStringForTablesInDataSet(dataSetMasterDetail, dataTableMaster.TableName, dataTableDetail.TableName, objectArrayToOrderByColumns) + " " + this.WhereClauseDetail(true, commandMasterDataRow);
+				commandMasterDataRow.CommandText = stringMasterJoinSQL + " " + this.WhereClauseDetail(true, commandMasterDataRow);
 				opAdapter = new OleDbDataAdapter(commandMasterDataRow);
 				// Each call fills a table of its own, so it holds only the master selected now.
 				DataTable dataTableMasterDataRow = new DataTable();
